@@ -1,0 +1,57 @@
+using System;
+using System.Data;
+using PartsBin.Helpers;
+using PartsBin.Model;
+
+namespace PartsBin.Repository
+{
+    public class OrderHistoryRepository : RepositoryBase
+    {
+        public OrderHistoryRepository(string tablename, bool lazyload) : base(tablename, lazyload)
+        {
+                   
+        }
+        public DataView GetAllOrderHistoryForOrderById(string id)
+        {
+            DataView v = GetView();
+            if (!this.IsTableLoaded)
+                MasterRepository.LoadTable(this);
+            
+            v.RowFilter = "OrderId = " + id;
+            return v;
+        }
+
+        public void Add(string pid, ReasonCode reason, string comment)
+        {
+            comment = Helpers.NormalizeText.Normalize(comment);
+            string query = "INSERT INTO " + EntityDataTable.TableName + " (OrderId, Reason, Comment) VALUES (" + pid + ", '" + reason.ToString() + "', '" + comment + "')";
+            long newid = MasterRepository.ExecuteNonQuery(EntityDataTable, query);
+
+            DataRow row = this.EntityDataTable.NewRow();
+            row["OrderHistoryId"] = newid;
+            row["OrderId"] = pid;
+            row["ActionDate"] = DateTime.Now.ToString("yyyy-MM-dd");
+            row["Reason"] = reason.ToString();
+            row["Comment"] = comment;
+            row["IsSelected"] = false;
+            EntityDataTable.Rows.Add(row);
+            EntityDataTable.AcceptChanges();
+        }
+
+        public void Delete(string id)
+        {
+            DataRow row = GetById(id);
+            if (row != null)
+            {
+                string query = "DELETE FROM OrderHistory WHERE OrderHistoryId=" + id;
+                MasterRepository.ExecuteScalar(EntityDataTable, query);
+
+                this.EntityDataTable.Rows.Remove(row);
+                EntityDataTable.AcceptChanges();
+                return;
+            }
+            MessageHelper.LogError(MessageHelper.LogLevel.Error, "id <" + id + "> not found");
+            MessageHelper.Error("ObjectNotFound", new string[] { "Order History" });
+        }
+    }
+}

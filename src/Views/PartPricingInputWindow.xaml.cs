@@ -1,0 +1,29 @@
+using MahApps.Metro.Controls.Dialogs;
+using PartsBin.Model;
+using PartsBin.Model.Data.Tables;
+using PartsBin.ViewModel;
+using log4net;
+using KeyEventArgs = System.Windows.Input.KeyEventArgs;
+
+namespace PartsBin.Views
+{
+    /// <summary>
+    /// Interaction logic for PartPricingInputWindow.xaml
+    /// </summary>
+    public partial class PartPricingInputWindow : MetroWindowBase
+    {
+        /// <summary>
+        /// Public so code holding the window can reach its view model; the constructor replaces it
+        /// with a new instance.
+        /// </summary>
+        public PartsBin.ViewModel.PartPricingInputWindowViewModel vm { get; set; }
+        
+
+        public PartPricingInputWindow()
+        {
+            InitializeComponent();
+            vm = new PartPricingInputWindowViewModel(this);
+            this.DataContext = vm;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using MahApps.Metro.Controls.Dialogs;
+using PartsBin.Model;
+using PartsBin.Model.Data;
+using PartsBin.Model.Data.Tables;
+using PartsBin.Model.Utilities;
+using PartsBin.ViewModel;
+using System.Windows;
+using log4net;
+
+namespace PartsBin.Views
+{
+    /// <summary>
+    /// Interaction logic for PartSelectionWindow.xaml
+    /// </summary>
+    public partial class PartSelectionWindow : MetroWindowBase
+    {
+        /// <summary>
+        /// Kept in a private field, so only this class can reach the view model it also binds as
+        /// DataContext.
+        /// </summary>
+        PartSelectionWindowViewModel vm;
+
+        public PartSelectionWindow()
+        {
+            InitializeComponent();
+
+            vm = new PartSelectionWindowViewModel(this);
+
+            this.DataContext = vm;
+        }
+        
+    }
+}

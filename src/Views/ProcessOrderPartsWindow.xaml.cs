@@ -1,0 +1,33 @@
+using MahApps.Metro.Controls.Dialogs;
+using PartsBin.Model;
+using PartsBin.Model.Data.Tables;
+using PartsBin.ViewModel;
+using System.Windows;
+using log4net;
+
+namespace PartsBin.Views
+{
+    /// <summary>
+    /// Interaction logic for ProcessOrderPartsWindow.xaml
+    /// </summary>
+    public partial class ProcessOrderPartsWindow : MetroWindowBase
+    {
+        /// <summary>
+        /// Defaults to false; nothing in this class sets it, so it changes only when other code
+        /// assigns it.
+        /// </summary>
+        public bool ProcessCompleted { get; set; }
+
+        /// <summary>
+        /// MVVM
+        /// </summary>
+        public ProcessOrderPartsWindowViewModel viewModel { get; set; }
+
+        public ProcessOrderPartsWindow()
+        {
+            InitializeComponent();
+            viewModel = new ProcessOrderPartsWindowViewModel(this);
+            this.DataContext = viewModel;
+        }
+    }
+}
