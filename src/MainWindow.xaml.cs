@@ -3,23 +3,18 @@ using System.IO;
 using System.Windows;
 using log4net.Config;
 using Prism.Events;
-using Prism.Regions;
 using System.Reflection;
 using MahApps.Metro.Controls;
 using System.Windows.Threading;
 using System.Windows.Controls;
 using PartsBin.Views;
 using PartsBin.Events;
-using PartsBin.CustomEventArgs;
 using PartsBin.ViewModel;
-using PartsBin.Managers.TagManager;
 using PartsBin.Configuration;
 using System.Diagnostics;
 using PartsBin.Helpers;
 using PartsBin.Managers;
 using PartsBin.UserControls;
-using PartsBin.DataModel;
-using PartsBin.DataModel.DataModelHelpers;
 
 /// <summary>
 /// Interaction logic for MainWindow.xaml

@@ -23,7 +23,7 @@ namespace PartsBin.Helpers
                 case "FILE": StartExternalToolApplication(filename);
                     break;
                 case "LINK":
-                    Process.Start(filename);
+                    Process.Start(new ProcessStartInfo { FileName = filename, UseShellExecute = true });
                     break;
                 case "NOTE":
                     StartExternalToolApplication(filename);
@@ -92,7 +92,7 @@ namespace PartsBin.Helpers
 
                     if (rows == null)
                     {
-                        Process.Start(path);
+                        Process.Start(new ProcessStartInfo { FileName = path, UseShellExecute = true });
                         return;
                     }
 

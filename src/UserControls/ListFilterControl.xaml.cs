@@ -161,6 +161,16 @@ namespace PartsBin.UserControls
         }
 
         /// <summary>
+        /// A combo box has no command for its selection, so the chosen column's name is handed
+        /// to FilterComboSelectionChangedCommand from here.
+        /// </summary>
+        private void FilterCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (this.FilterCombo.SelectedItem is DataColumn col)
+                this.FilterComboSelectionChangedCommand.Execute(col.ColumnName);
+        }
+
+        /// <summary>
         /// The toolbar passes "play" or "clear"; other values are ignored. Clear drops the row
         /// filter, so every row shows again.
         /// </summary>
