@@ -1,5 +1,4 @@
 using Prism.Events;
-using Prism.Regions;
 using System.Data;
 using System.Windows;
 using PartsBin.Helpers;

@@ -1,0 +1,12 @@
+using Prism.Events;
+
+namespace PartsBin.Events
+{
+    public class RefreshEvent : PubSubEvent<RefreshMessage>
+    {
+    }
+
+    public class RefreshMessage
+    {
+    }
+}
