@@ -2,17 +2,20 @@ using PartsBin.Configuration;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Windows;
 using System.Windows.Threading;
 
 namespace PartsBin.ViewModel
 {
     /// <summary>
-    /// Base of the view models: change notification, the window title and the dispatcher of the
-    /// thread that made the view model.
+    /// Base of the view models: change notification, the window title and the application's
+    /// dispatcher.
     /// </summary>
-    public abstract class ViewModelBase : DispatcherObject, INotifyPropertyChanged
+    public abstract class ViewModelBase : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
+
+        public Dispatcher Dispatcher { get { return Application.Current.Dispatcher; } }
 
         public virtual string Version { get { return "PartsBin " + ConfigMgr.Instance.Version; } }
 
