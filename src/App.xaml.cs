@@ -36,6 +36,8 @@ namespace PartsBin
 
             string version = ConfigMgr.Instance.Version;
             MessageHelper.LogError(MessageHelper.LogLevel.Information, "     =============  Started Logging Version " + version + "  =============     ");
+            // WPF binding errors go to the log too.
+            new BindingErrorListener(msg => MessageHelper.LogError(MessageHelper.LogLevel.Error, msg));
 
             // Makes WPF format numbers and dates with the user's culture instead of en-US.
             // Metadata can be overridden only once per type, so this must run once.
