@@ -123,7 +123,7 @@ namespace PartsBin.ViewModel
 
         private void UpdateStatus()
         {
-            StatusCount = PartView.Count + " parts";
+            StatusCount = "Parts: " + PartView.Count;
             StatusLabelDBPath = ConfigMgr.Instance.settingProvider.GetSingleValue("DatabaseLocation", "value");
         }
     }

@@ -1,0 +1,115 @@
+using PartsBin.Managers;
+using PartsBin.Repository;
+using PartsBin.ViewModel;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace PartsBin.Tests
+{
+    /// <summary>
+    /// The main window's jobs beneath the window: the part list's filters and the toolbar's delete.
+    /// </summary>
+    public class MainWindowTests
+    {
+        private readonly string key = "mw" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public MainWindowTests()
+        {
+            TestDatabase.Open();
+        }
+
+        private static string AddPart(string name, int count, int alertCount, bool alert)
+        {
+            return MasterRepository._Part.AddNew(name, "pkg", "desc", count, alertCount, alert).ToString();
+        }
+
+        private List<string> Mine(DataView view)
+        {
+            return view.Cast<DataRowView>().Select(r => r["Name"].ToString()).Where(n => n.StartsWith(key)).OrderBy(n => n).ToList();
+        }
+
+        [Fact]
+        public void AlertShowsOnlyPartsBelowTheirAlertCountThenResetShowsAll()
+        {
+            AddPart(key + "low", 2, 5, true);
+            AddPart(key + "at", 5, 5, true);
+            AddPart(key + "off", 1, 5, false);
+
+            DataView view = PartFilterManager.GetAllAlerted();
+            Assert.Equal(new[] { key + "low" }, Mine(view));
+
+            PartFilterManager.ResetFilter();
+            Assert.Equal(3, Mine(view).Count);
+        }
+
+        [Fact]
+        public void QueryFiltersThePartsAndABadQueryIsShown()
+        {
+            AddPart(key + "a", 1, 0, false);
+            AddPart(key + "b", 1, 0, false);
+            DataView view = PartFilterManager.GetAllAlerted();
+
+            PartFilterManager.GetSearchResults("Name like '" + key + "a%'");
+            Assert.Equal(new[] { key + "a" }, Mine(view));
+
+            PartFilterManager.GetSearchResults("Name like");
+            Assert.Single(TestDatabase.Messages);
+            Assert.Equal(new[] { key + "a" }, Mine(view));
+            PartFilterManager.ResetFilter();
+        }
+
+        [Fact]
+        public void ChoosingATagOrALocationShowsOnlyItsPartsAndResetShowsAll()
+        {
+            string tagged = AddPart(key + "t", 1, 0, false);
+            AddPart(key + "u", 1, 0, false);
+            ComponentManager.SetComponent(tagged);
+            ComponentManager.SaveTags(key);
+            string locationId = MasterRepository._StorageLocation.Add(key, "shelf");
+            MasterRepository._Part.Move(tagged, locationId, key);
+            var vm = new MainWindowViewModel();
+
+            vm.SelectedTag = vm.TagView.Cast<DataRowView>().Single(r => r["Content"].ToString() == key);
+            Assert.Equal(new[] { key + "t" }, Mine(vm.PartView));
+            Assert.Equal("Parts: 1", vm.StatusCount);
+
+            PartFilterManager.ResetFilter();
+            Assert.Equal(2, Mine(vm.PartView).Count);
+
+            vm.SelectedLocation = vm.LocationView.Cast<DataRowView>().Single(r => r["Location"].ToString() == key);
+            Assert.Equal(new[] { key + "t" }, Mine(vm.PartView));
+            Assert.Equal("Parts: 1", vm.StatusCount);
+
+            PartFilterManager.ResetFilter();
+            Assert.Equal(2, Mine(vm.PartView).Count);
+        }
+
+        [Fact]
+        public void DeleteAsksThenRemovesTheSelectedPartAndWritesItsHistory()
+        {
+            string id = AddPart(key, 1, 0, false);
+            var vm = new MainWindowViewModel();
+            int shown = vm.PartView.Count;
+
+            vm.MainToolBarClickCommand.Execute("delete");
+            Assert.Single(TestDatabase.Messages);
+
+            vm.CurrentSelection = vm.PartView.Cast<DataRowView>().Single(r => r["PartId"].ToString() == id);
+            TestDatabase.Answer = DialogResult.No;
+            vm.MainToolBarClickCommand.Execute("delete");
+            Assert.Single(Mine(vm.PartView));
+
+            TestDatabase.Answer = DialogResult.Yes;
+            vm.MainToolBarClickCommand.Execute("delete");
+            Assert.Empty(Mine(vm.PartView));
+            Assert.Equal("Parts: " + (shown - 1), vm.StatusCount);
+            Assert.Empty(Mine(MasterRepository._Part.GetAllAsView()));
+            Assert.Contains(MasterRepository._PartHistory.GetAllPartHistoryForPartById(id).Cast<DataRowView>(),
+                r => r["Reason"].ToString() == "Deleted");
+        }
+    }
+}
