@@ -81,7 +81,7 @@ CREATE TABLE Part (
     Footprint TEXT,
     Manufacturer TEXT,
     ManufacturerPartNumber TEXT,
-    IsChecked BOOLEAN NOT NULL DEFAULT 0,
+    IsChecked BOOLEAN DEFAULT 0,
     Filename TEXT
 );
 

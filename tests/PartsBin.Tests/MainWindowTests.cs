@@ -1,10 +1,12 @@
 using PartsBin.Managers;
 using PartsBin.Repository;
 using PartsBin.ViewModel;
+using PartsBin.ViewModel.Commands.MainVM;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -25,6 +27,16 @@ namespace PartsBin.Tests
         private static string AddPart(string name, int count, int alertCount, bool alert)
         {
             return MasterRepository._Part.AddNew(name, "pkg", "desc", count, alertCount, alert).ToString();
+        }
+
+        /// <summary>
+        /// What the "delete" button runs. Execute itself cannot be called here: it also names the
+        /// toolbar's windows, whose WPF assemblies do not load on this machine.
+        /// </summary>
+        private static void Delete(MainWindowViewModel vm)
+        {
+            typeof(MainToolBarClickCommand).GetMethod("DeletePart", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(vm.MainToolBarClickCommand, null);
         }
 
         private List<string> Mine(DataView view)
@@ -95,16 +107,16 @@ namespace PartsBin.Tests
             var vm = new MainWindowViewModel();
             int shown = vm.PartView.Count;
 
-            vm.MainToolBarClickCommand.Execute("delete");
+            Delete(vm);
             Assert.Single(TestDatabase.Messages);
 
             vm.CurrentSelection = vm.PartView.Cast<DataRowView>().Single(r => r["PartId"].ToString() == id);
             TestDatabase.Answer = DialogResult.No;
-            vm.MainToolBarClickCommand.Execute("delete");
+            Delete(vm);
             Assert.Single(Mine(vm.PartView));
 
             TestDatabase.Answer = DialogResult.Yes;
-            vm.MainToolBarClickCommand.Execute("delete");
+            Delete(vm);
             Assert.Empty(Mine(vm.PartView));
             Assert.Equal("Parts: " + (shown - 1), vm.StatusCount);
             Assert.Empty(Mine(MasterRepository._Part.GetAllAsView()));
