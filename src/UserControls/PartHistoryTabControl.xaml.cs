@@ -4,7 +4,6 @@ using PartsBin.Managers;
 using PartsBin.Repository;
 using PartsBin.UserControls.ViewModel;
 using PartsBin.ViewModel;
-using PartsBin.ViewModel.DataRequests;
 
 namespace PartsBin.UserControls
 {

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using PartsBin.UserControls.ViewModel;
 using PartsBin.ViewModel;
@@ -38,6 +39,15 @@ namespace PartsBin.UserControls
 
             _viewModel = new PartInfoTabControlViewModel();
             this.DataContext = _viewModel;
+        }
+
+        /// <summary>
+        /// The view model's DropCommand needs the drag data, so the Drop event is handed on with
+        /// its arguments.
+        /// </summary>
+        private void UserControl_Drop(object sender, DragEventArgs e)
+        {
+            _viewModel.DropCommand.Execute(e);
         }
     }
 }

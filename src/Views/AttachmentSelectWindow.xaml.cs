@@ -2,7 +2,6 @@ using log4net;
 using PartsBin.Configuration;
 using PartsBin.Helpers;
 using PartsBin.Managers;
-using PartsBin.Models;
 using PartsBin.Repository;
 using PartsBin.ViewModel.Commands;
 using System;

@@ -2,7 +2,6 @@ using log4net;
 using MahApps.Metro.Controls;
 using PartsBin.Configuration;
 using PartsBin.Helpers;
-using PartsBin.Models;
 using PartsBin.Repository;
 using PartsBin.ViewModel;
 using System;

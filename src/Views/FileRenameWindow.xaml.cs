@@ -1,7 +1,5 @@
 using System.Windows;
 using PartsBin.Configuration;
-using PartsBin.Inventory.Framework;
-using PartsBin.Inventory.Models;
 using PartsBin.ViewModel;
 using PartsBin.ViewModel.Commands;
 using MahApps.Metro.Controls;

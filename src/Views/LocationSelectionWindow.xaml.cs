@@ -3,11 +3,8 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using PartsBin.Configuration;
-using PartsBin.Data;
 using log4net;
 using PartsBin.Helpers;
-using PartsBin.Inventory.Framework;
-using PartsBin.Inventory.Models;
 using PartsBin.ViewModel;
 using PartsBin.ViewModel.Commands;
 

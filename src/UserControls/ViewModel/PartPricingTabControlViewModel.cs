@@ -1,0 +1,69 @@
+using PartsBin.Helpers;
+using PartsBin.Managers;
+using PartsBin.Repository;
+using PartsBin.ViewModel;
+using PartsBin.ViewModel.Commands;
+using PartsBin.Views;
+using System.Data;
+
+namespace PartsBin.UserControls.ViewModel
+{
+    /// <summary>
+    /// Backs the prices tab: the current part's prices by supplier, with new, edit and delete.
+    /// </summary>
+    public class PartPricingTabControlViewModel : ViewModelBase
+    {
+        private DataRowView _selectedPrice;
+
+        public DataView PriceView { get; set; }
+
+        public DataRowView SelectedPrice
+        {
+            get { return _selectedPrice; }
+            set { SetProperty(ref _selectedPrice, value); }
+        }
+
+        public RelayCommand PartPricingTabToolbarClickCommand { get; set; }
+
+        public PartPricingTabControlViewModel()
+        {
+            PriceView = MasterRepository._PartPricing.GetAllByPartId(ComponentManager.CurrentComponentId);
+            PartPricingTabToolbarClickCommand = new RelayCommand(p => this.ExecutePartPricingTabToolbarClickCommand(p), p => true);
+        }
+
+        #region toolbar command
+        void ExecutePartPricingTabToolbarClickCommand(object param)
+        {
+            // A new price is an unsaved row of the pricing table; the input window adds it on save
+            // or drops it on cancel.
+            if (param.ToString() == "new")
+            {
+                PartPricingInputWindow wnd = new PartPricingInputWindow();
+                wnd.vm.Price = MasterRepository._PartPricing.Create();
+                wnd.ShowDialog();
+                return;
+            }
+
+            if (SelectedPrice == null)
+            {
+                MessageHelper.Information("NoSelectionErrorMsg");
+                return;
+            }
+
+            if (param.ToString() == "edit")
+            {
+                PartPricingInputWindow wnd = new PartPricingInputWindow();
+                wnd.vm.Price = SelectedPrice;
+                wnd.ShowDialog();
+            }
+            else if (param.ToString() == "delete")
+            {
+                if (MessageHelper.ValidateDelete("Price"))
+                {
+                    MasterRepository._PartPricing.Delete(SelectedPrice["PriceId"].ToString());
+                }
+            }
+        }
+        #endregion
+    }
+}
