@@ -104,8 +104,8 @@ CREATE TABLE PartPricing (
     PriceId INTEGER PRIMARY KEY AUTOINCREMENT,
     PartId INTEGER NOT NULL DEFAULT 0,
     SupplierId INTEGER NOT NULL DEFAULT 0,
-    Cost DECIMAL NOT NULL DEFAULT 0,
-    LastAccessedDate DATETIME NOT NULL DEFAULT (datetime('now', 'localtime'))
+    Cost DECIMAL DEFAULT 0,
+    LastAccessedDate DATETIME DEFAULT (datetime('now', 'localtime'))
 );
 
 CREATE TABLE PriceParameter (

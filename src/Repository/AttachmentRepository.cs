@@ -37,7 +37,7 @@ namespace PartsBin.Repository
             long newid = 0;
             try
             {
-                DataRowView drv = GetByIdAsDataRowView(pid);
+                DataRowView drv = GetAttachmentByFilename(filename);
                 if (drv == null)
                 {
                     string fn = NormalizeText.Normalize(filename);

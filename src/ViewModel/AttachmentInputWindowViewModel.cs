@@ -104,7 +104,7 @@ namespace PartsBin.ViewModel
         {
             if (AttachmentId == null)
             {
-                long id = MasterRepository._Attachment.Add(AttachmentId, Filename, Description, AttachmentType);
+                long id = MasterRepository._Attachment.Add(ComponentManager.CurrentComponentId, Filename, Description, AttachmentType);
                 if (id != 0)
                 {
                     MasterRepository._PartAttachment.Add(ComponentManager.CurrentComponentId, id);

@@ -100,7 +100,8 @@ namespace PartsBin.Tests
             string fn = "PE_" + Guid.NewGuid().ToString("N") + ".txt";
 
             // as AttachmentInputWindowViewModel saves a new attachment, then an edit
-            long aid = MasterRepository._Attachment.Add(null, fn, "d", "FILE");
+            long aid = MasterRepository._Attachment.Add(id, fn, "d", "FILE");
+            Assert.Equal(aid, MasterRepository._Attachment.Add(id, fn, "again", "FILE"));
             MasterRepository._PartAttachment.Add(id, aid);
             DataView view = MasterRepository._PartAttachmentView.GetAllAttachmentForPartById(id);
             Assert.Equal(fn, view.Cast<DataRowView>().Single()["Filename"].ToString());
