@@ -48,6 +48,8 @@ namespace PartsBin.Managers
                         CurrentPart = null;
                         CurrentOrderPart = null;
                         CurrentSupplier = MasterRepository._Supplier.GetByIdAsDataRowView(CurrentOrder["SupplierId"].ToString());
+                        // Loads the order table once, so Update and UpdateTotal find the order row.
+                        MasterRepository._OrderRepository.GetByIdAsDataRowView(id);
                     }
                 }
                 catch (Exception e)
@@ -148,6 +150,7 @@ namespace PartsBin.Managers
                         // The processed flag is set before the update so it is written together
                         // with the row.
                         dr["IsProcessed"] = true;
+                        dr["IsChecked"] = false;
                         
                         // Update the order part record
                         MasterRepository._OrderPartRepository.Update(dr);
@@ -156,7 +159,7 @@ namespace PartsBin.Managers
                         MasterRepository._Part.UpdateCurrentStock(dr["PartId"].ToString(), dr["Count"].ToString(), PartRepository.UpdateCountDirection.Increase);
 
                         // Update the history
-                        MasterRepository._OrderHistory.Add(dr["PartId"].ToString(), ReasonCode.InventoryAdd, "Order <" + CurrentOrder["OrderName"].ToString() + "> has added <" + dr["Count"].ToString() +"> items <" + dr["Name"].ToString() +">");
+                        MasterRepository._OrderHistory.Add(dr["OrderId"].ToString(), ReasonCode.InventoryAdd, "Order <" + CurrentOrder["OrderName"].ToString() + "> has added <" + dr["Count"].ToString() +"> items <" + dr["Name"].ToString() +">");
 
                     }
                 }
@@ -188,6 +191,7 @@ namespace PartsBin.Managers
                     // the store.
                     MasterRepository._OrderRepository.Update(CurrentOrder);
                     MasterRepository._OrderView.Update(CurrentOrder);
+                    UpdateTotals();
                 }
             }
             catch (Exception e)
@@ -209,7 +213,7 @@ namespace PartsBin.Managers
                     UpdateTotals();
                     if (MasterRepository._OrderPartView.GetByIdAsDataRowView(drv.Row["OrderPartId"].ToString()) != null)
                     {
-                        MasterRepository._PartHistory.Add(drv.Row["OrderPartId"].ToString(), ReasonCode.OrderAdd, "Part <" + drv.Row["Name"].ToString() + "> has been added to Order <" + CurrentOrder["OrderName"].ToString() + ">");
+                        MasterRepository._PartHistory.Add(drv.Row["PartId"].ToString(), ReasonCode.OrderAdd, "Part <" + drv.Row["Name"].ToString() + "> has been added to Order <" + CurrentOrder["OrderName"].ToString() + ">");
                     }
                 }
             }
@@ -234,7 +238,7 @@ namespace PartsBin.Managers
                     // Only the order history write depends on d not being null.
                     if (d != null)
                         MasterRepository._OrderHistory.Add(CurrentOrderId.ToString(), ReasonCode.Deleted, "Part < " + d["Name"].ToString() + " > has been Removed from Order < " + CurrentOrder["OrderName"].ToString() + " >");
-                    MasterRepository._PartHistory.Add(d["OrderPartId"].ToString(), ReasonCode.OrderRemove, "Part <" + d["Name"].ToString() + "> has been removed from Order <" + CurrentOrder["OrderName"].ToString() + ">");
+                    MasterRepository._PartHistory.Add(d["PartId"].ToString(), ReasonCode.OrderRemove, "Part <" + d["Name"].ToString() + "> has been removed from Order <" + CurrentOrder["OrderName"].ToString() + ">");
 
                     // Down date repo
                     MasterRepository._OrderPartRepository.Delete(id);

@@ -1,9 +1,5 @@
-using MahApps.Metro.Controls.Dialogs;
 using PartsBin.Model;
-using PartsBin.Model.Data.Tables;
-using PartsBin.Model.Utilities;
 using PartsBin.ViewModel;
-using PartsBin.ViewModel.Utility;
 using System.Windows;
 using log4net;
 

@@ -1,0 +1,113 @@
+using PartsBin.Configuration;
+using PartsBin.Helpers;
+using PartsBin.Managers;
+using PartsBin.Repository;
+using PartsBin.ViewModel.Commands;
+using PartsBin.Views;
+using System;
+using System.Collections.Generic;
+using System.Data;
+
+namespace PartsBin.ViewModel
+{
+    /// <summary>
+    /// Lists the orders (PartOrderView) with their supplier, status and totals; new, open, preview
+    /// and delete.
+    /// </summary>
+    public class OrderManagementWindowViewModel : ViewModelBase
+    {
+        private DataView _orderView;
+        private DataRowView _selectedOrder;
+
+        public override string Version { get { return "PartsBin " + ConfigMgr.Instance.Version + " - Order Management"; } }
+
+        public DataView OrderView
+        {
+            get { return _orderView; }
+            set { SetProperty(ref _orderView, value); }
+        }
+
+        public DataRowView SelectedOrder
+        {
+            get { return _selectedOrder; }
+            set { SetProperty(ref _selectedOrder, value); }
+        }
+
+        public RelayCommand OrderToolbarClickCommand { get; set; }
+        public RelayCommand OrderDoubleClickCommand { get; set; }
+
+        public OrderManagementWindowViewModel(OrderManagementWindow win)
+        {
+            OrderView = MasterRepository._OrderView.GetAllAsView();
+            OrderToolbarClickCommand = new RelayCommand(p => ExecuteOrderToolbarClickCommand(p), p => true);
+            OrderDoubleClickCommand = new RelayCommand(p => ExecuteOrderToolbarClickCommand("open"), p => true);
+        }
+
+        private void ExecuteOrderToolbarClickCommand(object param)
+        {
+            if (param.ToString() == "new")
+            {
+                NewOrderWindow wnd = new NewOrderWindow();
+                wnd.ShowDialog();
+                return;
+            }
+
+            if (SelectedOrder == null)
+            {
+                MessageHelper.Information("NoSelectionErrorMsg");
+                return;
+            }
+
+            string id = SelectedOrder["OrderId"].ToString();
+            switch (param.ToString())
+            {
+                case "open":
+                    // The order tabs read OrderManager, so the order is set before the window is built.
+                    OrderManager.SetOrder(id);
+                    OrderDetailWindow detail = new OrderDetailWindow();
+                    detail.ShowDialog();
+                    break;
+
+                case "preview":
+                    OrderPreviewWindow preview = new OrderPreviewWindow(id);
+                    preview.ShowDialog();
+                    break;
+
+                case "delete":
+                    DeleteOrder(id);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Removes the order's lines first (without recalculating totals), then the order itself.
+        /// </summary>
+        private void DeleteOrder(string id)
+        {
+            if (!MessageHelper.ValidateDelete("Order"))
+                return;
+
+            try
+            {
+                OrderManager.SetOrder(id);
+                List<string> lines = new List<string>();
+                foreach (DataRowView line in MasterRepository._OrderPartView.GetAllByOrderId(id))
+                {
+                    lines.Add(line["OrderPartId"].ToString());
+                }
+                foreach (string lineId in lines)
+                {
+                    OrderManager.DeleteOrderPart(lineId);
+                }
+                MasterRepository._OrderRepository.Delete(id);
+                MasterRepository._OrderView.Delete(id);
+                SelectedOrder = null;
+            }
+            catch (Exception e)
+            {
+                MessageHelper.LogError(MessageHelper.LogLevel.Error, "Order delete failed: " + e.Message);
+                MessageHelper.Error("DeleteFailed", "Order", id);
+            }
+        }
+    }
+}
