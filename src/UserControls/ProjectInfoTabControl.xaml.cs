@@ -17,5 +17,15 @@ namespace PartsBin.UserControls
             ProjectInfoTabControlViewModel vm = new ProjectInfoTabControlViewModel();
             this.DataContext = vm;
         }
+
+        /// <summary>
+        /// Hands the chosen status to the view model. The selection the binding makes while the
+        /// control is built is not a user's choice, so it is skipped until the control is loaded.
+        /// </summary>
+        private void StatusComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (IsLoaded)
+                ((ProjectInfoTabControlViewModel)DataContext).ComboListSelectionChangedCommand.Execute(((ComboBox)sender).SelectedItem);
+        }
     }
 }

@@ -1,7 +1,4 @@
-using MahApps.Metro.Controls.Dialogs;
 using PartsBin.Model;
-using PartsBin.Model.Data.Tables;
-using PartsBin.Model.Utilities;
 using PartsBin.ViewModel;
 using log4net;
 

@@ -1,5 +1,4 @@
 using MahApps.Metro.Controls;
-using PartsBin.Interface;
 using PartsBin.Helpers;
 using System.Windows;
 using PartsBin.ViewModel;

@@ -1,0 +1,90 @@
+using PartsBin.Configuration;
+using PartsBin.Managers;
+using PartsBin.Repository;
+using PartsBin.ViewModel.Commands;
+using PartsBin.Views;
+using System.Data;
+
+namespace PartsBin.ViewModel
+{
+    /// <summary>
+    /// Adds a BOM line to the current project, or edits the line ProjectManager.CurrentBomId names.
+    /// The part is chosen with PartSelectionWindow.
+    /// </summary>
+    public class ProjectBomInputWindowViewModel : ViewModelBase
+    {
+        private DataRowView _currentPart;
+
+        public override string Version { get { return "PartsBin " + ConfigMgr.Instance.Version + " - Project Part"; } }
+
+        public ProjectBomInputWindow ParentWindow { get; set; }
+
+        /// <summary>
+        /// The Part row of the line.
+        /// </summary>
+        public DataRowView CurrentPart
+        {
+            get { return _currentPart; }
+            set { SetProperty(ref _currentPart, value); }
+        }
+
+        /// <summary>
+        /// Count, Cost and Comment of the line, in a copy of the ProjectBomView row, so a cancel
+        /// leaves the listed line as it was.
+        /// </summary>
+        public DataRowView CurrentBom { get; set; }
+
+        public RelayCommand ProjectBomInputButtonClickCommand { get; set; }
+
+        public ProjectBomInputWindowViewModel(ProjectBomInputWindow win)
+        {
+            ParentWindow = win;
+
+            DataTable line = MasterRepository._ProjectBomView.EntityDataTable.Clone();
+            if (ProjectManager.CurrentBomId != null)
+            {
+                DataRow bom = MasterRepository._ProjectBomView.GetById(ProjectManager.CurrentBomId);
+                line.ImportRow(bom);
+                CurrentPart = MasterRepository._Part.GetByIdAsDataRowView(bom["PartId"].ToString());
+            }
+            else
+            {
+                DataRow bom = line.NewRow();
+                bom["Count"] = 1;
+                bom["Cost"] = 0;
+                line.Rows.Add(bom);
+            }
+            CurrentBom = line.DefaultView[0];
+
+            ProjectBomInputButtonClickCommand = new RelayCommand(p => ExecuteProjectBomInputButtonClickCommand(p), p => true);
+        }
+
+        private void ExecuteProjectBomInputButtonClickCommand(object param)
+        {
+            switch (param.ToString())
+            {
+                case "part":
+                    PartSelectionWindow wnd = new PartSelectionWindow();
+                    if (wnd.ShowDialog() == true)
+                    {
+                        CurrentPart = OrderManager.CurrentPart;
+                    }
+                    break;
+
+                case "save":
+                    if (ProjectManager.CurrentBomId == null)
+                        ProjectManager.SaveProjectBomItem(CurrentPart, CurrentBom);
+                    else
+                        ProjectManager.UpdateProjectBomItem(CurrentPart, CurrentBom);
+                    ParentWindow.DialogResult = true;
+                    ParentWindow.Close();
+                    break;
+
+                default:
+                    ParentWindow.DialogResult = false;
+                    ParentWindow.Close();
+                    break;
+            }
+        }
+    }
+}
