@@ -34,7 +34,7 @@ namespace PartsBin.ViewModel
 
         public RelayCommand StorageLocationInputToolbarClickCommand { get; set; }
 
-        public StorageLocationInputWindowViewModel(StorageManagementInputWindow win, string id)
+        public StorageLocationInputWindowViewModel(MetroWindowBase win, string id)
         {
             ParentWindow = win;
             StorageId = id;

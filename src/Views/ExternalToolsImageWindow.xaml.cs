@@ -4,8 +4,6 @@ using System.IO;
 using System.Windows;
 using PartsBin.Configuration;
 using PartsBin.Helpers;
-using PartsBin.Inventory.Framework;
-using PartsBin.Inventory.Models;
 using PartsBin.ViewModel;
 using PartsBin.ViewModel.Commands;
 using log4net;

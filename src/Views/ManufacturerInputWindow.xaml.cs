@@ -7,8 +7,9 @@ namespace PartsBin.Views
 {
 	public partial class ManufacturerInputWindow : MetroWindowBase
 	{
-		public string ManufacturerName { get => _manName; set => _manName = value; }
-		private string _manName;
+		// A dependency property, so a name set after the window is built (edit) shows in the box.
+		public string ManufacturerName { get => (string)GetValue(ManufacturerNameProperty); set => SetValue(ManufacturerNameProperty, value); }
+		public static readonly DependencyProperty ManufacturerNameProperty = DependencyProperty.Register("ManufacturerName", typeof(string), typeof(ManufacturerInputWindow));
 
 		public string Version => "PartsBin " + ConfigMgr.Instance.Version + " - External  Applications";
 

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PartsBin.Configuration;
 using PartsBin.Helpers;
-using PartsBin.Inventory.Framework;
-using PartsBin.Inventory.Models;
 using PartsBin.ViewModel;
 using PartsBin.ViewModel.Commands;
 

@@ -1,5 +1,4 @@
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using PartsBin.ViewModel;
 using System.Windows.Forms;
 using log4net;

@@ -75,7 +75,7 @@ namespace PartsBin.ViewModel.Commands.ExternalToolVM
                             if (valid)
                             {
                                 VM.ParentWindow.DialogResult = true;
-                                VM.ExternalToolId = MasterRepository._ExternalTool.Add(VM.CurrentTool);
+                                MasterRepository._ExternalTool.Update(VM.CurrentTool);
                                 VM.ParentWindow.Close();
                             }
                             else
