@@ -61,7 +61,10 @@ namespace PartsBin.Tests
             repo.Add(drv);
             string id = drv["SupplierId"].ToString();
             long partId = MasterRepository._Part.AddNew(Unique("Part"), "", "", 1, 0, false);
-            MasterRepository.ExecuteNonQuery(new DataTable(), "INSERT INTO PartPricing (PartId, SupplierId, Cost) VALUES (" + partId + ", " + id + ", 1)");
+            DataRowView price = MasterRepository._PartPricing.Create();
+            price["SupplierId"] = id;
+            price["Cost"] = 1;
+            MasterRepository._PartPricing.Add(partId.ToString(), price);
 
             var vm = new SupplierViewModel();
             vm.SelectedSupplier = repo.GetByIdAsDataRowView(id);
