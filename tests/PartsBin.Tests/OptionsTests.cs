@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using PartsBin.Configuration;
 using PartsBin.Repository;
 using PartsBin.ViewModel;
+using UtilitiesLibrary.Configuration;
+using UtilitiesLibrary.Configuration.Providers;
 using Xunit;
 
 namespace PartsBin.Tests
@@ -173,8 +175,10 @@ namespace PartsBin.Tests
             vm.FilterType = "Ends With";
             vm.OptionsButtonClickCommand.Execute("save");
 
-            // TODO phase 2: reload ConfigMgr the way the program does on its next start.
-            var settings = ConfigMgr.Instance.settingProvider;
+            // ConfigMgr has no reload, so the file is read as the program reads it on its next start.
+            string path = typeof(ConfigMgr).Assembly.Location + ".config";
+            var files = new ConfigFileManager();
+            var settings = files.AddProvider<SettingProvider>(files.Load(path), path, "settings", "PartsBinSettings");
             Assert.Equal(backups, settings.GetSingleValue("BackupLocation", "value"));
             Assert.Equal("Ends With", settings.GetSingleValue("FilterType", "value"));
         }
