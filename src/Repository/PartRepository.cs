@@ -52,7 +52,7 @@ namespace PartsBin.Repository
         public DataView GetViewFromLocationName(String loc)
         {
             DataView dv = base.GetView();
-            string queryStr = "select * from Part join StorageLocation as sl " +
+            string queryStr = "select Part.*, sl.Location from Part join StorageLocation as sl " +
                               "on Part.StorageLocationId = sl.StorageLocationId Where sl.Location='" + SqlText(loc) + "'";
             MasterRepository.ExecuteQuery(EntityDataTable, queryStr);
             return dv;

@@ -96,8 +96,12 @@ namespace PartsBin.Tests
             Assert.Equal(new[] { key + "t" }, Mine(vm.PartView));
             Assert.Equal("Parts: 1", vm.StatusCount);
 
+            // The location view leaves the part table's columns as they were: an edit still saves.
             PartFilterManager.ResetFilter();
             Assert.Equal(2, Mine(vm.PartView).Count);
+            vm.PartView.Cast<DataRowView>().Single(r => r["PartId"].ToString() == tagged)["Comment"] = key;
+            MasterRepository._Part.Update();
+            Assert.Equal(key, MasterRepository._Part.GetAllAsView().Cast<DataRowView>().Single(r => r["PartId"].ToString() == tagged)["Comment"]);
         }
 
         [Fact]
