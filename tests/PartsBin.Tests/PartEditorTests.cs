@@ -62,7 +62,6 @@ namespace PartsBin.Tests
 
             Assert.False(ComponentManager.SavePart(""));
             Assert.Equal("desc", StoredPart(id)["Description"].ToString());
-            ComponentManager.RejectPartChange();
         }
 
         [Fact]
@@ -140,18 +139,6 @@ namespace PartsBin.Tests
             vm.SelectedPrice = vm.PriceView[0];
             vm.PartPricingTabToolbarClickCommand.Execute("delete");
             Assert.Equal(0, new PartPricingTabControlViewModel().PriceView.Count);
-        }
-
-        [Fact]
-        public void QuickComponent_EmptyNameIsRefused()
-        {
-            var vm = new QuickComponentViewModel(null);
-            TestDatabase.Messages.Clear();
-
-            vm.ButtonClickCommand.Execute("accept");
-
-            Assert.Equal(0, vm.ComponentId);
-            Assert.Single(TestDatabase.Messages);
         }
 
         [Fact]

@@ -38,9 +38,7 @@ namespace PartsBin.UserControls.ViewModel
             // or drops it on cancel.
             if (param.ToString() == "new")
             {
-                PartPricingInputWindow wnd = new PartPricingInputWindow();
-                wnd.vm.Price = MasterRepository._PartPricing.Create();
-                wnd.ShowDialog();
+                EditPrice(MasterRepository._PartPricing.Create());
                 return;
             }
 
@@ -52,9 +50,7 @@ namespace PartsBin.UserControls.ViewModel
 
             if (param.ToString() == "edit")
             {
-                PartPricingInputWindow wnd = new PartPricingInputWindow();
-                wnd.vm.Price = SelectedPrice;
-                wnd.ShowDialog();
+                EditPrice(SelectedPrice);
             }
             else if (param.ToString() == "delete")
             {
@@ -63,6 +59,13 @@ namespace PartsBin.UserControls.ViewModel
                     MasterRepository._PartPricing.Delete(SelectedPrice["PriceId"].ToString());
                 }
             }
+        }
+
+        private void EditPrice(DataRowView price)
+        {
+            PartPricingInputWindow wnd = new PartPricingInputWindow();
+            wnd.vm.Price = price;
+            wnd.ShowDialog();
         }
         #endregion
     }
