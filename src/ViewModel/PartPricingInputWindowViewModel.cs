@@ -4,6 +4,7 @@ using PartsBin.Managers;
 using PartsBin.Repository;
 using PartsBin.ViewModel.Commands;
 using PartsBin.Views;
+using System;
 using System.Data;
 
 namespace PartsBin.ViewModel
@@ -48,10 +49,11 @@ namespace PartsBin.ViewModel
                     break;
 
                 case "save":
-                    // A price needs its supplier; the window stays open until one is chosen.
-                    if (Price["SupplierId"].ToString() == "0")
+                    // A price needs its supplier and cost; the window stays open until both are
+                    // given.
+                    if (Price["SupplierId"].ToString() == "0" || Price["Cost"] == DBNull.Value)
                     {
-                        MessageHelper.Information("AdditionalData", "Supplier");
+                        MessageHelper.Information("AdditionalData", "Supplier, Cost");
                         return;
                     }
                     if (Price.Row.RowState == DataRowState.Added)

@@ -85,7 +85,7 @@ namespace PartsBin.Tests
 
             vm.CheckBoxClickCommand.Execute(true);
             vm.PartHistoryToolbarClickCommand.Execute(null);
-            Assert.Equal(0, MasterRepository._PartHistory.GetAllPartHistoryForPartById(id).Count);
+            Assert.Empty(MasterRepository._PartHistory.GetAllPartHistoryForPartById(id));
 
             TestDatabase.Messages.Clear();
             vm.PartHistoryToolbarClickCommand.Execute(null);
@@ -114,7 +114,7 @@ namespace PartsBin.Tests
             var vm = new AttachmentTabControlViewModel();
             vm.SelectedAttachment = vm.AttachmentView[0];
             vm.AttachmentTabToolbarClickCommand.Execute("delete");
-            Assert.Equal(0, MasterRepository._PartAttachmentView.GetAllAttachmentForPartById(id).Count);
+            Assert.Empty(MasterRepository._PartAttachmentView.GetAllAttachmentForPartById(id));
         }
 
         [Fact]
@@ -138,7 +138,7 @@ namespace PartsBin.Tests
 
             vm.SelectedPrice = vm.PriceView[0];
             vm.PartPricingTabToolbarClickCommand.Execute("delete");
-            Assert.Equal(0, new PartPricingTabControlViewModel().PriceView.Count);
+            Assert.Empty(new PartPricingTabControlViewModel().PriceView);
         }
 
         [Fact]
