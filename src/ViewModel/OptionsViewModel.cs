@@ -60,7 +60,9 @@ namespace PartsBin.ViewModel
             {
                 case "browse":
                     OpenFileInfo info = FileHelper.OpenFileHelper("Database selection", "Database(*.db)|*.db|All files(*.*)|*.*");
-                    if (info.filename != string.Empty)
+                    if (info.filename == DatabaseLocation)
+                        MessageHelper.Information("SameDBMsg");
+                    else if (info.filename != string.Empty)
                         DatabaseLocation = info.filename;
                     break;
 
