@@ -4,13 +4,15 @@
 -- Declared types decide the .NET type a column loads as: INT -> Int32, INTEGER -> Int64,
 -- BOOLEAN -> Boolean, DECIMAL -> Decimal, DATETIME -> DateTime, TEXT -> String.
 -- Booleans are written into SQL as True/False, which needs SQLite 3.23 or later.
+-- No column is NOT NULL: the constraint is carried into the cached DataTables, whose rows are
+-- added without every column; DEFAULTs fill what an INSERT leaves out.
 
 PRAGMA foreign_keys = OFF;
 BEGIN TRANSACTION;
 
 CREATE TABLE Version (
-    MajorVersion INTEGER NOT NULL,
-    MinorVersion INTEGER NOT NULL
+    MajorVersion INTEGER,
+    MinorVersion INTEGER
 );
 
 CREATE TABLE Preferences (
@@ -22,9 +24,9 @@ CREATE TABLE Preferences (
 
 CREATE TABLE StorageLocation (
     StorageLocationId INTEGER PRIMARY KEY AUTOINCREMENT,
-    Location TEXT NOT NULL,
+    Location TEXT,
     Description TEXT,
-    CanDelete BOOLEAN NOT NULL DEFAULT 1
+    CanDelete BOOLEAN DEFAULT 1
 );
 
 CREATE TABLE Supplier (
@@ -63,20 +65,20 @@ CREATE TABLE ExternalWidget (
 
 CREATE TABLE Tag (
     TagId INTEGER PRIMARY KEY AUTOINCREMENT,
-    Content TEXT NOT NULL DEFAULT ''
+    Content TEXT DEFAULT ''
 );
 
 CREATE TABLE Part (
     PartId INTEGER PRIMARY KEY AUTOINCREMENT,
-    StorageLocationId INTEGER NOT NULL DEFAULT 0,
+    StorageLocationId INTEGER DEFAULT 0,
     Name TEXT,
     Package TEXT,
     Description TEXT,
-    CurrentStock INT NOT NULL DEFAULT 0,
-    AlertCount INT NOT NULL DEFAULT 0,
-    AlertWhenLow BOOLEAN NOT NULL DEFAULT 0,
-    CreateDate DATETIME NOT NULL DEFAULT (datetime('now', 'localtime')),
-    LastAccessed DATETIME NOT NULL DEFAULT (datetime('now', 'localtime')),
+    CurrentStock INT DEFAULT 0,
+    AlertCount INT DEFAULT 0,
+    AlertWhenLow BOOLEAN DEFAULT 0,
+    CreateDate DATETIME DEFAULT (datetime('now', 'localtime')),
+    LastAccessed DATETIME DEFAULT (datetime('now', 'localtime')),
     Comment TEXT,
     Footprint TEXT,
     Manufacturer TEXT,
@@ -87,33 +89,33 @@ CREATE TABLE Part (
 
 CREATE TABLE PartTag (
     PartTagId INTEGER PRIMARY KEY AUTOINCREMENT,
-    PartId INTEGER NOT NULL,
-    TagId INTEGER NOT NULL
+    PartId INTEGER,
+    TagId INTEGER
 );
 
 CREATE TABLE PartHistory (
     PartHistoryId INTEGER PRIMARY KEY AUTOINCREMENT,
-    PartId INTEGER NOT NULL,
-    ActionDate DATETIME NOT NULL DEFAULT (datetime('now', 'localtime')),
+    PartId INTEGER,
+    ActionDate DATETIME DEFAULT (datetime('now', 'localtime')),
     Reason TEXT,
     Comment TEXT,
-    IsSelected BOOLEAN NOT NULL DEFAULT 0
+    IsSelected BOOLEAN DEFAULT 0
 );
 
 CREATE TABLE PartPricing (
     PriceId INTEGER PRIMARY KEY AUTOINCREMENT,
-    PartId INTEGER NOT NULL DEFAULT 0,
-    SupplierId INTEGER NOT NULL DEFAULT 0,
+    PartId INTEGER DEFAULT 0,
+    SupplierId INTEGER DEFAULT 0,
     Cost DECIMAL DEFAULT 0,
     LastAccessedDate DATETIME DEFAULT (datetime('now', 'localtime'))
 );
 
 CREATE TABLE PriceParameter (
     PriceParameterId INTEGER PRIMARY KEY AUTOINCREMENT,
-    PriceId INTEGER NOT NULL,
-    Cost DECIMAL NOT NULL DEFAULT 0,
-    Count INT NOT NULL DEFAULT 0,
-    CostPerUnit DECIMAL NOT NULL DEFAULT 0
+    PriceId INTEGER,
+    Cost DECIMAL DEFAULT 0,
+    Count INT DEFAULT 0,
+    CostPerUnit DECIMAL DEFAULT 0
 );
 
 CREATE TABLE Attachment (
@@ -121,110 +123,110 @@ CREATE TABLE Attachment (
     Filename TEXT,
     Description TEXT,
     AttachmentType TEXT,
-    CreateDate DATETIME NOT NULL DEFAULT (datetime('now', 'localtime'))
+    CreateDate DATETIME DEFAULT (datetime('now', 'localtime'))
 );
 
 CREATE TABLE PartAttachment (
     PartAttachmentId INTEGER PRIMARY KEY AUTOINCREMENT,
-    PartId INTEGER NOT NULL,
-    AttachmentId INTEGER NOT NULL
+    PartId INTEGER,
+    AttachmentId INTEGER
 );
 
 CREATE TABLE OrderStatus (
     OrderStatusId INTEGER PRIMARY KEY AUTOINCREMENT,
-    Name TEXT NOT NULL,
-    CanDelete BOOLEAN NOT NULL DEFAULT 1
+    Name TEXT,
+    CanDelete BOOLEAN DEFAULT 1
 );
 
 CREATE TABLE PartOrder (
     OrderId INTEGER PRIMARY KEY AUTOINCREMENT,
     OrderName TEXT,
-    SupplierId INTEGER NOT NULL DEFAULT 0,
-    OrderStatusId INTEGER NOT NULL DEFAULT 1,
+    SupplierId INTEGER DEFAULT 0,
+    OrderStatusId INTEGER DEFAULT 1,
     OrderNumber TEXT,
     PurchaseOrder TEXT,
     InvoiceNumber TEXT,
     Carrier TEXT,
     TrackingNumber TEXT,
     Comment TEXT,
-    PartTotal DECIMAL NOT NULL DEFAULT 0,
-    ShippingAndHandling DECIMAL NOT NULL DEFAULT 0,
-    Taxes DECIMAL NOT NULL DEFAULT 0,
-    OrderTotal DECIMAL NOT NULL DEFAULT 0,
+    PartTotal DECIMAL DEFAULT 0,
+    ShippingAndHandling DECIMAL DEFAULT 0,
+    Taxes DECIMAL DEFAULT 0,
+    OrderTotal DECIMAL DEFAULT 0,
     DateOrdered DATETIME,
     DateShipped DATETIME,
     DateCompleted DATETIME,
-    IsProcessed BOOLEAN NOT NULL DEFAULT 0,
-    UseTaxRate BOOLEAN NOT NULL DEFAULT 1
+    IsProcessed BOOLEAN DEFAULT 0,
+    UseTaxRate BOOLEAN DEFAULT 1
 );
 
 CREATE TABLE OrderPart (
     OrderPartId INTEGER PRIMARY KEY AUTOINCREMENT,
-    OrderId INTEGER NOT NULL,
-    PartId INTEGER NOT NULL,
-    Cost DECIMAL NOT NULL DEFAULT 0,
-    Count INT NOT NULL DEFAULT 1,
-    Total DECIMAL NOT NULL DEFAULT 0,
-    IsProcessed BOOLEAN NOT NULL DEFAULT 0,
-    IsChecked BOOLEAN NOT NULL DEFAULT 0
+    OrderId INTEGER,
+    PartId INTEGER,
+    Cost DECIMAL DEFAULT 0,
+    Count INT DEFAULT 1,
+    Total DECIMAL DEFAULT 0,
+    IsProcessed BOOLEAN DEFAULT 0,
+    IsChecked BOOLEAN DEFAULT 0
 );
 
 CREATE TABLE OrderHistory (
     OrderHistoryId INTEGER PRIMARY KEY AUTOINCREMENT,
-    OrderId INTEGER NOT NULL,
-    ActionDate DATETIME NOT NULL DEFAULT (datetime('now', 'localtime')),
+    OrderId INTEGER,
+    ActionDate DATETIME DEFAULT (datetime('now', 'localtime')),
     Reason TEXT,
     Comment TEXT,
-    IsSelected BOOLEAN NOT NULL DEFAULT 0
+    IsSelected BOOLEAN DEFAULT 0
 );
 
 CREATE TABLE ProjectStatus (
     ProjectStatusId INTEGER PRIMARY KEY AUTOINCREMENT,
-    Name TEXT NOT NULL
+    Name TEXT
 );
 
 CREATE TABLE Project (
     ProjectId INTEGER PRIMARY KEY AUTOINCREMENT,
-    ProjectStatusId INTEGER NOT NULL DEFAULT 1,
+    ProjectStatusId INTEGER DEFAULT 1,
     Title TEXT,
     Description TEXT,
-    CreateDate DATETIME NOT NULL DEFAULT (datetime('now', 'localtime')),
-    CompleteDate DATETIME NOT NULL DEFAULT (datetime('now', 'localtime')),
-    IsProcessed BOOLEAN NOT NULL DEFAULT 0
+    CreateDate DATETIME DEFAULT (datetime('now', 'localtime')),
+    CompleteDate DATETIME DEFAULT (datetime('now', 'localtime')),
+    IsProcessed BOOLEAN DEFAULT 0
 );
 
 CREATE TABLE ProjectHistory (
     ProjectHistoryId INTEGER PRIMARY KEY AUTOINCREMENT,
-    ProjectId INTEGER NOT NULL,
-    ActionDate DATETIME NOT NULL DEFAULT (datetime('now', 'localtime')),
+    ProjectId INTEGER,
+    ActionDate DATETIME DEFAULT (datetime('now', 'localtime')),
     Reason TEXT,
     Comment TEXT,
-    IsSelected BOOLEAN NOT NULL DEFAULT 0
+    IsSelected BOOLEAN DEFAULT 0
 );
 
 CREATE TABLE ProjectAttachment (
     ProjectAttachmentId INTEGER PRIMARY KEY AUTOINCREMENT,
-    ProjectId INTEGER NOT NULL,
-    AttachmentId INTEGER NOT NULL
+    ProjectId INTEGER,
+    AttachmentId INTEGER
 );
 
 CREATE TABLE ProjectBom (
     ProjectBomId INTEGER PRIMARY KEY AUTOINCREMENT,
-    ProjectId INTEGER NOT NULL,
-    PartId INTEGER NOT NULL,
-    Count INT NOT NULL DEFAULT 1,
-    Cost DECIMAL NOT NULL DEFAULT 0,
+    ProjectId INTEGER,
+    PartId INTEGER,
+    Count INT DEFAULT 1,
+    Cost DECIMAL DEFAULT 0,
     Comment TEXT,
-    IsProcessed BOOLEAN NOT NULL DEFAULT 0,
-    IsChecked BOOLEAN NOT NULL DEFAULT 0
+    IsProcessed BOOLEAN DEFAULT 0,
+    IsChecked BOOLEAN DEFAULT 0
 );
 
 CREATE TABLE ProjectNote (
     ProjectNoteId INTEGER PRIMARY KEY AUTOINCREMENT,
-    ProjectId INTEGER NOT NULL,
+    ProjectId INTEGER,
     Title TEXT,
     Filename TEXT,
-    CreateDate DATETIME NOT NULL DEFAULT (datetime('now', 'localtime'))
+    CreateDate DATETIME DEFAULT (datetime('now', 'localtime'))
 );
 
 -- Views: every column is a plain column reference, so it keeps its table's declared type.
