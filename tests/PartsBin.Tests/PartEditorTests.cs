@@ -9,7 +9,6 @@ using PartsBin.Model;
 using PartsBin.Repository;
 using PartsBin.UserControls.ViewModel;
 using PartsBin.ValidationRules;
-using PartsBin.ViewModel;
 using Xunit;
 
 namespace PartsBin.Tests
@@ -19,7 +18,6 @@ namespace PartsBin.Tests
         public PartEditorTests()
         {
             TestDatabase.Open();
-            TestDatabase.Answer = DialogResult.Yes;
         }
 
         private static string NewPart(int count = 10, int alert = 1)
