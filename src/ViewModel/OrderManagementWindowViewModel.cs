@@ -47,8 +47,7 @@ namespace PartsBin.ViewModel
         {
             if (param.ToString() == "new")
             {
-                NewOrderWindow wnd = new NewOrderWindow();
-                wnd.ShowDialog();
+                NewOrder();
                 return;
             }
 
@@ -62,21 +61,39 @@ namespace PartsBin.ViewModel
             switch (param.ToString())
             {
                 case "open":
-                    // The order tabs read OrderManager, so the order is set before the window is built.
-                    OrderManager.SetOrder(id);
-                    OrderDetailWindow detail = new OrderDetailWindow();
-                    detail.ShowDialog();
+                    OpenOrder(id);
                     break;
 
                 case "preview":
-                    OrderPreviewWindow preview = new OrderPreviewWindow(id);
-                    preview.ShowDialog();
+                    PreviewOrder(id);
                     break;
 
                 case "delete":
                     DeleteOrder(id);
                     break;
             }
+        }
+
+        private void NewOrder()
+        {
+            NewOrderWindow wnd = new NewOrderWindow();
+            wnd.ShowDialog();
+        }
+
+        /// <summary>
+        /// The order tabs read OrderManager, so the order is set before the window is built.
+        /// </summary>
+        private void OpenOrder(string id)
+        {
+            OrderManager.SetOrder(id);
+            OrderDetailWindow wnd = new OrderDetailWindow();
+            wnd.ShowDialog();
+        }
+
+        private void PreviewOrder(string id)
+        {
+            OrderPreviewWindow wnd = new OrderPreviewWindow(id);
+            wnd.ShowDialog();
         }
 
         /// <summary>

@@ -63,8 +63,9 @@ namespace PartsBin.Tests
 
         private static decimal OrderTotal(string orderId)
         {
-            Assert.Equal(OrderManager.CurrentOrder["OrderTotal"].ToString(), Scalar("select OrderTotal from PartOrder where OrderId=" + orderId));
-            return decimal.Parse(Scalar("select OrderTotal from PartOrder where OrderId=" + orderId));
+            decimal total = decimal.Parse(Scalar("select OrderTotal from PartOrder where OrderId=" + orderId));
+            Assert.Equal(total, (decimal)OrderManager.CurrentOrder["OrderTotal"]);
+            return total;
         }
 
         [Fact]
@@ -140,7 +141,7 @@ namespace PartsBin.Tests
             OrderManager.ProcessOrderParts(MasterRepository._OrderPartView.GetAllUnprocessedByOrderId(id));
 
             Assert.Equal("5", Scalar("select CurrentStock from Part where PartId=" + partId));
-            Assert.Equal("1", Scalar("select IsProcessed from OrderPart where OrderId=" + id));
+            Assert.Equal("True", Scalar("select IsProcessed from OrderPart where OrderId=" + id));
             Assert.Equal(0, MasterRepository._OrderPartView.GetAllUnprocessedByOrderId(id).Count);
             Assert.Equal("1", Scalar("select count(*) from OrderHistory where Reason='InventoryAdd' and OrderId=" + id));
         }
