@@ -34,7 +34,9 @@ namespace PartsBin.ViewModel
         public OrderRefreshWindowViewModel(OrderRefreshWindow win)
         {
             ParentWindow = win;
-            OrderView = MasterRepository._OrderRepository.GetAllAsView();
+            // The orders already held for this session, in a view of this window's pool; reloading
+            // them would drop the row of the order being edited.
+            OrderView = App.GetView(MasterRepository._OrderView.EntityDataTable);
             OrderView.RowFilter = "OrderId <> " + OrderManager.CurrentOrderId;
             OrderRefreshButtonClickCommand = new RelayCommand(p => ExecuteOrderRefreshButtonClickCommand(p), p => true);
         }

@@ -39,7 +39,9 @@ namespace PartsBin.ViewModel
         public PartSelectionWindowViewModel(PartSelectionWindow win)
         {
             ParentWindow = win;
-            PartView = MasterRepository._Part.GetAllAsView();
+            // The parts already held, as AlertSelectWindow lists them; reloading the table would drop
+            // the row of a part open in the part editor.
+            PartView = App.GetView(MasterRepository._Part.EntityDataTable);
             SelectPartButtonClickCommand = new RelayCommand(p => ExecuteSelectPartButtonClickCommand(p), p => true);
             PartDoubleClickCommand = new RelayCommand(p => ExecuteSelectPartButtonClickCommand("select"), p => true);
         }
