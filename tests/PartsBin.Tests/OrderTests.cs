@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Windows.Forms;
 using PartsBin.Configuration;
 using PartsBin.Managers;
 using PartsBin.Repository;
