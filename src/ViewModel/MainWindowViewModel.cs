@@ -1,4 +1,5 @@
 using PartsBin.Configuration;
+using PartsBin.Events;
 using PartsBin.Managers;
 using PartsBin.Repository;
 using PartsBin.ViewModel.Commands.MainVM;
@@ -111,9 +112,32 @@ namespace PartsBin.ViewModel
             MainToolBarClickCommand = new MainToolBarClickCommand(this);
 
             // The view itself reports every change of the rows shown: a filter from any of the
-            // filter controls, a tag or location choice, a reset, an added or deleted part.
-            // UpdateControlEvent would not do: ResetFilter publishes it before it clears the filter.
+            // filter controls, a tag or location choice, a reset, an added or deleted part; the
+            // filter and part events are followed as well.
             PartView.ListChanged += PartViewListChanged;
+            App.g_eventAggregator.GetEvent<UpdateControlEvent>().Subscribe(UpdateControlMessageRecvd);
+            App.g_eventAggregator.GetEvent<PartNewEvent>().Subscribe(PartNewMessageRecvd);
+        }
+
+        private void UpdateControlMessageRecvd(UpdateControlMessage msg)
+        {
+            UpdateStatus();
+        }
+
+        /// <summary>
+        /// A part saved in its editor becomes the selected row of the list.
+        /// </summary>
+        private void PartNewMessageRecvd(PartNewMessage msg)
+        {
+            foreach (DataRowView drv in PartView)
+            {
+                if (drv["PartId"].ToString() == msg.Id)
+                {
+                    CurrentSelection = drv;
+                    break;
+                }
+            }
+            UpdateStatus();
         }
 
         private void PartViewListChanged(object sender, ListChangedEventArgs e)
