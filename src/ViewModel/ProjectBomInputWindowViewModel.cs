@@ -45,16 +45,16 @@ namespace PartsBin.ViewModel
             {
                 DataRow bom = MasterRepository._ProjectBomView.GetById(ProjectManager.CurrentBomId);
                 line.ImportRow(bom);
+                CurrentBom = line.DefaultView[0];
                 CurrentPart = MasterRepository._Part.GetByIdAsDataRowView(bom["PartId"].ToString());
             }
             else
             {
-                DataRow bom = line.NewRow();
-                bom["Count"] = 1;
-                bom["Cost"] = 0;
-                line.Rows.Add(bom);
+                // Left as a new, unadded row, so the columns the view requires may stay empty.
+                CurrentBom = line.DefaultView.AddNew();
+                CurrentBom["Count"] = 1;
+                CurrentBom["Cost"] = 0;
             }
-            CurrentBom = line.DefaultView[0];
 
             ProjectBomInputButtonClickCommand = new RelayCommand(p => ExecuteProjectBomInputButtonClickCommand(p), p => true);
         }

@@ -43,13 +43,9 @@ namespace PartsBin.ViewModel
         {
             if (param.ToString() == "accept")
             {
-                // The window stays open so the missing title can be entered.
-                if (string.IsNullOrEmpty(ProjectTitle))
-                {
-                    MessageHelper.Information("AdditionalData", "Title");
+                // The window stays open so a missing title can be entered.
+                if (!SaveProject())
                     return;
-                }
-                SaveProject();
                 ParentWindow.DialogResult = true;
             }
             else
@@ -60,15 +56,23 @@ namespace PartsBin.ViewModel
         }
 
         /// <summary>
-        /// Status 1 is the first status, the one ProjectViewRepository.Add shows for a new project.
+        /// Refuses an empty title. Status 1 is the first status, the one ProjectViewRepository.Add
+        /// shows for a new project.
         /// </summary>
-        public void SaveProject()
+        public bool SaveProject()
         {
+            if (string.IsNullOrEmpty(ProjectTitle))
+            {
+                MessageHelper.Information("AdditionalData", "Title");
+                return false;
+            }
+
             long id = MasterRepository._ProjectRepository.Add(ProjectTitle, Description, "1");
             if (id != 0)
             {
                 MasterRepository._ProjectViewRepository.Add(id.ToString(), MasterRepository._ProjectRepository.GetByIdAsDataRowView(id.ToString()));
             }
+            return true;
         }
     }
 }
