@@ -79,7 +79,7 @@ namespace PartsBin.Managers
                 catch (Exception ex)
                 {
                     MessageHelper.LogError(MessageHelper.LogLevel.Error, ex.Message, "SaveProjectBomItem");
-                    MessageHelper.Error("ErrorMSg", ex.Message);
+                    MessageHelper.Error("ErrorMsg", ex.Message);
                 }
             }
             else

@@ -33,15 +33,14 @@ namespace PartsBin.Tests
         }
 
         /// <summary>
-        /// A new project, opened as ProjectWindow does: SetProject, then the management window's
-        /// tabs.
+        /// A new project, opened as ProjectWindow does: SetProject, then the info tab, which loads
+        /// the statuses.
         /// </summary>
         private static string OpenNewProject()
         {
             string id = MasterRepository._ProjectRepository.Add(Unique("Project"), "", "1").ToString();
             ProjectManager.SetProject(id);
             new ProjectInfoTabControlViewModel();
-            new ProjectBomTabControlViewModel();
             return id;
         }
 
