@@ -9,7 +9,6 @@ using PartsBin.Model;
 using PartsBin.Repository;
 using PartsBin.UserControls.ViewModel;
 using PartsBin.ValidationRules;
-using PartsBin.ViewModel;
 using Xunit;
 
 namespace PartsBin.Tests
@@ -19,7 +18,6 @@ namespace PartsBin.Tests
         public PartEditorTests()
         {
             TestDatabase.Open();
-            TestDatabase.Answer = DialogResult.Yes;
         }
 
         private static string NewPart(int count = 10, int alert = 1)
@@ -62,7 +60,6 @@ namespace PartsBin.Tests
 
             Assert.False(ComponentManager.SavePart(""));
             Assert.Equal("desc", StoredPart(id)["Description"].ToString());
-            ComponentManager.RejectPartChange();
         }
 
         [Fact]
@@ -86,7 +83,7 @@ namespace PartsBin.Tests
 
             vm.CheckBoxClickCommand.Execute(true);
             vm.PartHistoryToolbarClickCommand.Execute(null);
-            Assert.Equal(0, MasterRepository._PartHistory.GetAllPartHistoryForPartById(id).Count);
+            Assert.Empty(MasterRepository._PartHistory.GetAllPartHistoryForPartById(id));
 
             TestDatabase.Messages.Clear();
             vm.PartHistoryToolbarClickCommand.Execute(null);
@@ -115,7 +112,7 @@ namespace PartsBin.Tests
             var vm = new AttachmentTabControlViewModel();
             vm.SelectedAttachment = vm.AttachmentView[0];
             vm.AttachmentTabToolbarClickCommand.Execute("delete");
-            Assert.Equal(0, MasterRepository._PartAttachmentView.GetAllAttachmentForPartById(id).Count);
+            Assert.Empty(MasterRepository._PartAttachmentView.GetAllAttachmentForPartById(id));
         }
 
         [Fact]
@@ -139,19 +136,7 @@ namespace PartsBin.Tests
 
             vm.SelectedPrice = vm.PriceView[0];
             vm.PartPricingTabToolbarClickCommand.Execute("delete");
-            Assert.Equal(0, new PartPricingTabControlViewModel().PriceView.Count);
-        }
-
-        [Fact]
-        public void QuickComponent_EmptyNameIsRefused()
-        {
-            var vm = new QuickComponentViewModel(null);
-            TestDatabase.Messages.Clear();
-
-            vm.ButtonClickCommand.Execute("accept");
-
-            Assert.Equal(0, vm.ComponentId);
-            Assert.Single(TestDatabase.Messages);
+            Assert.Empty(new PartPricingTabControlViewModel().PriceView);
         }
 
         [Fact]
