@@ -1,8 +1,6 @@
 using System.Data;
 using PartsBin.Configuration;
-using PartsBin.Helpers;
 using PartsBin.Repository;
-using PartsBin.ViewModel.Commands;
 using PartsBin.Views;
 
 namespace PartsBin.ViewModel
@@ -12,66 +10,22 @@ namespace PartsBin.ViewModel
     /// OptionLocationManagementControlViewModel, by the options window. Deleting a location moves
     /// its parts to the default location.
     /// </summary>
-    public class StorageManagementViewModel : ViewModelBase
+    public class StorageManagementViewModel : ListManagementViewModel
     {
-        #region Fields
-
-        private DataView _locationView;
-        private DataRowView _selectedLocation;
-
-        #endregion Fields
-
         #region Constructor
 
         public StorageManagementViewModel()
+            : base(MasterRepository._StorageLocation.GetAllAsView())
         {
-            this.LocationView = MasterRepository._StorageLocation.GetAllAsView();
-
-            this.LocationToolbarClickCommand = new RelayCommand(p => this.ExecuteLocationToolbarClickCommand(p), p => true);
-            this.LocationListDoubleClickCommand = new RelayCommand(p => this.Edit(), p => true);
         }
 
         #endregion Constructor
 
         #region Methods
 
-        /// <summary>
-        /// The toolbar passes "new", "edit" or "delete"; other values do nothing.
-        /// </summary>
-        private void ExecuteLocationToolbarClickCommand(object param)
+        protected override void ShowInput(DataRowView row)
         {
-            switch (param.ToString())
-            {
-                case "new":
-                    ShowInput(null);
-                    break;
-
-                case "edit":
-                    Edit();
-                    break;
-
-                case "delete":
-                    if (this.SelectedLocation == null)
-                    {
-                        MessageHelper.Information("NoSelectionErrorMsg");
-                        return;
-                    }
-                    // Delete refuses the default location and moves the parts of any other one
-                    // to the default.
-                    if (MessageHelper.ValidateDelete("Storage Location"))
-                        MasterRepository._StorageLocation.Delete(this.SelectedLocation["StorageLocationId"].ToString());
-                    break;
-            }
-        }
-
-        private void Edit()
-        {
-            if (this.SelectedLocation == null)
-            {
-                MessageHelper.Information("NoSelectionErrorMsg");
-                return;
-            }
-            ShowInput(this.SelectedLocation["StorageLocationId"].ToString());
+            ShowInput(row?["StorageLocationId"].ToString());
         }
 
         /// <summary>
@@ -82,19 +36,21 @@ namespace PartsBin.ViewModel
             new StorageManagementInputWindow(id).ShowDialog();
         }
 
+        /// <summary>
+        /// Delete refuses the default location and moves the parts of any other one to the default.
+        /// </summary>
+        protected override void Delete(DataRowView row)
+        {
+            MasterRepository._StorageLocation.Delete(row["StorageLocationId"].ToString());
+        }
+
         #endregion Methods
 
         #region Properties
 
         public override string Version => "PartsBin " + ConfigMgr.Instance.Version + " - Storage Locations";
 
-        public DataView LocationView { get => _locationView; set => SetProperty(ref _locationView, value); }
-
-        public DataRowView SelectedLocation { get => _selectedLocation; set => SetProperty(ref _selectedLocation, value); }
-
-        public RelayCommand LocationToolbarClickCommand { get; set; }
-
-        public RelayCommand LocationListDoubleClickCommand { get; set; }
+        protected override string DeleteObjectName => "Storage Location";
 
         #endregion Properties
     }

@@ -2,7 +2,6 @@ using System.Data;
 using PartsBin.Configuration;
 using PartsBin.Helpers;
 using PartsBin.Repository;
-using PartsBin.ViewModel.Commands;
 using PartsBin.Views;
 
 namespace PartsBin.ViewModel
@@ -11,23 +10,13 @@ namespace PartsBin.ViewModel
     /// View model for the supplier list. New and edit go through SupplierInputWindow; a supplier
     /// still used by a part price is not deleted.
     /// </summary>
-    public class SupplierViewModel : ViewModelBase
+    public class SupplierViewModel : ListManagementViewModel
     {
-        #region Fields
-
-        private DataView _supplierView;
-        private DataRowView _selectedSupplier;
-
-        #endregion Fields
-
         #region Constructor
 
         public SupplierViewModel()
+            : base(MasterRepository._Supplier.GetAllAsView())
         {
-            this.SupplierView = MasterRepository._Supplier.GetAllAsView();
-
-            this.SupplierToolbarClickCommand = new RelayCommand(p => this.ExecuteSupplierToolbarClickCommand(p), p => true);
-            this.SupplierListDoubleClickCommand = new RelayCommand(p => this.Edit(), p => true);
         }
 
         #endregion Constructor
@@ -35,58 +24,30 @@ namespace PartsBin.ViewModel
         #region Methods
 
         /// <summary>
-        /// The toolbar passes "new", "edit" or "delete"; other values do nothing.
-        /// </summary>
-        private void ExecuteSupplierToolbarClickCommand(object param)
-        {
-            switch (param.ToString())
-            {
-                case "new":
-                    ShowInput(null);
-                    break;
-
-                case "edit":
-                    Edit();
-                    break;
-
-                case "delete":
-                    if (this.SelectedSupplier == null)
-                    {
-                        MessageHelper.Information("NoSelectionErrorMsg");
-                        return;
-                    }
-                    string id = this.SelectedSupplier["SupplierId"].ToString();
-                    // Prices are loaded lazily, so the whole table is read before counting the
-                    // prices that still use this supplier.
-                    MasterRepository.LoadTable(MasterRepository._PartPricing);
-                    if (MasterRepository._PartPricing.GetBySupplierId(id) > 0)
-                    {
-                        MessageHelper.Error("CannotDelete", "Supplier");
-                        return;
-                    }
-                    if (MessageHelper.ValidateDelete("Supplier"))
-                        MasterRepository._Supplier.Delete(id);
-                    break;
-            }
-        }
-
-        private void Edit()
-        {
-            if (this.SelectedSupplier == null)
-            {
-                MessageHelper.Information("NoSelectionErrorMsg");
-                return;
-            }
-            ShowInput(this.SelectedSupplier["SupplierId"].ToString());
-        }
-
-        /// <summary>
         /// The input window edits the cached row in place, so edits it did not save are undone.
         /// </summary>
-        private void ShowInput(string id)
+        protected override void ShowInput(DataRowView row)
         {
-            if (new SupplierInputWindow(id).ShowDialog() != true)
+            if (new SupplierInputWindow(row?["SupplierId"].ToString()).ShowDialog() != true)
                 MasterRepository._Supplier.EntityDataTable.RejectChanges();
+        }
+
+        protected override bool CanDelete(DataRowView row)
+        {
+            // Prices are loaded lazily, so the whole table is read before counting the
+            // prices that still use this supplier.
+            MasterRepository.LoadTable(MasterRepository._PartPricing);
+            if (MasterRepository._PartPricing.GetBySupplierId(row["SupplierId"].ToString()) > 0)
+            {
+                MessageHelper.Error("CannotDelete", "Supplier");
+                return false;
+            }
+            return true;
+        }
+
+        protected override void Delete(DataRowView row)
+        {
+            MasterRepository._Supplier.Delete(row["SupplierId"].ToString());
         }
 
         #endregion Methods
@@ -95,13 +56,7 @@ namespace PartsBin.ViewModel
 
         public override string Version => "PartsBin " + ConfigMgr.Instance.Version + " - Suppliers";
 
-        public DataView SupplierView { get => _supplierView; set => SetProperty(ref _supplierView, value); }
-
-        public DataRowView SelectedSupplier { get => _selectedSupplier; set => SetProperty(ref _selectedSupplier, value); }
-
-        public RelayCommand SupplierToolbarClickCommand { get; set; }
-
-        public RelayCommand SupplierListDoubleClickCommand { get; set; }
+        protected override string DeleteObjectName => "Supplier";
 
         #endregion Properties
     }

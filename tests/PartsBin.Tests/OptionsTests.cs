@@ -48,8 +48,8 @@ namespace PartsBin.Tests
             Assert.Single(TestDatabase.Messages);
 
             var vm = new SupplierViewModel();
-            vm.SelectedSupplier = repo.GetByIdAsDataRowView(id);
-            vm.SupplierToolbarClickCommand.Execute("delete");
+            vm.SelectedItem = repo.GetByIdAsDataRowView(id);
+            vm.ToolbarClickCommand.Execute("delete");
             Assert.Equal("0", Scalar("select count(*) from Supplier where SupplierId=" + id));
         }
 
@@ -69,8 +69,8 @@ namespace PartsBin.Tests
             MasterRepository._PartPricing.Add(partId.ToString(), price);
 
             var vm = new SupplierViewModel();
-            vm.SelectedSupplier = repo.GetByIdAsDataRowView(id);
-            vm.SupplierToolbarClickCommand.Execute("delete");
+            vm.SelectedItem = repo.GetByIdAsDataRowView(id);
+            vm.ToolbarClickCommand.Execute("delete");
             Assert.Equal("1", Scalar("select count(*) from Supplier where SupplierId=" + id));
         }
 
@@ -103,8 +103,8 @@ namespace PartsBin.Tests
             MasterRepository._Part.Move(partId, locId, name);
 
             var vm = new StorageManagementViewModel();
-            vm.SelectedLocation = repo.GetByIdAsDataRowView(locId);
-            vm.LocationToolbarClickCommand.Execute("delete");
+            vm.SelectedItem = repo.GetByIdAsDataRowView(locId);
+            vm.ToolbarClickCommand.Execute("delete");
 
             Assert.Equal("0", Scalar("select count(*) from StorageLocation where StorageLocationId=" + locId));
             Assert.Equal(ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "id"),
