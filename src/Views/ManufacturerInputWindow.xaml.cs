@@ -18,9 +18,9 @@ namespace PartsBin.Views
 		public ManufacturerInputWindow()
 		{
 			InitializeComponent();
-			DataContext = this;
 
 			ManufacturerInputButtonClickCommand = new RelayCommand(p => ExecuteManufacturerInputButtonClickCommand(p), p => true);
+			DataContext = this;
 		}
 
 		/// <summary>
