@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using PartsBin.Configuration;
 using PartsBin.Managers;
 using PartsBin.Repository;
@@ -143,6 +144,26 @@ namespace PartsBin.Tests
             Assert.Equal("True", Scalar("select IsProcessed from OrderPart where OrderId=" + id));
             Assert.Equal(0, MasterRepository._OrderPartView.GetAllUnprocessedByOrderId(id).Count);
             Assert.Equal("1", Scalar("select count(*) from OrderHistory where Reason='InventoryAdd' and OrderId=" + id));
+        }
+
+        [Fact]
+        public void RefreshSetsThePartPricesAtTheSupplierToTheLineCosts()
+        {
+            string id = NewOrder();
+            string priced = NewPart(0);
+            string unpriced = NewPart(0);
+            string supplierId = OrderManager.CurrentOrder["SupplierId"].ToString();
+            MasterRepository.ExecuteNonQuery(new DataTable(), "INSERT INTO PartPricing (PartId, SupplierId, Cost) VALUES (" + priced + ", " + supplierId + ", 1)");
+            var items = new OrderItemsTabControlViewModel();
+            items.AddOrderPart(priced);
+            items.AddOrderPart(unpriced);
+            SetLine(priced, 2, 2.5m);
+            SetLine(unpriced, 1, 4m);
+
+            new OrderRefreshWindowViewModel(null).RefreshPrices();
+
+            Assert.Equal(2.5m, decimal.Parse(Scalar("select Cost from PartPricing where PartId=" + priced), CultureInfo.InvariantCulture));
+            Assert.Equal("0", Scalar("select count(*) from PartPricing where PartId=" + unpriced));
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace PartsBin.UserControls.ViewModel
 {
     /// <summary>
     /// The lines of OrderManager.CurrentOrder: add (any part or a low-stock one), edit, remove,
-    /// receive and refresh from an earlier order. The order totals follow through OrderManager.
+    /// receive and refresh the part prices from them. The order totals follow through OrderManager.
     /// </summary>
     public class OrderItemsTabControlViewModel : ViewModelBase
     {
