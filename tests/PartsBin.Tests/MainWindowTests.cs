@@ -1,3 +1,4 @@
+using PartsBin.Events;
 using PartsBin.Managers;
 using PartsBin.Repository;
 using PartsBin.ViewModel;
@@ -102,6 +103,17 @@ namespace PartsBin.Tests
             vm.PartView.Cast<DataRowView>().Single(r => r["PartId"].ToString() == tagged)["Comment"] = key;
             MasterRepository._Part.Update();
             Assert.Equal(key, MasterRepository._Part.GetAllAsView().Cast<DataRowView>().Single(r => r["PartId"].ToString() == tagged)["Comment"]);
+        }
+
+        [Fact]
+        public void APartSavedInItsEditorBecomesTheSelectedRow()
+        {
+            string id = AddPart(key, 1, 0, false);
+            var vm = new MainWindowViewModel();
+
+            App.g_eventAggregator.GetEvent<PartNewEvent>().Publish(new PartNewMessage(id, key));
+
+            Assert.Equal(id, vm.CurrentSelection["PartId"].ToString());
         }
 
         [Fact]
