@@ -102,7 +102,7 @@ namespace PartsBin.ViewModel
                 case "cancel":
                     if (result)
                     {
-                        if (MessageHelper.GetFeedback("SaveBeforeExit") == System.Windows.Forms.DialogResult.No)
+                        if (MessageHelper.GetFeedback("SaveBeforeExit") == System.Windows.Forms.DialogResult.Yes)
                         {
                             ParentWindow.DialogResult = true;
                             ComponentId = MasterRepository._Part.AddNew(ComponentName, Package, Description, CurrentCount, AlertCount, AlertChecked);
