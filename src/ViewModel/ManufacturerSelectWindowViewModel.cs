@@ -10,8 +10,8 @@ namespace PartsBin.ViewModel
 {
     /// <summary>
     /// View model for picking a manufacturer. The choice goes back through
-    /// ComponentManager.SelectedManufacturer, which a cancel clears, since the caller applies any
-    /// value it finds there.
+    /// ComponentManager.SelectedManufacturer, cleared when the window opens, since the caller applies
+    /// any value it finds there (also after closing with the title bar).
     /// </summary>
     public class ManufacturerSelectWindowViewModel : ViewModelBase
     {
@@ -28,6 +28,7 @@ namespace PartsBin.ViewModel
         public ManufacturerSelectWindowViewModel(ManufacturerSelectWindow win)
         {
             ParentWindow = win;
+            ComponentManager.SelectedManufacturer = null;
             ManufacturerView = MasterRepository._Manufacturer.GetAllAsView();
             ManufacturerSelectButtonClickCommand = new RelayCommand(p => this.ExecuteClickCommand(p), p => true);
         }
@@ -40,7 +41,6 @@ namespace PartsBin.ViewModel
         {
             if (param.ToString() == "cancel")
             {
-                ComponentManager.SelectedManufacturer = null;
                 ParentWindow.DialogResult = false;
                 ParentWindow.Close();
                 return;
