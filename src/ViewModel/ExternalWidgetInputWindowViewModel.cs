@@ -54,7 +54,11 @@ namespace PartsBin.ViewModel
                 case "browse":
                     OpenFileInfo info = FileHelper.OpenFileHelper("Application selection", "All files(*.*)|*.*");
                     if (info.filename != string.Empty)
+                    {
                         CurrentWidget["Command"] = info.filename;
+                        // A new, Detached row raises no change of its own, so the field is told here.
+                        RaisePropertyChanged(nameof(CurrentWidget));
+                    }
                     return;
 
                 default:
