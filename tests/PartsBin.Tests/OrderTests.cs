@@ -124,7 +124,7 @@ namespace PartsBin.Tests
 
             Assert.Single(TestDatabase.Messages);
             Assert.Equal("1", Scalar("select count(*) from OrderPart where OrderId=" + id));
-            Assert.Equal(1, items.OrderPartView.Count);
+            Assert.Single(items.OrderPartView);
         }
 
         [Fact]
@@ -142,7 +142,7 @@ namespace PartsBin.Tests
 
             Assert.Equal("5", Scalar("select CurrentStock from Part where PartId=" + partId));
             Assert.Equal("True", Scalar("select IsProcessed from OrderPart where OrderId=" + id));
-            Assert.Equal(0, MasterRepository._OrderPartView.GetAllUnprocessedByOrderId(id).Count);
+            Assert.Empty(MasterRepository._OrderPartView.GetAllUnprocessedByOrderId(id));
             Assert.Equal("1", Scalar("select count(*) from OrderHistory where Reason='InventoryAdd' and OrderId=" + id));
         }
 
