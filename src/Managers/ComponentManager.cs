@@ -98,7 +98,7 @@ namespace PartsBin.Managers
 
             // Other wise update normally
             // Update to the database
-            MasterRepository._Part.Update();
+            MasterRepository._Part.Update(CurrentPart.Row);
 
             // Save Tags based on a csv list of tags
             SaveTags(tags);

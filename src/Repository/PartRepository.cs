@@ -109,11 +109,8 @@ namespace PartsBin.Repository
             DataRow row = GetById(partId);
             if (row != null)
             {
-                row["StorageLocationId"] = destId;
-                row["Location"] = loc;
-                // AcceptChanges clears the edit so a later Update call does not pick this row up
-                // through GetChanges.
-                EntityDataTable.AcceptChanges();
+                // Only the move is accepted; edits typed in the part editor stay for Update.
+                AcceptValues(row, new[] { "StorageLocationId", "Location" }, new object[] { destId, loc });
             }
             else
             {
@@ -190,14 +187,14 @@ namespace PartsBin.Repository
         }
 
 
-        public void Update()
+        /// <summary>
+        /// Saves the edits of the given cached row, the part in the editor; nothing is written
+        /// when it was not edited.
+        /// </summary>
+        public void Update(DataRow row)
         {
-            // GetChanges returns null when nothing was edited, in which case nothing is written.
-            DataTable dt = EntityDataTable.GetChanges();
-            if (dt != null)
+            if (row.RowState == DataRowState.Modified)
             {
-                // Only the first changed row is saved; edits on any other row stay pending.
-                DataRow row = dt.Rows[0];   //Always only has one row (for now)
                 string sId = NormalizeText.Normalize(row["Name"].ToString());
                 string sPackage = NormalizeText.Normalize(row["Package"].ToString());
                 string sDesc = NormalizeText.Normalize(row["Description"].ToString());
@@ -224,7 +221,7 @@ namespace PartsBin.Repository
                                     "', AlertCount=" + row["AlertCount"] +
                                     ", AlertWhenLow=" + sAlertWhenLow + 
                                     ", IsChecked=0" +
-                                    " WHERE PartId=" + dt.Rows[0]["PartId"].ToString(); //Medium trust issue
+                                    " WHERE PartId=" + row["PartId"].ToString(); //Medium trust issue
                 MasterRepository.ExecuteNonQuery(EntityDataTable, strCmd);
                 row["Name"] = sId;
                 row["Package"] = sPackage;
@@ -242,8 +239,8 @@ namespace PartsBin.Repository
         }
 
         /// <summary>
-        /// Updates only the cached Location text of parts at that location; nothing is written to
-        /// the database.
+        /// Updates only the cached Location text of parts at that location, accepted as stored;
+        /// nothing is written to the database.
         /// </summary>
         public void UpdateStorageLocation(String id, String loc)
         {
@@ -251,6 +248,7 @@ namespace PartsBin.Repository
             foreach (DataRow r in rows)
             {
                 r["Location"] = loc;
+                r.AcceptChanges();
             }
         }
 
@@ -318,12 +316,14 @@ namespace PartsBin.Repository
         }
         /// <summary>
         /// Only the bare file name is stored in the database; the cached row gets the images folder
-        /// prefixed.
+        /// prefixed. The placeholder (the NoImageLocation setting) is stored as no file name and
+        /// cached as the setting's value, as the part editor shows a part without a picture.
         /// </summary>
         public void UpdateImageFile(string id, string filename)
         {
             DataRow dataRow = base.GetById(id);
-            filename = Path.GetFileName(filename);
+            string noImage = ConfigMgr.Instance.appProvider.GetKeyValue("NoImageLocation");
+            filename = filename == noImage ? string.Empty : Path.GetFileName(filename);
             if (dataRow != null)
             {
                 string strCmd = "UPDATE " + base.EntityDataTable.TableName +
@@ -337,9 +337,28 @@ namespace PartsBin.Repository
                     // A missing or empty setting falls back to the relative folder "images".
                     strFolder = "images";
                 }
-                dataRow["Filename"] = strFolder + "\\" + filename;
-                EntityDataTable.AcceptChanges();
+                // Only the picture is accepted; edits typed in the part editor stay for Update.
+                AcceptValues(dataRow, new[] { "Filename" },
+                        new object[] { filename == string.Empty ? noImage : strFolder + "\\" + filename });
             }
+        }
+        /// <summary>
+        /// Makes values already written to the database the stored values of the cached row,
+        /// while its other edits, not yet saved, stay pending.
+        /// </summary>
+        private static void AcceptValues(DataRow row, string[] columns, object[] values)
+        {
+            object[] edits = row.RowState == DataRowState.Modified ? row.ItemArray : null;
+            row.RejectChanges();
+            for (int i = 0; i < columns.Length; i++)
+            {
+                row[columns[i]] = values[i];
+                if (edits != null)
+                    edits[row.Table.Columns[columns[i]].Ordinal] = values[i];
+            }
+            row.AcceptChanges();
+            if (edits != null)
+                row.ItemArray = edits;
         }
         //Called in Update
         private void PostToPartHistory(DataRow row)

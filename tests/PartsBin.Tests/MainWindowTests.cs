@@ -100,8 +100,9 @@ namespace PartsBin.Tests
             // The location view leaves the part table's columns as they were: an edit still saves.
             PartFilterManager.ResetFilter();
             Assert.Equal(2, Mine(vm.PartView).Count);
-            vm.PartView.Cast<DataRowView>().Single(r => r["PartId"].ToString() == tagged)["Comment"] = key;
-            MasterRepository._Part.Update();
+            DataRowView edited = vm.PartView.Cast<DataRowView>().Single(r => r["PartId"].ToString() == tagged);
+            edited["Comment"] = key;
+            MasterRepository._Part.Update(edited.Row);
             Assert.Equal(key, MasterRepository._Part.GetAllAsView().Cast<DataRowView>().Single(r => r["PartId"].ToString() == tagged)["Comment"]);
         }
 

@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
+using PartsBin.Configuration;
 using PartsBin.Managers;
 using PartsBin.Model;
 using PartsBin.Repository;
@@ -72,6 +73,63 @@ namespace PartsBin.Tests
 
             Assert.Equal(loc, StoredPart(id)["StorageLocationId"].ToString());
             Assert.Contains(MasterRepository._PartHistory.GetAllPartHistoryForPartById(id).Cast<DataRowView>(), r => r["Reason"].ToString() == ReasonCode.Moved.ToString());
+        }
+
+        /// <summary>
+        /// Opens the part in the editor as its info tab does, and types a description.
+        /// </summary>
+        private static PartInfoTabControlViewModel TypeDescription(string id, string text)
+        {
+            ComponentManager.SetComponent(id);
+            var vm = new PartInfoTabControlViewModel();
+            vm.RowView["Description"] = text;
+            return vm;
+        }
+
+        [Fact]
+        public void Ok_SavesThePartInTheEditor_NotOneOpenedBefore()
+        {
+            string a = NewPart(), b = NewPart();
+            TypeDescription(a, "left");
+
+            TypeDescription(b, "saved").PartInfoTabToolbarClickCommand.Execute("ok");
+
+            Assert.Equal(DataRowState.Unchanged, ComponentManager.CurrentPart.Row.RowState);
+            Assert.Equal("saved", StoredPart(b)["Description"].ToString());
+            Assert.Equal("desc", StoredPart(a)["Description"].ToString());
+        }
+
+        [Fact]
+        public void Ok_SavesAnEditTypedBeforeAMove()
+        {
+            string id = NewPart();
+            string loc = MasterRepository._StorageLocation.Add("PE_loc_" + Guid.NewGuid().ToString("N"), "d");
+            var vm = TypeDescription(id, "typed");
+
+            ComponentManager.MovePart(MasterRepository._StorageLocation.GetById(loc));
+            vm.PartInfoTabToolbarClickCommand.Execute("ok");
+
+            Assert.Equal("typed", StoredPart(id)["Description"].ToString());
+            Assert.Equal(loc, StoredPart(id)["StorageLocationId"].ToString());
+        }
+
+        [Fact]
+        public void DeletedPicture_ShowsThePlaceholder()
+        {
+            string id = NewPart();
+            MasterRepository._Part.UpdateImageFile(id, "pic.png");
+            var vm = new PartInfoTabControlViewModel();
+            string placeholder = ConfigMgr.Instance.appProvider.GetKeyValue("NoImageLocation");
+
+            vm.ImageButtonClickCommand.Execute("delete");
+            Assert.Equal(placeholder, vm.RowView["Filename"].ToString());
+
+            vm = new PartInfoTabControlViewModel();
+            Assert.Equal(placeholder, vm.RowView["Filename"].ToString());
+            TestDatabase.Messages.Clear();
+            vm.ImageButtonClickCommand.Execute("delete");
+            Assert.Equal(new[] { "Default Image cannot be deleted." }, TestDatabase.Messages);
+            Assert.Equal("", StoredPart(id)["Filename"].ToString());
         }
 
         [Fact]

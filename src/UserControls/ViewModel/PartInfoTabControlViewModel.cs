@@ -99,13 +99,13 @@ namespace PartsBin.UserControls.ViewModel
             ManufacturerView = MasterRepository._Manufacturer.GetAllAsView();
 
             // A part without a picture gets the configured placeholder path, which ZoomImage and
-            // DeleteImage compare against.
+            // DeleteImage compare against; a part that already shows it keeps it.
+            string imgFile = ConfigMgr.Instance.appProvider.GetKeyValue("NoImageLocation");
             if (RowView.Row["Filename"] == null || RowView.Row["Filename"].ToString() == string.Empty)
             {
-                string imgFile = ConfigMgr.Instance.appProvider.GetKeyValue("NoImageLocation");
                 RowView.Row["Filename"] = imgFile;
             }
-            else
+            else if (RowView.Row["Filename"].ToString() != imgFile)
             {
                 // resolve path 
                 RowView.Row["Filename"] = FileHelper.ResolveImagePath(RowView.Row["Filename"].ToString());

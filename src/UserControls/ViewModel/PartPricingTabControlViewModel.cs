@@ -34,8 +34,8 @@ namespace PartsBin.UserControls.ViewModel
         #region toolbar command
         void ExecutePartPricingTabToolbarClickCommand(object param)
         {
-            // A new price is an unsaved row of the pricing table; the input window adds it on save
-            // or drops it on cancel.
+            // A new price is an unsaved row of the pricing table; the input window adds it on save,
+            // and EditPrice drops it when the window is closed any other way.
             if (param.ToString() == "new")
             {
                 EditPrice(MasterRepository._PartPricing.Create());
@@ -65,7 +65,8 @@ namespace PartsBin.UserControls.ViewModel
         {
             PartPricingInputWindow wnd = new PartPricingInputWindow();
             wnd.vm.Price = price;
-            wnd.ShowDialog();
+            if (wnd.ShowDialog() != true)
+                price.Row.RejectChanges();
         }
         #endregion
     }
