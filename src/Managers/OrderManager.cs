@@ -50,6 +50,8 @@ namespace PartsBin.Managers
                         CurrentSupplier = MasterRepository._Supplier.GetByIdAsDataRowView(CurrentOrder["SupplierId"].ToString());
                         // Loads the order table once, so Update and UpdateTotal find the order row.
                         MasterRepository._OrderRepository.GetByIdAsDataRowView(id);
+                        // Loads the order's lines, so removing a line or the order finds them.
+                        MasterRepository._OrderPartRepository.GetAllByOrderId(id);
                     }
                 }
                 catch (Exception e)

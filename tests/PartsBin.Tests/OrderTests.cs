@@ -61,6 +61,20 @@ namespace PartsBin.Tests
             return line;
         }
 
+        /// <summary>
+        /// A new order with one line, then a second order whose totals were worked out last.
+        /// </summary>
+        private static string OrderLeftForAnother()
+        {
+            string id = NewOrder();
+            new OrderItemsTabControlViewModel().AddOrderPart(NewPart(0));
+            NewOrder();
+            string partId = NewPart(0);
+            new OrderItemsTabControlViewModel().AddOrderPart(partId);
+            SetLine(partId, 1, 1m);
+            return id;
+        }
+
         private static decimal OrderTotal(string orderId)
         {
             decimal total = decimal.Parse(Scalar("select OrderTotal from PartOrder where OrderId=" + orderId));
@@ -179,6 +193,30 @@ namespace PartsBin.Tests
             Assert.Equal("0", Scalar("select count(*) from PartOrder where OrderId=" + id));
             Assert.Equal("0", Scalar("select count(*) from OrderPart where OrderId=" + id));
             Assert.Null(MasterRepository._OrderView.GetByOrderId(id));
+        }
+
+        [Fact]
+        public void RemovingALineOfAnOrderOpenedAfreshReachesTheDatabase()
+        {
+            string id = OrderLeftForAnother();
+            OrderManager.SetOrder(id);
+            var items = new OrderItemsTabControlViewModel();
+
+            OrderManager.DeleteOrderPart(items.OrderPartView[0]["OrderPartId"].ToString(), true);
+
+            Assert.Equal("0", Scalar("select count(*) from OrderPart where OrderId=" + id));
+        }
+
+        [Fact]
+        public void DeletingAnOrderAfterWorkingOnAnotherRemovesItsLines()
+        {
+            string id = OrderLeftForAnother();
+            var vm = new OrderManagementWindowViewModel(null);
+            vm.SelectedOrder = MasterRepository._OrderView.GetByIdAsDataRowView(id);
+
+            vm.OrderToolbarClickCommand.Execute("delete");
+
+            Assert.Equal("0", Scalar("select count(*) from OrderPart where OrderId=" + id));
         }
     }
 }
