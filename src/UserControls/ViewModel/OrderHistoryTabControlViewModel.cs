@@ -62,6 +62,9 @@ namespace PartsBin.UserControls.ViewModel
                         if (history.Row["IsSelected"].ToString().ToUpper() == "TRUE")
                             MasterRepository._OrderHistory.Delete(history.Row["OrderHistoryId"].ToString());
                     }
+                    // The delete finds the row through this same shared view, which clears its
+                    // filter, so the order's filter is set again.
+                    this.OrderHistoryView = MasterRepository._OrderHistory.GetAllOrderHistoryForOrderById(OrderManager.CurrentOrderId.ToString());
                 }
                 else
                     MessageHelper.Information("NoSelectionErrorMsg");
