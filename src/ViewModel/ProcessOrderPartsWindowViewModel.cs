@@ -35,13 +35,19 @@ namespace PartsBin.ViewModel
                 OrderManager.ProcessOrderParts(OrderPartView);
                 ParentWindow.ProcessCompleted = true;
             }
+            ParentWindow.Close();
+        }
 
-            // ProcessOrderParts takes every checked line of the table, so no check is left behind.
+        /// <summary>
+        /// Run as the window closes, however it is closed: ProcessOrderParts takes every checked
+        /// line of the table, so no check is left behind.
+        /// </summary>
+        public void ClearChecks()
+        {
             foreach (DataRowView line in OrderPartView)
             {
                 line["IsChecked"] = false;
             }
-            ParentWindow.Close();
         }
     }
 }

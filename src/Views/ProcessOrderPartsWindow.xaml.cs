@@ -1,5 +1,6 @@
 using PartsBin.Model;
 using PartsBin.ViewModel;
+using System.ComponentModel;
 using System.Windows;
 using log4net;
 
@@ -26,6 +27,12 @@ namespace PartsBin.Views
             InitializeComponent();
             viewModel = new ProcessOrderPartsWindowViewModel(this);
             this.DataContext = viewModel;
+        }
+
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            viewModel.ClearChecks();
+            base.OnClosing(e);
         }
     }
 }

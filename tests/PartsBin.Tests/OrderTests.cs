@@ -218,5 +218,25 @@ namespace PartsBin.Tests
 
             Assert.Equal("0", Scalar("select count(*) from OrderPart where OrderId=" + id));
         }
+
+        [Fact]
+        public void TicksOfAClosedReceiveWindowAreNotReceivedWithAnotherOrder()
+        {
+            NewOrder();
+            string ticked = NewPart(0);
+            new OrderItemsTabControlViewModel().AddOrderPart(ticked);
+            var receive = new ProcessOrderPartsWindowViewModel(null);
+            receive.OrderPartView[0]["IsChecked"] = true;
+            // As the window does when closed with its title bar.
+            receive.ClearChecks();
+
+            string id = NewOrder();
+            new OrderItemsTabControlViewModel().AddOrderPart(NewPart(0));
+            DataView unprocessed = MasterRepository._OrderPartView.GetAllUnprocessedByOrderId(id);
+            unprocessed[0]["IsChecked"] = true;
+            OrderManager.ProcessOrderParts(unprocessed);
+
+            Assert.Equal("0", Scalar("select CurrentStock from Part where PartId=" + ticked));
+        }
     }
 }
