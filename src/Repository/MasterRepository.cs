@@ -117,10 +117,10 @@ namespace PartsBin.Repository
 
       foreach (var table in TableList)
       {
-        // Lazy tables get only the narrower lazy query here; LoadTable fills them with the full
-        // query later.
+        // Lazy tables get only the narrower lazy query here, unless LoadTable already filled them
+        // with the full query, which they then get again.
         table.EntityDataTable.Clear();
-        if (!table.LazyLoad)
+        if (!table.LazyLoad || table.IsTableLoaded)
         {
           ExecuteQuery(table.EntityDataTable, table.GetQueryString());
         }

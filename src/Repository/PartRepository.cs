@@ -382,7 +382,7 @@ namespace PartsBin.Repository
         }
         /// <summary>
         /// Called after a location is deleted; moves its parts to the configured default location
-        /// in the database only.
+        /// in the database and in the cached rows.
         /// </summary>
         public void SetOrphanedPartsToDefault(String id)
         {
@@ -393,6 +393,12 @@ namespace PartsBin.Repository
                                 " SET StorageLocationId=" + extId +
                                 " WHERE StorageLocationId=" + id;
             MasterRepository.ExecuteScalar(EntityDataTable, cmd);
+            foreach (DataRow r in EntityDataTable.Select("StorageLocationId=" + id))
+            {
+                r["StorageLocationId"] = extId;
+                r["Location"] = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "name");
+                r.AcceptChanges();
+            }
         }
         public void Delete(String id)
         {

@@ -31,7 +31,11 @@ namespace PartsBin.ViewModel
             get { return _partView; }
             set
             {
+                // The count follows the changes of the view shown, whichever it is.
+                if (_partView != null)
+                    _partView.ListChanged -= PartViewListChanged;
                 SetProperty(ref _partView, value);
+                _partView.ListChanged += PartViewListChanged;
                 UpdateStatus();
             }
         }
@@ -114,13 +118,18 @@ namespace PartsBin.ViewModel
             // The view itself reports every change of the rows shown: a filter from any of the
             // filter controls, a tag or location choice, a reset, an added or deleted part; the
             // filter and part events are followed as well.
-            PartView.ListChanged += PartViewListChanged;
             App.g_eventAggregator.GetEvent<UpdateControlEvent>().Subscribe(UpdateControlMessageRecvd);
             App.g_eventAggregator.GetEvent<PartNewEvent>().Subscribe(PartNewMessageRecvd);
         }
 
+        /// <summary>
+        /// A filter or reset clears the flyout's choice, so choosing the same tag or location
+        /// again filters the list again.
+        /// </summary>
         private void UpdateControlMessageRecvd(UpdateControlMessage msg)
         {
+            SelectedTag = null;
+            SelectedLocation = null;
             UpdateStatus();
         }
 

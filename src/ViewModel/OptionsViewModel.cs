@@ -98,7 +98,12 @@ namespace PartsBin.ViewModel
             ConfigMgr.Instance.configMgr.SaveConfigChanges();
 
             if (reload)
+            {
                 MasterRepository.ReloadDatabase();
+                // The reload replaced the rows of the lists, so the selections are read again.
+                DefaultLocation = MasterRepository._StorageLocation.GetByIdAsDataRowView(settings.GetSingleValue("DefaultLocation", "id"));
+                DefaultOrderStatus = MasterRepository._OrderStatusRepository.GetByIdAsDataRowView(settings.GetSingleValue("DefaultOrderStatus", "id"));
+            }
             MessageHelper.Information("SuccessMsg");
         }
 

@@ -1,3 +1,4 @@
+using PartsBin.Configuration;
 using PartsBin.Events;
 using PartsBin.Managers;
 using PartsBin.Repository;
@@ -86,12 +87,17 @@ namespace PartsBin.Tests
             MasterRepository._Part.Move(tagged, locationId, key);
             var vm = new MainWindowViewModel();
 
-            vm.SelectedTag = vm.TagView.Cast<DataRowView>().Single(r => r["Content"].ToString() == key);
+            DataRowView tag = vm.TagView.Cast<DataRowView>().Single(r => r["Content"].ToString() == key);
+            vm.SelectedTag = tag;
             Assert.Equal(new[] { key + "t" }, Mine(vm.PartView));
             Assert.Equal("Parts: 1", vm.StatusCount);
 
             PartFilterManager.ResetFilter();
             Assert.Equal(2, Mine(vm.PartView).Count);
+            // After a reset, choosing the same tag filters again.
+            vm.SelectedTag = tag;
+            Assert.Equal(new[] { key + "t" }, Mine(vm.PartView));
+            PartFilterManager.ResetFilter();
 
             vm.SelectedLocation = vm.LocationView.Cast<DataRowView>().Single(r => r["Location"].ToString() == key);
             Assert.Equal(new[] { key + "t" }, Mine(vm.PartView));
@@ -104,6 +110,22 @@ namespace PartsBin.Tests
             edited["Comment"] = key;
             MasterRepository._Part.Update(edited.Row);
             Assert.Equal(key, MasterRepository._Part.GetAllAsView().Cast<DataRowView>().Single(r => r["PartId"].ToString() == tagged)["Comment"]);
+        }
+
+        [Fact]
+        public void TheCountFollowsTheRowsShownAfterTheViewIsReplaced()
+        {
+            AddPart(key, 1, 0, false);
+            var vm = new MainWindowViewModel();
+            // A window's pool left behind, as the part editor leaves one, makes the location's
+            // view a new one.
+            App.CreateNewPool();
+            string location = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "name");
+            vm.SelectedLocation = vm.LocationView.Cast<DataRowView>().Single(r => r["Location"].ToString() == location);
+
+            // As the quick filter does.
+            vm.PartView.RowFilter = "Name = '" + key + "'";
+            Assert.Equal("Parts: 1", vm.StatusCount);
         }
 
         [Fact]

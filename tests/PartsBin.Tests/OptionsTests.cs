@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using PartsBin.Configuration;
 using PartsBin.Repository;
@@ -109,6 +111,28 @@ namespace PartsBin.Tests
             Assert.Equal("0", Scalar("select count(*) from StorageLocation where StorageLocationId=" + locId));
             Assert.Equal(ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "id"),
                          Scalar("select StorageLocationId from Part where PartId=" + partId));
+            DataRow cached = MasterRepository._Part.EntityDataTable.Select("PartId=" + partId)[0];
+            Assert.Equal(ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "name"), cached["Location"].ToString());
+            Assert.Equal(DataRowState.Unchanged, cached.RowState);
+        }
+
+        [Fact]
+        public void SwitchingToAnotherDatabaseAndBackListsEachFilesLocationsAndSavesAgain()
+        {
+            string first = ConfigMgr.Instance.settingProvider.GetSingleValue("DatabaseLocation", "value");
+            string second = Path.Combine(Path.GetDirectoryName(first), Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "PartsBin.db"), second);
+            string shelf = MasterRepository._StorageLocation.Add(Unique("Shelf"), "");
+            var vm = new OptionsViewModel();
+
+            vm.DatabaseLocation = second;
+            vm.OptionsButtonClickCommand.Execute("save");
+            Assert.Equal(Scalar("select count(*) from StorageLocation"), vm.LocationView.Count.ToString());
+
+            vm.DatabaseLocation = first;
+            vm.OptionsButtonClickCommand.Execute("save");
+            Assert.Equal(Scalar("select count(*) from StorageLocation"), vm.LocationView.Count.ToString());
+            Assert.Contains(vm.LocationView.Cast<DataRowView>(), r => r["StorageLocationId"].ToString() == shelf);
         }
 
         [Fact]
