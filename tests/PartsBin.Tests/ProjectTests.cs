@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using PartsBin.Managers;
 using PartsBin.Repository;
 using PartsBin.UserControls.ViewModel;
@@ -167,6 +168,30 @@ namespace PartsBin.Tests
             Assert.Equal("7", Stock(partB));
             Assert.Equal("Completed", Scalar("select s.Name from Project p join ProjectStatus s on p.ProjectStatusId=s.ProjectStatusId where p.ProjectId=" + projectId));
             Assert.Equal("2", Scalar("select count(*) from ProjectHistory where Reason='InventoryReduce' and ProjectId=" + projectId));
+        }
+
+        /// <summary>
+        /// The info tab with its process-parts window answered Cancel.
+        /// </summary>
+        private class DecliningInfoTab : ProjectInfoTabControlViewModel
+        {
+            protected override bool? ShowProcessProjectParts() { return false; }
+        }
+
+        [Fact]
+        public void DeclinedCompletionKeepsTheLastStoredStatus()
+        {
+            string projectId = OpenNewProject();
+            var tab = new DecliningInfoTab();
+            Func<string, DataRowView> status = name => tab.StatusView.Cast<DataRowView>().First(s => s["Name"].ToString() == name);
+
+            tab.ComboListSelectionChangedCommand.Execute(status("Pending"));
+            tab.ComboListSelectionChangedCommand.Execute(status("Completed"));
+            // The control hands the reverted selection back to the command.
+            tab.ComboListSelectionChangedCommand.Execute(tab.SelectedStatus);
+
+            Assert.Equal("Pending", tab.SelectedStatus["Name"].ToString());
+            Assert.Equal("Pending", Scalar("select s.Name from Project p join ProjectStatus s on p.ProjectStatusId=s.ProjectStatusId where p.ProjectId=" + projectId));
         }
     }
 }

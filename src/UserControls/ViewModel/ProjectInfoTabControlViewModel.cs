@@ -80,8 +80,7 @@ namespace PartsBin.UserControls.ViewModel
             // Looked up from the project's ProjectStatusId, so it depends on CurrentProject
             // loading first; a missing project row fails here.
             this.SelectedStatus = MasterRepository._ProjectStatusRepository.GetByIdAsDataRowView(this.CurrentProject["ProjectStatusId"].ToString());
-            // Keeps the status the project had on load so a declined completion can snap the combo
-            // back to it.
+            // Keeps the last stored status so a declined completion can snap the combo back to it.
             this._originalStatus = this.SelectedStatus;
 
             ProjectInfoTabToolbarClickCommand = new RelayCommand(p => ExecuteProjectInfoTabToolbarClickCommand(p), p => { return true; });
@@ -129,8 +128,7 @@ namespace PartsBin.UserControls.ViewModel
             if (dr != null) {
                 var statusName = dr["Name"].ToString();
                 if (statusName == "Completed") {
-                    ProcessProjectPartsWindow ppBomItemsWindow = new ProcessProjectPartsWindow();
-                    bool? dlgResult = ppBomItemsWindow.ShowDialog();
+                    bool? dlgResult = ShowProcessProjectParts();
                     if (dlgResult == true) {
                         // Parts are processed only after the user confirms; the status row itself
                         // is not updated on this path, only the parts list and the change event.
@@ -138,8 +136,8 @@ namespace PartsBin.UserControls.ViewModel
                         // ... trigger a projectchanged event
                         App.g_eventAggregator.GetEvent<ProjectUpdateEvent>().Publish(new ProjectUpdateMessage());
                     } else {
-                        // Declining the completion dialog reverts the displayed selection without
-                        // writing anything, so the stored status stays as it was.
+                        // Declining the completion dialog reverts the displayed selection to the last
+                        // stored status; the control hands that back here, which stores it unchanged.
                         this.SelectedStatus = this._originalStatus;
                     }
                 } else {
@@ -150,8 +148,18 @@ namespace PartsBin.UserControls.ViewModel
                     // must be unique for the right id to be stored.
                     var newStatus = MasterRepository._ProjectStatusRepository.GetStatusByName(selectedItem["Name"].ToString());
                     MasterRepository._ProjectRepository.UpdateStatus(this.CurrentProject.Row["ProjectId"].ToString(), newStatus.Row["ProjectStatusId"].ToString());
+                    this._originalStatus = selectedItem;
                 }
             }
+        }
+
+        /// <summary>
+        /// Shows the unprocessed parts for checking; a test answers in place of the window.
+        /// </summary>
+        protected virtual bool? ShowProcessProjectParts()
+        {
+            ProcessProjectPartsWindow ppBomItemsWindow = new ProcessProjectPartsWindow();
+            return ppBomItemsWindow.ShowDialog();
         }
 
         /// <summary>
