@@ -29,16 +29,16 @@ namespace PartsBin.Managers
 
         /// <summary>
         /// Adds one BOM row to the database and mirrors it into the in-memory ProjectBomView,
-        /// reusing the id the repository returns so both stay keyed alike.
+        /// reusing the id the repository returns so both stay keyed alike. Returns true once saved.
         /// </summary>
-        public static void SaveProjectBomItem( DataRowView part, DataRowView view)
+        public static bool SaveProjectBomItem( DataRowView part, DataRowView view)
         {
             // With no project selected the call breaks into an attached debugger and otherwise
             // does nothing.
             if (CurrentProjectId == null)
             {
                 Debugger.Break();
-                return;
+                return false;
             }
 
             if (part != null)
@@ -69,6 +69,7 @@ namespace PartsBin.Managers
                             view.Row["Comment"].ToString(),
                             drproject["Title"].ToString(),
                             drprojectstatus["Name"].ToString());
+                        return true;
                     }
                     else
                     {
@@ -87,17 +88,18 @@ namespace PartsBin.Managers
                 MessageHelper.LogError(MessageHelper.LogLevel.Error, "Part Null Reference", "SaveProjectBomItem");
                 MessageHelper.Error("NullReference", "Part");
             }
+            return false;
         }
         /// <summary>
         /// Needs both CurrentBomId and CurrentProjectId; the database row is updated first and then
-        /// the view, so a failure between them leaves the two out of step.
+        /// the view, so a failure between them leaves the two out of step. Returns true once saved.
         /// </summary>
-        public static void UpdateProjectBomItem(DataRowView part, DataRowView view)
+        public static bool UpdateProjectBomItem(DataRowView part, DataRowView view)
         {
             if (CurrentBomId == null || CurrentProjectId == null)
             {
                 Debugger.Break();
-                return;
+                return false;
             }
 
             if (part != null)
@@ -132,6 +134,7 @@ namespace PartsBin.Managers
                         decimal.Parse(view.Row["Cost"].ToString()), part["Name"].ToString(),                      
                         view.Row["Comment"].ToString(),
                         drprojectstatus["Name"].ToString());
+                    return true;
                 }
                 catch (Exception ex)
                 {
@@ -144,7 +147,7 @@ namespace PartsBin.Managers
                 MessageHelper.LogError(MessageHelper.LogLevel.Error, "null reference Part", "UpdateProjectBomItem");
                 MessageHelper.Error("NullReference", "Part");
             }
-
+            return false;
         }
         /// <summary>
         /// Deletes by the same id from the table and from the view, keeping both sets in step.

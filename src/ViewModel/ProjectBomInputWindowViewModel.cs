@@ -72,10 +72,14 @@ namespace PartsBin.ViewModel
                     break;
 
                 case "save":
+                    bool saved;
                     if (ProjectManager.CurrentBomId == null)
-                        ProjectManager.SaveProjectBomItem(CurrentPart, CurrentBom);
+                        saved = ProjectManager.SaveProjectBomItem(CurrentPart, CurrentBom);
                     else
-                        ProjectManager.UpdateProjectBomItem(CurrentPart, CurrentBom);
+                        saved = ProjectManager.UpdateProjectBomItem(CurrentPart, CurrentBom);
+                    // A refused line keeps the window open with what was typed.
+                    if (!saved)
+                        break;
                     ParentWindow.DialogResult = true;
                     ParentWindow.Close();
                     break;
