@@ -393,10 +393,11 @@ namespace PartsBin.Repository
                                 " SET StorageLocationId=" + extId +
                                 " WHERE StorageLocationId=" + id;
             MasterRepository.ExecuteScalar(EntityDataTable, cmd);
+            String extName = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "name");
             foreach (DataRow r in EntityDataTable.Select("StorageLocationId=" + id))
             {
                 r["StorageLocationId"] = extId;
-                r["Location"] = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "name");
+                r["Location"] = extName;
                 r.AcceptChanges();
             }
         }
