@@ -65,8 +65,8 @@ namespace PartsBin.ViewModel
                     break;
 
                 default:
-                    // Cancel drops a new row and restores an edited one.
-                    Price.Row.RejectChanges();
+                    // Cancel closes unsaved; the prices tab then drops a new row and restores an
+                    // edited one, as for any close that is not a save.
                     ParentWindow.DialogResult = false;
                     ParentWindow.Close();
                     break;
