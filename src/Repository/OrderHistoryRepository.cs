@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SQLite;
 using PartsBin.Helpers;
 using PartsBin.Model;
 
@@ -23,9 +24,12 @@ namespace PartsBin.Repository
 
         public void Add(string pid, ReasonCode reason, string comment)
         {
-            comment = Helpers.NormalizeText.Normalize(comment);
-            string query = "INSERT INTO " + EntityDataTable.TableName + " (OrderId, Reason, Comment) VALUES (" + pid + ", '" + reason.ToString() + "', '" + comment + "')";
-            long newid = MasterRepository.ExecuteNonQuery(EntityDataTable, query);
+            comment = (comment ?? string.Empty).Trim();
+            string query = "INSERT INTO " + EntityDataTable.TableName + " (OrderId, Reason, Comment) VALUES (@OrderId, @Reason, @Comment)";
+            long newid = MasterRepository.ExecuteNonQuery(EntityDataTable, query,
+                new SQLiteParameter("@OrderId", pid),
+                new SQLiteParameter("@Reason", reason.ToString()),
+                new SQLiteParameter("@Comment", comment));
 
             DataRow row = this.EntityDataTable.NewRow();
             row["OrderHistoryId"] = newid;
@@ -43,8 +47,8 @@ namespace PartsBin.Repository
             DataRow row = GetById(id);
             if (row != null)
             {
-                string query = "DELETE FROM OrderHistory WHERE OrderHistoryId=" + id;
-                MasterRepository.ExecuteScalar(EntityDataTable, query);
+                string query = "DELETE FROM OrderHistory WHERE OrderHistoryId=@Id";
+                MasterRepository.ExecuteScalar(EntityDataTable, query, new SQLiteParameter("@Id", id));
 
                 this.EntityDataTable.Rows.Remove(row);
                 EntityDataTable.AcceptChanges();

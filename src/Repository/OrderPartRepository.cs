@@ -1,6 +1,7 @@
 using PartsBin.Helpers;
 using System;
 using System.Data;
+using System.Data.SQLite;
 using System.Reflection;
 
 namespace PartsBin.Repository
@@ -17,8 +18,10 @@ namespace PartsBin.Repository
         public DataRowView GetByOrderIdAndPartId(string pid, string oid)
         {
             DataView v = GetView();
-            string query = "select * from " + this.EntityDataTable.TableName + " where PartId = " + pid + " AND OrderId = " + oid;
-            MasterRepository.ExecuteQuery(this.EntityDataTable, query);
+            string query = "select * from " + this.EntityDataTable.TableName + " where PartId = @PartId AND OrderId = @OrderId";
+            MasterRepository.ExecuteQuery(this.EntityDataTable, query,
+                new SQLiteParameter("@PartId", pid),
+                new SQLiteParameter("@OrderId", oid));
             if(v.Count > 0)
                 return v[0];
 
@@ -29,8 +32,8 @@ namespace PartsBin.Repository
             DataView v = GetView();
             try
             {
-                string query = "SELECT * from " + this.EntityDataTable.TableName + " where OrderId=" + id;
-                MasterRepository.ExecuteQuery(this.EntityDataTable, query);
+                string query = "SELECT * from " + this.EntityDataTable.TableName + " where OrderId=@OrderId";
+                MasterRepository.ExecuteQuery(this.EntityDataTable, query, new SQLiteParameter("@OrderId", id));
                 
             }
             catch (Exception ex)
@@ -48,10 +51,11 @@ namespace PartsBin.Repository
             try 
             {
                 string query = "INSERT INTO " + EntityDataTable.TableName +
-                    " (OrderID, PartId, Cost, Count, Total, IsProcessed, IsChecked) VALUES (" +
-                    orderId + ", " + partId + ", " + 0 + ", " + 1 + ", " + 0 + ", " + 0 + ", " + 0 + ")";
+                    " (OrderID, PartId, Cost, Count, Total, IsProcessed, IsChecked) VALUES (@OrderId, @PartId, 0, 1, 0, 0, 0)";
 
-                newid = MasterRepository.ExecuteNonQuery(EntityDataTable, query);
+                newid = MasterRepository.ExecuteNonQuery(EntityDataTable, query,
+                    new SQLiteParameter("@OrderId", orderId),
+                    new SQLiteParameter("@PartId", partId));
                         
                 DataRow row = CreateNewRow();
                 row["OrderPartId"] = newid;
@@ -80,13 +84,16 @@ namespace PartsBin.Repository
             {
                 dr.AcceptChanges();
                 string query = "UPDATE " + EntityDataTable.TableName +
-                    " SET Cost=" + dr["Cost"] +
-                    ", Count=" + dr["Count"] +
-                    ", Total=" + dr["Total"] +
-                    ", IsProcessed=" + dr["IsProcessed"] +
-                    " WHERE OrderPartId=" + dr["OrderPartId"].ToString();
+                    " SET Cost=@Cost, Count=@Count, Total=@Total, IsProcessed=@IsProcessed, IsChecked=@IsChecked" +
+                    " WHERE OrderPartId=@Id";
 
-                MasterRepository.ExecuteNonQuery(EntityDataTable, query);
+                MasterRepository.ExecuteNonQuery(EntityDataTable, query,
+                    new SQLiteParameter("@Cost", dr["Cost"]),
+                    new SQLiteParameter("@Count", dr["Count"]),
+                    new SQLiteParameter("@Total", dr["Total"]),
+                    new SQLiteParameter("@IsProcessed", dr["IsProcessed"]),
+                    new SQLiteParameter("@IsChecked", dr["IsChecked"]),
+                    new SQLiteParameter("@Id", dr["OrderPartId"]));
 
                 var row = GetById(dr["OrderPartId"].ToString());
                 if (row != null)
@@ -110,8 +117,8 @@ namespace PartsBin.Repository
             {
                 try
                 {
-                    string query = "delete from " + EntityDataTable.TableName + " where OrderPartId = " + id;
-                    MasterRepository.ExecuteNonQuery(EntityDataTable, query);
+                    string query = "delete from " + EntityDataTable.TableName + " where OrderPartId = @Id";
+                    MasterRepository.ExecuteNonQuery(EntityDataTable, query, new SQLiteParameter("@Id", id));
                     row.Delete();
                     EntityDataTable.AcceptChanges();
                 }

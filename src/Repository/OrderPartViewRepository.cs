@@ -53,6 +53,7 @@ namespace PartsBin.Repository
             {
                 MessageHelper.LogError(MessageHelper.LogLevel.Error, ex.Message);
                 MessageHelper.Error("ErrorMsg", new string[] { ex.Message });
+                return null;
             }
             if (v.Count > 0)
                 return v[0];
@@ -73,6 +74,7 @@ namespace PartsBin.Repository
             {
                 MessageHelper.LogError(MessageHelper.LogLevel.Error, ex.Message);
                 MessageHelper.Error("ErrorMsg", new string[] { ex.Message });
+                return null;
             }
 
             if(v.Count > 0)

@@ -6,6 +6,7 @@ namespace PartsBin.Repository
 	using PartsBin.Model;
 	using System;
 	using System.Data;
+	using System.Data.SQLite;
 	using System.Reflection;
 
 	/// <summary>
@@ -66,19 +67,18 @@ namespace PartsBin.Repository
 			try
 			{
 				string supid = sup["SupplierId"].ToString();
-				string orderName = NormalizeText.Normalize(name);
+				string orderName = (name ?? string.Empty).Trim();
 				string orderStatusId = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultOrderStatus", "id");
 				string qs = "INSERT INTO " + EntityDataTable.TableName + " " +
 								"(OrderName, SupplierId, OrderStatusId, DateOrdered, DateShipped, DateCompleted) " +
 								"VALUES " +
-								"('" + orderName + "', " +
-								"" + supid + ", " +
-								"" + orderStatusId + ", " +
-								"'" + System.DateTime.Now.ToString("yyyy-MM-dd") + "', " +
-								"'" + System.DateTime.Now.ToString("yyyy-MM-dd") + "', " +
-								"'" + System.DateTime.Now.ToString("yyyy-MM-dd") + "')";
+								"(@OrderName, @SupplierId, @OrderStatusId, @Date, @Date, @Date)";
 
-				newId = MasterRepository.ExecuteNonQuery(EntityDataTable, qs);
+				newId = MasterRepository.ExecuteNonQuery(EntityDataTable, qs,
+					new SQLiteParameter("@OrderName", orderName),
+					new SQLiteParameter("@SupplierId", supid),
+					new SQLiteParameter("@OrderStatusId", orderStatusId),
+					new SQLiteParameter("@Date", System.DateTime.Now.ToString("yyyy-MM-dd")));
 				DataRow newRow = this.CreateNewRow();
 				newRow["OrderId"] = newId;
 				newRow["SupplierId"] = supid;
@@ -115,12 +115,15 @@ namespace PartsBin.Repository
 			if (dr != null)
 			{
 				string qs = "UPDATE " + EntityDataTable.TableName +
-							" SET PartTotal = " + tot +
-							", PartTotal = " + tot +
-							", OrderTotal = " + ot +
-							" where OrderId = " + id;
+							" SET PartTotal = @PartTotal" +
+							", PartTotal = @PartTotal" +
+							", OrderTotal = @OrderTotal" +
+							" where OrderId = @Id";
 
-				MasterRepository.ExecuteNonQuery(EntityDataTable, qs);
+				MasterRepository.ExecuteNonQuery(EntityDataTable, qs,
+					new SQLiteParameter("@PartTotal", tot),
+					new SQLiteParameter("@OrderTotal", ot),
+					new SQLiteParameter("@Id", id));
 				dr["PartTotal"] = tot;
 				dr["OrderTotal"] = ot;
 				this.EntityDataTable.AcceptChanges();
@@ -136,39 +139,55 @@ namespace PartsBin.Repository
 			DataRow dr = MasterRepository._OrderRepository.GetById(drv["OrderId"].ToString());
 			if (dr != null)
 			{
-				string orderName = NormalizeText.Normalize(drv["OrderName"].ToString());
-				string oNumber = NormalizeText.Normalize(drv["OrderNumber"].ToString());
-				string purchaseOrder = NormalizeText.Normalize(drv["PurchaseOrder"].ToString());
-				string invoice = NormalizeText.Normalize(drv["InvoiceNumber"].ToString());
-				string comment = NormalizeText.Normalize(drv["Comment"].ToString());
-				string carrier = NormalizeText.Normalize(drv["Carrier"].ToString());
-				string tracking = NormalizeText.Normalize(drv["TrackingNumber"].ToString());
+				string orderName = drv["OrderName"].ToString().Trim();
+				string oNumber = drv["OrderNumber"].ToString().Trim();
+				string purchaseOrder = drv["PurchaseOrder"].ToString().Trim();
+				string invoice = drv["InvoiceNumber"].ToString().Trim();
+				string comment = drv["Comment"].ToString().Trim();
+				string carrier = drv["Carrier"].ToString().Trim();
+				string tracking = drv["TrackingNumber"].ToString().Trim();
 
 				string qs = "UPDATE " + EntityDataTable.TableName + " " +
-								"SET OrderStatusId=" + drv["OrderStatusId"] +
-							", SupplierId=" + drv["SupplierId"] +
-							", OrderName='" + orderName + "'" +
-							", OrderNumber='" + oNumber + "'" +
-							", PurchaseOrder='" + purchaseOrder + "'" +
-							", InvoiceNumber='" + invoice + "'" +
-							", Carrier='" + carrier + "'" +
-							", TrackingNumber='" + tracking + "'" +
-							", PartTotal=" + drv["PartTotal"] +
-							", ShippingAndHandling=" + drv["ShippingAndHandling"] +
-							", Taxes=" + drv["Taxes"] +
-							", OrderTotal=" + drv["OrderTotal"] +
-							", Comment='" + comment + "'" +
-							", DateOrdered='" +
-							DateTimeHelper.DateTimeFormat(drv["DateOrdered"].ToString()) + "'" +
-							", DateShipped='" +
-							DateTimeHelper.DateTimeFormat(drv["DateShipped"].ToString()) + "'" +
-							", DateCompleted='" +
-							DateTimeHelper.DateTimeFormat(drv["DateCompleted"].ToString()) + "'" +
-							", IsProcessed=" + drv["IsProcessed"] +
-							", UseTaxRate=" + drv["UseTaxRate"] +
-							" WHERE OrderId=" + drv["OrderId"].ToString();
+								"SET OrderStatusId=@OrderStatusId" +
+							", SupplierId=@SupplierId" +
+							", OrderName=@OrderName" +
+							", OrderNumber=@OrderNumber" +
+							", PurchaseOrder=@PurchaseOrder" +
+							", InvoiceNumber=@InvoiceNumber" +
+							", Carrier=@Carrier" +
+							", TrackingNumber=@TrackingNumber" +
+							", PartTotal=@PartTotal" +
+							", ShippingAndHandling=@ShippingAndHandling" +
+							", Taxes=@Taxes" +
+							", OrderTotal=@OrderTotal" +
+							", Comment=@Comment" +
+							", DateOrdered=@DateOrdered" +
+							", DateShipped=@DateShipped" +
+							", DateCompleted=@DateCompleted" +
+							", IsProcessed=@IsProcessed" +
+							", UseTaxRate=@UseTaxRate" +
+							" WHERE OrderId=@Id";
 
-				MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs);
+				MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs,
+					new SQLiteParameter("@OrderStatusId", drv["OrderStatusId"]),
+					new SQLiteParameter("@SupplierId", drv["SupplierId"]),
+					new SQLiteParameter("@OrderName", orderName),
+					new SQLiteParameter("@OrderNumber", oNumber),
+					new SQLiteParameter("@PurchaseOrder", purchaseOrder),
+					new SQLiteParameter("@InvoiceNumber", invoice),
+					new SQLiteParameter("@Carrier", carrier),
+					new SQLiteParameter("@TrackingNumber", tracking),
+					new SQLiteParameter("@PartTotal", drv["PartTotal"]),
+					new SQLiteParameter("@ShippingAndHandling", drv["ShippingAndHandling"]),
+					new SQLiteParameter("@Taxes", drv["Taxes"]),
+					new SQLiteParameter("@OrderTotal", drv["OrderTotal"]),
+					new SQLiteParameter("@Comment", comment),
+					new SQLiteParameter("@DateOrdered", DateTimeHelper.DateTimeFormat(drv["DateOrdered"].ToString())),
+					new SQLiteParameter("@DateShipped", DateTimeHelper.DateTimeFormat(drv["DateShipped"].ToString())),
+					new SQLiteParameter("@DateCompleted", DateTimeHelper.DateTimeFormat(drv["DateCompleted"].ToString())),
+					new SQLiteParameter("@IsProcessed", drv["IsProcessed"]),
+					new SQLiteParameter("@UseTaxRate", drv["UseTaxRate"]),
+					new SQLiteParameter("@Id", drv["OrderId"]));
 				dr["OrderStatusId"] = drv["OrderStatusId"];
 				dr["SupplierId"] = drv["SupplierId"];
 				dr["OrderName"] = drv["OrderName"];
@@ -202,8 +221,8 @@ namespace PartsBin.Repository
 			{
 				try
 				{
-					string qs = "delete from " + EntityDataTable.TableName + " where OrderId = " + id;
-					MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs);
+					string qs = "delete from " + EntityDataTable.TableName + " where OrderId = @Id";
+					MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs, new SQLiteParameter("@Id", id));
 					dr.Delete();
 					this.EntityDataTable.AcceptChanges();
 				}

@@ -28,7 +28,9 @@ namespace PartsBin.Repository
         string strSql = "INSERT INTO " + EntityDataTable.TableName + " (PartId, AttachmentId) VALUES (@PartId, " + attId + ")";
         retval = MasterRepository.ExecuteNonQuery(EntityDataTable, strSql, new SQLiteParameter("@PartId", partId));
 
-        // If the insert failed, retval is 0 and a cached row with key 0 is still added.
+        // If the insert failed, retval is 0 and no cached row is added.
+        if (retval == 0)
+          return retval;
         DataRow row = EntityDataTable.NewRow();
         row["PartAttachmentId"] = retval;
         row["PartId"] = partId;

@@ -28,8 +28,8 @@ namespace PartsBin.Repository
 
     public void Add(string pid, ReasonCode reason, string comment)
     {
-      // The normalized text is stored both in the database and in the cached row so the two match.
-      string normalizedComment = NormalizeText.Normalize(comment);
+      // The trimmed text is stored both in the database and in the cached row so the two match.
+      string normalizedComment = (comment ?? string.Empty).Trim();
       string strSql = "INSERT INTO " + EntityDataTable.TableName + " (PartId, Reason, Comment) VALUES (@PartId, @Reason, @Comment)";
       long retval = MasterRepository.ExecuteNonQuery(EntityDataTable, strSql,
         new SQLiteParameter("@PartId", pid),

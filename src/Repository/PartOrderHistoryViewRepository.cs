@@ -4,6 +4,7 @@ namespace PartsBin.Repository
 	using PartsBin.Helpers;
 	using System;
 	using System.Data;
+	using System.Data.SQLite;
 	using System.Reflection;
 
 	/// <summary>
@@ -61,9 +62,9 @@ namespace PartsBin.Repository
 					"from OrderPart as op join PartOrder as po on po.OrderId = op.OrderId " +
 					"join OrderStatus as os on po.OrderStatusId = os.OrderStatusId " +
 					"join Supplier as sup on po.SupplierId = sup.SupplierId " +
-					"where PartId = " + id;
+					"where PartId = @PartId";
 
-				MasterRepository.ExecuteQuery(EntityDataTable, qs);
+				MasterRepository.ExecuteQuery(EntityDataTable, qs, new SQLiteParameter("@PartId", id));
 			}
 			catch (Exception ex)
 			{

@@ -3,6 +3,8 @@ namespace PartsBin.Repository
 	using PartsBin.Helpers;
 	using System;
 	using System.Data;
+	using System.Data.SQLite;
+	using System.Linq;
 
 	/// <summary>
 	/// Repository handler for Prices
@@ -42,16 +44,18 @@ namespace PartsBin.Repository
 
 			DataRowView newView = null;
 
+			// Added rows are shown only while the new row is looked up.
 			EntityDataTable.DefaultView.RowStateFilter = DataViewRowState.Added;
 			if (EntityDataTable.DefaultView.Count > 0)
 			{
-				newView = EntityDataTable.DefaultView[0];
+				newView = EntityDataTable.DefaultView.Cast<DataRowView>().First(v => v.Row == newRow);
 			}
 			else
 			{
 				MessageHelper.LogError(MessageHelper.LogLevel.Error, "Could not find new record added");
 				MessageHelper.Error("ObjectNotFound", EntityDataTable.TableName);
 			}
+			EntityDataTable.DefaultView.RowStateFilter = DataViewRowState.CurrentRows;
 
 			return newView;
 		}
@@ -86,8 +90,8 @@ namespace PartsBin.Repository
 			DataView view = this.GetView();
 			try
 			{
-				string qs = "select pp.*,sup.Name as SupplierName from " + this.EntityDataTable.TableName + " as pp join Supplier as sup on pp.SupplierId = sup.SupplierId where PartId=" + id;
-				MasterRepository.ExecuteQuery(this.EntityDataTable, qs);
+				string qs = "select pp.*,sup.Name as SupplierName from " + this.EntityDataTable.TableName + " as pp join Supplier as sup on pp.SupplierId = sup.SupplierId where PartId=@PartId";
+				MasterRepository.ExecuteQuery(this.EntityDataTable, qs, new SQLiteParameter("@PartId", id));
 			}
 			catch (Exception ex)
 			{
@@ -112,11 +116,12 @@ namespace PartsBin.Repository
 				string qs = "INSERT INTO " + this.EntityDataTable.TableName + " " +
 								"(PartID, SupplierId, Cost) " +
 								"VALUES " +
-								"(" + partId + ", " +
-								"" + view.Row["supplierId"] + ", " +
-								"" + view.Row["cost"] + ")";
+								"(@PartId, @SupplierId, @Cost)";
 
-				newId = MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs);
+				newId = MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs,
+					new SQLiteParameter("@PartId", partId),
+					new SQLiteParameter("@SupplierId", view.Row["supplierId"]),
+					new SQLiteParameter("@Cost", view.Row["cost"]));
 				view.Row["PriceId"] = newId;
 				view.Row["LastAccessedDate"] = System.DateTime.Now.ToShortDateString();
 				EntityDataTable.AcceptChanges();
@@ -136,12 +141,12 @@ namespace PartsBin.Repository
 
 			dr.Row.AcceptChanges();
 			string qs = "UPDATE " + this.EntityDataTable.TableName +
-							" SET Cost=" + dr.Row["Cost"] +
-							", SupplierId=" + dr.Row["SupplierId"] +
-							", LastAccessedDate='" +
-							DateTimeHelper.DateTimeFormat(System.DateTime.Now.ToString()) +
-							"' WHERE PriceId=" + dr.Row["PriceId"].ToString();
-			MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs);
+							" SET Cost=@Cost, SupplierId=@SupplierId, LastAccessedDate=@Date WHERE PriceId=@Id";
+			MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs,
+				new SQLiteParameter("@Cost", dr.Row["Cost"]),
+				new SQLiteParameter("@SupplierId", dr.Row["SupplierId"]),
+				new SQLiteParameter("@Date", DateTimeHelper.DateTimeFormat(System.DateTime.Now.ToString())),
+				new SQLiteParameter("@Id", dr.Row["PriceId"]));
 			DataRow olddr = this.GetById(dr.Row["PriceId"].ToString());
 			if (olddr != null)
 			{
@@ -155,10 +160,11 @@ namespace PartsBin.Repository
 		public void UpdateCost(string pid, string sid, string cost)
 		{
 			string qs = "UPDATE " + this.EntityDataTable.TableName +
-							" SET Cost=" + cost +
-							" WHERE PartId=" + pid +
-							" and SupplierId=" + sid;
-			MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs);
+							" SET Cost=@Cost WHERE PartId=@PartId and SupplierId=@SupplierId";
+			MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs,
+				new SQLiteParameter("@Cost", cost),
+				new SQLiteParameter("@PartId", pid),
+				new SQLiteParameter("@SupplierId", sid));
 		}
 
 		public void Delete(string id)
@@ -168,8 +174,8 @@ namespace PartsBin.Repository
 			{
 				try
 				{
-					string qs = "delete from " + EntityDataTable.TableName + " where PriceId = " + id;
-					MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs);
+					string qs = "delete from " + EntityDataTable.TableName + " where PriceId = @Id";
+					MasterRepository.ExecuteNonQuery(this.EntityDataTable, qs, new SQLiteParameter("@Id", id));
 					dr.Delete();
 					this.EntityDataTable.AcceptChanges();
 				}

@@ -4,6 +4,7 @@ using PartsBin.Helpers;
 using PartsBin.Model;
 using System;
 using System.Data;
+using System.Data.SQLite;
 using System.IO;
 using System.Reflection;
 using static PartsBin.Helpers.MessageHelper;
@@ -195,13 +196,13 @@ namespace PartsBin.Repository
         {
             if (row.RowState == DataRowState.Modified)
             {
-                string sId = NormalizeText.Normalize(row["Name"].ToString());
-                string sPackage = NormalizeText.Normalize(row["Package"].ToString());
-                string sDesc = NormalizeText.Normalize(row["Description"].ToString());
-                string sComment = NormalizeText.Normalize(row["Comment"].ToString());
-                string sFootPrint = NormalizeText.Normalize(row["Footprint"].ToString());
-                string sManufacturer = NormalizeText.Normalize(row["Manufacturer"].ToString());
-                string sManufacturerPartNumber = NormalizeText.Normalize(row["ManufacturerPartNumber"].ToString());
+                string sId = row["Name"].ToString().Trim();
+                string sPackage = row["Package"].ToString().Trim();
+                string sDesc = row["Description"].ToString().Trim();
+                string sComment = row["Comment"].ToString().Trim();
+                string sFootPrint = row["Footprint"].ToString().Trim();
+                string sManufacturer = row["Manufacturer"].ToString().Trim();
+                string sManufacturerPartNumber = row["ManufacturerPartNumber"].ToString().Trim();
                 // Any value other than text "true", ignoring case, including DBNull, is saved as
                 // false.
                 bool sAlertWhenLow = (row["AlertWhenLow"].ToString().ToUpper() == "TRUE" ? true : false);
@@ -209,20 +210,33 @@ namespace PartsBin.Repository
                 // CurrentStock.
                 PostToPartHistory(row);    //Handles new stock change
                 string strCmd = "UPDATE " + EntityDataTable.TableName +
-                                " SET Name='" + sId + "', Package='" + sPackage +
-                                    "', Description='" + sDesc +
-                                    "', CreateDate='" + DateTimeHelper.DateTimeFormat(row["CreateDate"].ToString()) +
-                                    "', LastAccessed='" + DateTimeHelper.DateTimeFormat(DateTime.Now.ToString()) +
-                                    "', CurrentStock=" + row["CurrentStock"] +
-                                    ", Comment='" + sComment +
-                                    "', Footprint='" + sFootPrint +
-                                    "', Manufacturer='" + sManufacturer +
-                                    "', ManufacturerPartNumber='" + sManufacturerPartNumber +
-                                    "', AlertCount=" + row["AlertCount"] +
-                                    ", AlertWhenLow=" + sAlertWhenLow + 
+                                " SET Name=@Name, Package=@Package" +
+                                    ", Description=@Description" +
+                                    ", CreateDate=@CreateDate" +
+                                    ", LastAccessed=@LastAccessed" +
+                                    ", CurrentStock=@CurrentStock" +
+                                    ", Comment=@Comment" +
+                                    ", Footprint=@Footprint" +
+                                    ", Manufacturer=@Manufacturer" +
+                                    ", ManufacturerPartNumber=@ManufacturerPartNumber" +
+                                    ", AlertCount=@AlertCount" +
+                                    ", AlertWhenLow=@AlertWhenLow" +
                                     ", IsChecked=0" +
-                                    " WHERE PartId=" + row["PartId"].ToString(); //Medium trust issue
-                MasterRepository.ExecuteNonQuery(EntityDataTable, strCmd);
+                                    " WHERE PartId=@Id";
+                MasterRepository.ExecuteNonQuery(EntityDataTable, strCmd,
+                                new SQLiteParameter("@Name", sId),
+                                new SQLiteParameter("@Package", sPackage),
+                                new SQLiteParameter("@Description", sDesc),
+                                new SQLiteParameter("@CreateDate", DateTimeHelper.DateTimeFormat(row["CreateDate"].ToString())),
+                                new SQLiteParameter("@LastAccessed", DateTimeHelper.DateTimeFormat(DateTime.Now.ToString())),
+                                new SQLiteParameter("@CurrentStock", row["CurrentStock"]),
+                                new SQLiteParameter("@Comment", sComment),
+                                new SQLiteParameter("@Footprint", sFootPrint),
+                                new SQLiteParameter("@Manufacturer", sManufacturer),
+                                new SQLiteParameter("@ManufacturerPartNumber", sManufacturerPartNumber),
+                                new SQLiteParameter("@AlertCount", row["AlertCount"]),
+                                new SQLiteParameter("@AlertWhenLow", sAlertWhenLow),
+                                new SQLiteParameter("@Id", row["PartId"]));
                 row["Name"] = sId;
                 row["Package"] = sPackage;
                 row["Description"] = sDesc;

@@ -2,6 +2,7 @@ using log4net;
 using PartsBin.Helpers;
 using System;
 using System.Data;
+using System.Data.SQLite;
 using System.Reflection;
 using static PartsBin.Helpers.MessageHelper;
 namespace PartsBin.Repository
@@ -29,8 +30,8 @@ namespace PartsBin.Repository
             string query;
             DataView dv = base.GetView();
             query = "select pt.PartId, pt.PartTagId, pt.TagId, t.Content from PartTag as pt " +
-                                    "join tag as t on pt.TagId = t.TagId where PartId=" + id;
-            MasterRepository.ExecuteQuery(EntityDataTable, query);
+                                    "join tag as t on pt.TagId = t.TagId where PartId=@PartId";
+            MasterRepository.ExecuteQuery(EntityDataTable, query, new SQLiteParameter("@PartId", id));
             return dv;
         }
         /// <summary>
@@ -45,8 +46,10 @@ namespace PartsBin.Repository
                 string strCmd = "INSERT INTO " +
                         EntityDataTable.TableName +
                         " (PartId, TagId) " +
-                        "VALUES (" + pid + ", " + tid + ")"; //Medium trust issue
-                newId = MasterRepository.ExecuteNonQuery(EntityDataTable, strCmd);
+                        "VALUES (@PartId, @TagId)";
+                newId = MasterRepository.ExecuteNonQuery(EntityDataTable, strCmd,
+                        new SQLiteParameter("@PartId", pid),
+                        new SQLiteParameter("@TagId", tid));
                 //Add row to our EntityDataTable
                 DataRow row = EntityDataTable.NewRow();
                 row["PartTagId"] = newId;
@@ -71,8 +74,8 @@ namespace PartsBin.Repository
             try
             {
                 string sqlStr = "delete from " + EntityDataTable.TableName +
-                                        " where PartId = " + id;
-                MasterRepository.ExecuteNonQuery(EntityDataTable, sqlStr);
+                                        " where PartId = @PartId";
+                MasterRepository.ExecuteNonQuery(EntityDataTable, sqlStr, new SQLiteParameter("@PartId", id));
                 // Clears all cached rows, not just this part's; this assumes the table holds only
                 // one part's tags, as GetAllTagByPartId leaves it.
                 EntityDataTable.Clear();

@@ -2,6 +2,7 @@ using log4net;
 using PartsBin.Helpers;
 using System;
 using System.Data;
+using System.Linq;
 using System.Reflection;
 
 namespace PartsBin.Repository
@@ -110,18 +111,19 @@ namespace PartsBin.Repository
             // The new row is added unsaved; the Added row state filter then finds it.
             EntityDataTable.Rows.Add(row);
             DataRowView foundRow = null;
-            // This filter stays on DefaultView after the call, so anything bound to it shows only
-            // added rows.
+            // Added rows are shown only while the new row is looked up, then DefaultView shows every
+            // current row again.
             EntityDataTable.DefaultView.RowStateFilter = DataViewRowState.Added;
             if (EntityDataTable.DefaultView.Count > 0)
             {
-                foundRow = EntityDataTable.DefaultView[0];
+                foundRow = EntityDataTable.DefaultView.Cast<DataRowView>().First(v => v.Row == row);
             }
             else
             {
                 Helpers.MessageHelper.LogError(Helpers.MessageHelper.LogLevel.Error, "Could not find new record added", "Create");
                 Helpers.MessageHelper.Error("ObjectNotFound", new string[] { EntityDataTable.TableName });
             }
+            EntityDataTable.DefaultView.RowStateFilter = DataViewRowState.CurrentRows;
             return foundRow;
         }
         #endregion

@@ -3,6 +3,7 @@ using PartsBin.Configuration;
 using PartsBin.Helpers;
 using System;
 using System.Data;
+using System.Data.SQLite;
 using System.Reflection;
 
 namespace PartsBin.Repository
@@ -84,13 +85,15 @@ namespace PartsBin.Repository
         /// <param name="desc"></param>
         public string Add(String loc, String desc)
         {
-            string normloc = NormalizeText.Normalize(loc);
-            string normdesc = (desc == null ? string.Empty : NormalizeText.Normalize(desc));
+            string normloc = loc.Trim();
+            string normdesc = (desc == null ? string.Empty : desc.Trim());
 
             String strCmd = "INSERT INTO " + EntityDataTable.TableName +
                                 " (Location, Description) " +
-                                "VALUES ('" + normloc + "', '" + normdesc + "')"; //Medium trust issue
-            long returnVal = MasterRepository.ExecuteNonQuery(EntityDataTable, strCmd);
+                                "VALUES (@Location, @Description)";
+            long returnVal = MasterRepository.ExecuteNonQuery(EntityDataTable, strCmd,
+                                new SQLiteParameter("@Location", normloc),
+                                new SQLiteParameter("@Description", normdesc));
             DataRow newRow = EntityDataTable.NewRow();
             newRow["StorageLocationId"] = returnVal;
             newRow["Location"] = loc;
@@ -109,12 +112,15 @@ namespace PartsBin.Repository
                 // Rows flagged CanDelete false cannot be renamed either.
                 if (row["CanDelete"].ToString().ToUpper() == "TRUE")
                 {
-                    string normloc = NormalizeText.Normalize(loc);
-                    string normdesc = NormalizeText.Normalize(desc);
+                    string normloc = loc.Trim();
+                    string normdesc = (desc ?? string.Empty).Trim();
                     String cmd = "UPDATE " + EntityDataTable.TableName +
-                                        " SET Location='" + normloc + "', Description='" + normdesc + "'" +
-                                        "  WHERE StorageLocationId=" + id; //Medium trust issue
-                    MasterRepository.ExecuteNonQuery(EntityDataTable, cmd);
+                                        " SET Location=@Location, Description=@Description" +
+                                        "  WHERE StorageLocationId=@Id";
+                    MasterRepository.ExecuteNonQuery(EntityDataTable, cmd,
+                                        new SQLiteParameter("@Location", normloc),
+                                        new SQLiteParameter("@Description", normdesc),
+                                        new SQLiteParameter("@Id", id));
                     row["Location"] = loc;
                     row["Description"] = desc;
                     row["CanDelete"] = true;
@@ -139,8 +145,8 @@ namespace PartsBin.Repository
                 int index = EntityDataTable.Rows.IndexOf(rows[0]);
                 if (EntityDataTable.Rows[index]["CanDelete"].ToString().ToUpper() == "TRUE")
                 {
-                    String strCmd = "DELETE FROM StorageLocation WHERE StorageLocationId=" + id; //Medium trust issue
-                    MasterRepository.ExecuteScalar(EntityDataTable, strCmd);
+                    String strCmd = "DELETE FROM StorageLocation WHERE StorageLocationId=@Id";
+                    MasterRepository.ExecuteScalar(EntityDataTable, strCmd, new SQLiteParameter("@Id", id));
                     EntityDataTable.Rows[index].Delete();
                     EntityDataTable.Rows[index].AcceptChanges();
                     //Set all the orphaned parts to the default

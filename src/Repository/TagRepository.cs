@@ -36,8 +36,8 @@ namespace PartsBin.Repository
             try
             {
                 DataView dv = null;
-                // Sets the filter on DefaultView itself, so any grid bound to it is filtered too.
-                dv = EntityDataTable.DefaultView;
+                // A view of its own, so no grid bound to DefaultView is filtered.
+                dv = new DataView(EntityDataTable);
                 dv.RowFilter = "Content like '" + SqlText(content) + "'";
                 if (dv.Count > 0)
                     return dv[0];

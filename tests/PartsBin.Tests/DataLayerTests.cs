@@ -4,6 +4,7 @@ using PartsBin.Repository;
 using System;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 using static PartsBin.Repository.PartRepository;
@@ -34,6 +35,14 @@ namespace PartsBin.Tests
         private static string NewPart(int stock)
         {
             return MasterRepository._Part.AddNew("DL_" + Guid.NewGuid().ToString("N"), "0805", "resistor", stock, 2, true).ToString();
+        }
+
+        private static DataRowView NewSupplier()
+        {
+            DataRowView supplier = App.GetView(MasterRepository._Supplier.EntityDataTable).AddNew();
+            supplier["Name"] = "DL_" + Guid.NewGuid().ToString("N");
+            MasterRepository._Supplier.Add(supplier);
+            return supplier;
         }
 
         [Fact]
@@ -122,6 +131,93 @@ namespace PartsBin.Tests
             Assert.Equal("sheet|FILE", linked["Description"] + "|" + linked["AttachmentType"]);
             MasterRepository._ProjectAttachmentRepository.Delete(linked["ProjectAttachmentId"].ToString());
             Assert.Empty(MasterRepository._ProjectAttachmentView.GetAllAttachmentForProjectById(id).Cast<DataRowView>());
+        }
+
+        [Fact]
+        public void TextWithAnApostrophe_IsStoredAndCachedAsTyped()
+        {
+            string loc = MasterRepository._StorageLocation.Add("DL_" + Guid.NewGuid().ToString("N"), "O'Brien's shelf");
+            Assert.Equal("O'Brien's shelf", MasterRepository._StorageLocation.GetById(loc)["Description"]);
+            MasterRepository._StorageLocation.Update(loc, "DL_Jo's " + Guid.NewGuid().ToString("N"), "Jo's box");
+            Assert.Equal("Jo's box", Stored("select * from StorageLocation where StorageLocationId = @Id", loc)["Description"]);
+
+            string name = "DL_O'Brien's amp " + Guid.NewGuid().ToString("N");
+            string id = MasterRepository._Part.AddNew(name, "0805", "", 1, 0, false).ToString();
+            Assert.Equal("The component [" + name + "] has been added to inventory",
+                MasterRepository._PartHistory.GetAllPartHistoryForPartById(id).Cast<DataRowView>().Single()["Comment"]);
+            // saved twice from the editor, as the part keeps its cached row
+            DataRow part = MasterRepository._Part.GetById(id);
+            part["Comment"] = "first";
+            MasterRepository._Part.Update(part);
+            part["Comment"] = "second";
+            MasterRepository._Part.Update(part);
+            Assert.Equal(name, part["Name"]);
+            Assert.Equal(name, Stored("select * from Part where PartId = @Id", id)["Name"]);
+
+            MasterRepository.LoadTable(MasterRepository._OrderHistory);
+            string order = MasterRepository._OrderRepository.AddNew("O'Brien's order", NewSupplier()).ToString();
+            Assert.Equal("The Order [O'Brien's order] has been created",
+                MasterRepository._OrderHistory.GetAllOrderHistoryForOrderById(order).Cast<DataRowView>().Single()["Comment"]);
+        }
+
+        [Fact]
+        public void FractionalAmounts_UnderACommaDecimalCulture_AreStored()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                // decimal comma; its short dates still read back in the tables' locale
+                CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+                DataRowView supplier = NewSupplier();
+                string part = NewPart(1);
+                DataRowView price = MasterRepository._PartPricing.Create();
+                price["SupplierId"] = supplier["SupplierId"];
+                price["Cost"] = 1.25m;
+                string priceId = MasterRepository._PartPricing.Add(part, price).ToString();
+                Assert.Equal(1.25m, Stored("select * from PartPricing where PriceId = @Id", priceId)["Cost"]);
+                price["Cost"] = 2.5m;
+                MasterRepository._PartPricing.Update(price);
+                Assert.Equal(2.5m, Stored("select * from PartPricing where PriceId = @Id", priceId)["Cost"]);
+
+                string order = MasterRepository._OrderRepository.AddNew("DL_order", supplier).ToString();
+                string lineId = MasterRepository._OrderPartRepository.Add(order, part).ToString();
+                DataRow line = MasterRepository._OrderPartRepository.GetByOrderIdAndPartId(part, order).Row;
+                line["Cost"] = 1.25m;
+                line["Total"] = 1.25m;
+                line["IsChecked"] = true;
+                MasterRepository._OrderPartRepository.Update(line);
+                DataRow stored = Stored("select * from OrderPart where OrderPartId = @Id", lineId);
+                Assert.Equal(new object[] { 1.25m, 1.25m, true }, new[] { stored["Cost"], stored["Total"], stored["IsChecked"] });
+                Assert.Equal(1.25m, MasterRepository._PartOrderHistoryView.GetAllOrderPartHistoryForPartByPartId(part)[0]["Cost"]);
+
+                DataRowView drv = MasterRepository._OrderRepository.GetByIdAsDataRowView(order);
+                MasterRepository._OrderRepository.UpdateTotal(order, 1.25m, 2.5m);
+                drv["ShippingAndHandling"] = 1.25m;
+                MasterRepository._OrderRepository.Update(drv);
+                stored = Stored("select * from PartOrder where OrderId = @Id", order);
+                Assert.Equal(new object[] { 1.25m, 1.25m, 2.5m }, new[] { stored["PartTotal"], stored["ShippingAndHandling"], stored["OrderTotal"] });
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void CreateAndTagLookup_GiveTheNewRowAndLeaveTheDefaultViewWhole()
+        {
+            foreach (RepositoryBase repo in new RepositoryBase[] { MasterRepository._PartPricing, MasterRepository._Supplier })
+            {
+                DataRowView first = repo.Create();
+                DataRowView second = repo.Create();
+                Assert.NotSame(first.Row, second.Row);
+                Assert.Equal(DataViewRowState.CurrentRows, repo.DefaultView.RowStateFilter);
+                first.Row.RejectChanges();
+                second.Row.RejectChanges();
+            }
+            MasterRepository._Tag.SaveTag("DL_" + Guid.NewGuid().ToString("N"));
+            MasterRepository._Tag.GetTagByContent("DL_" + Guid.NewGuid().ToString("N"));
+            Assert.Equal(MasterRepository._Tag.EntityDataTable.Rows.Count, MasterRepository._Tag.DefaultView.Count);
         }
     }
 }
