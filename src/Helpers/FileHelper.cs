@@ -39,7 +39,7 @@ namespace PartsBin.Helpers
             OpenFileInfo openFileInfo = new OpenFileInfo();
             var ofd = new OpenFileDialog();
             ofd.RestoreDirectory = true;
-            ofd.Filter = "Text|*.txt|*.rtf|*.doc|All|*.*";
+            ofd.Filter = "Text|*.txt|Rich Text|*.rtf|Word|*.doc|All|*.*";
             ofd.Multiselect = false;
             ofd.InitialDirectory = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultDocumentLocation", "value");
 
@@ -89,10 +89,11 @@ namespace PartsBin.Helpers
                 if (useSrc)
                 {
                     p_file = Path.GetFileName(src);
+                    dest = Path.Combine(dest, p_file);
                 }
 
-                // This replaces the name taken above, so the check always uses the destination's
-                // name; the copy happens only when that file does not already exist.
+                // The check uses the destination's name; the copy happens only when that file
+                // does not already exist.
                 p_file = Path.GetFileName(dest);
 
                 if (!File.Exists(Path.GetDirectoryName(dest) + "\\" + p_file))

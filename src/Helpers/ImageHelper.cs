@@ -42,8 +42,9 @@ namespace PartsBin.Helpers
 
             }
 
-            // The source Bitmap is not disposed here, so its file stays locked until it is
-            // collected.
+            // The source Bitmap is disposed here, so its file is not left locked.
+            image.Dispose();
+            newImage.Dispose();
             return bi;   //this is the one that was thumbnail BitmapImage from fullsized
         }
         /// <summary>
@@ -78,17 +79,19 @@ namespace PartsBin.Helpers
                 graphics.CompositingMode = CompositingMode.SourceCopy;
                 System.Drawing.Bitmap temp = BitmapFromSource(srcBmp);
                 graphics.DrawImage(temp, 0, 0, newSize.Width, newSize.Height);
+                temp.Dispose();
 
                 bi = BitmapToImageSource(newImage);
 
                 Save(bi, dst);
             }
 
+            newImage.Dispose();
             return bi;
         }
         /// <summary>
-        /// Goes through a BMP stream; GDI+ may need the stream to stay open while a Bitmap made
-        /// from it is used.
+        /// Goes through a BMP stream; the Bitmap returned is a copy, so it does not need the
+        /// stream, which GDI+ needs open while a Bitmap made from it is used.
         /// </summary>
         public static System.Drawing.Bitmap BitmapFromSource(BitmapSource bitmapsource)
         {
@@ -98,7 +101,10 @@ namespace PartsBin.Helpers
                 BmpBitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapsource));
                 enc.Save(outStream);
-                newBitmap = new System.Drawing.Bitmap(outStream);
+                using (System.Drawing.Bitmap streamed = new System.Drawing.Bitmap(outStream))
+                {
+                    newBitmap = new System.Drawing.Bitmap(streamed);
+                }
             }
             return newBitmap;
         }
@@ -165,6 +171,8 @@ namespace PartsBin.Helpers
             memoryStream.Position = 0;
             bImg.BeginInit();
             bImg.StreamSource = memoryStream;
+            // OnLoad copies the pixels before the stream is closed below.
+            bImg.CacheOption = BitmapCacheOption.OnLoad;
             bImg.EndInit();
 
             Save(bImg,dst);

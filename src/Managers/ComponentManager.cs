@@ -168,8 +168,9 @@ namespace PartsBin.Managers
             string tagId;
             foreach (var tag in tags.Split(','))
             {
-                // Skips empty entries, for example from "a,,b" or an empty string.
-                if (tag != string.Empty)
+                // Skips empty entries, for example from "a,,b", "a, " or an empty string; each
+                // tag is looked up, created and linked by its trimmed text.
+                if (tag.Trim() != string.Empty)
                 {
                     // Get the TagId
                     DataRowView t = MasterRepository._Tag.GetTagByContent(tag.Trim());
@@ -177,7 +178,7 @@ namespace PartsBin.Managers
                     if (t == null)
                     {
                         // Create a new Tag
-                        tagId = MasterRepository._Tag.SaveTag(tag).ToString();
+                        tagId = MasterRepository._Tag.SaveTag(tag.Trim()).ToString();
                     }
                     else
                     {
@@ -185,7 +186,7 @@ namespace PartsBin.Managers
                         tagId = t["TagId"].ToString();
                     }
                     // Save the tag id
-                    MasterRepository._PartTag.SaveTag(tagId, CurrentComponentId, tag);
+                    MasterRepository._PartTag.SaveTag(tagId, CurrentComponentId, tag.Trim());
                 }
             }
 

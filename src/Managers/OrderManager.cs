@@ -237,10 +237,12 @@ namespace PartsBin.Managers
                 {
                     DataRowView d = MasterRepository._OrderPartView.GetByIdAsDataRowView(id);
 
-                    // Only the order history write depends on d not being null.
+                    // Only the history writes depend on d not being null.
                     if (d != null)
+                    {
                         MasterRepository._OrderHistory.Add(CurrentOrderId.ToString(), ReasonCode.Deleted, "Part < " + d["Name"].ToString() + " > has been Removed from Order < " + CurrentOrder["OrderName"].ToString() + " >");
-                    MasterRepository._PartHistory.Add(d["PartId"].ToString(), ReasonCode.OrderRemove, "Part <" + d["Name"].ToString() + "> has been removed from Order <" + CurrentOrder["OrderName"].ToString() + ">");
+                        MasterRepository._PartHistory.Add(d["PartId"].ToString(), ReasonCode.OrderRemove, "Part <" + d["Name"].ToString() + "> has been removed from Order <" + CurrentOrder["OrderName"].ToString() + ">");
+                    }
 
                     // Down date repo
                     MasterRepository._OrderPartRepository.Delete(id);

@@ -94,8 +94,6 @@ namespace PartsBin.Managers
 
         public static void ResetFilter()
         {
-            // The update event is published before the view is reloaded or cleared.
-            App.g_eventAggregator.GetEvent<UpdateControlEvent>().Publish(new UpdateControlMessage());
             if (NeedToReloadTable)
             {
                 // Reloads only when a tag or location view replaced the full part view.
@@ -107,6 +105,8 @@ namespace PartsBin.Managers
                 PartView.RowFilter = null;
             }
             NeedToReloadTable = false;
+            // The update event is published once the view is reloaded and cleared.
+            App.g_eventAggregator.GetEvent<UpdateControlEvent>().Publish(new UpdateControlMessage());
         }
 
         public static List<PartFilterItem> GetPartFilterItemList()

@@ -92,8 +92,12 @@ namespace PartsBin.Tests
             Assert.Equal(new[] { key + "t" }, Mine(vm.PartView));
             Assert.Equal("Parts: 1", vm.StatusCount);
 
+            // The reset is announced once the view shows every part again.
+            int shownWhenAnnounced = 0;
+            App.g_eventAggregator.GetEvent<UpdateControlEvent>().Subscribe(m => shownWhenAnnounced = Mine(vm.PartView).Count);
             PartFilterManager.ResetFilter();
             Assert.Equal(2, Mine(vm.PartView).Count);
+            Assert.Equal(2, shownWhenAnnounced);
             // After a reset, choosing the same tag filters again.
             vm.SelectedTag = tag;
             Assert.Equal(new[] { key + "t" }, Mine(vm.PartView));

@@ -341,7 +341,7 @@ namespace PartsBin.UserControls.ViewModel
                 {
                     // copy the file into local storage
                     destPath = FileHelper.ResolveImagePath(destPath);
-                    FileHelper.CopyFile(srcFullPath, destPath, true);
+                    FileHelper.CopyFile(srcFullPath, destPath, false);
                 }
             }
 
