@@ -1009,8 +1009,8 @@ namespace PartsBin.Model
             string s = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultAlertCount", "value");
             long newId = 0, slId = 0;
             // int.Parse throws FormatException or ArgumentNullException when the DefaultAlertCount
-            // setting is not an integer, so building any Part then fails. The TryParse below
-            // always overwrites countAlert, with 0 if AlertCount cannot be read.
+            // setting is not an integer, so building any Part then fails. That default is kept when
+            // the row's AlertCount cannot be read.
             int count = 0, countAlert = int.Parse(s);
             bool doAlert= false, isChecked = false;
             DateTime created = DateTime.Now, lastAccessed = DateTime.Now;
@@ -1034,7 +1034,7 @@ namespace PartsBin.Model
             DateTime.TryParse(drv["CreateDate"].ToString(), out created);
             DateTime.TryParse(drv["LastAccessed"].ToString(), out lastAccessed);
             Int32.TryParse(drv["CurrentStock"].ToString(), out count);
-            Int32.TryParse(drv["AlertCount"].ToString(), out countAlert);
+            countAlert = Int32.TryParse(drv["AlertCount"].ToString(), out int rowAlert) ? rowAlert : countAlert;
             // bool.TryParse accepts only "True" or "False" (any case, surrounding spaces allowed).
             // Any other text, such as "1" or "0", yields false.
             bool.TryParse(drv["AlertWhenLow"].ToString(), out doAlert);

@@ -26,9 +26,8 @@ namespace PartsBin.Model
             {
                 dataRow = ((DataRowView)(obj)).Row;
             }
-            // The id is read from the ExternalToolId column; when it is missing or not numeric,
-            // ExternalWidgetId stays 0.
-            long.TryParse((dataRow)["ExternalToolId"].ToString(), out lResult);
+            // When the id is not numeric, ExternalWidgetId stays 0.
+            long.TryParse((dataRow)["ExternalWidgetId"].ToString(), out lResult);
             this.ExternalWidgetId = lResult;
             this.Title = Convert(dataRow, "Title");
             this.WidgetType = Convert(dataRow, "WidgetType");

@@ -132,9 +132,9 @@ namespace PartsBin.Repository
     }
 
     /// <summary>
-    /// Returns false when the Version table is missing or empty, and then also clears the saved
-    /// DatabaseLocation. A Version row whose MajorVersion.MinorVersion, for example "3.1", differs
-    /// from the configured DatabaseVersion leaves retval true.
+    /// Returns false when the Version table is missing or empty, or when its first row's
+    /// MajorVersion.MinorVersion, for example "3.1", differs from the configured DatabaseVersion;
+    /// it then warns and clears the saved DatabaseLocation.
     /// </summary>
     private static bool CheckVersion()
     {
@@ -147,14 +147,6 @@ namespace PartsBin.Repository
       ExecuteQuery(versionTable, query);
       if (versionTable.Rows.Count == 0)
       {
-        // Substring(12) drops the 12-character "Data Source=" prefix so the message shows only the
-        // file path.
-        string msg = "The database [" + ConnectionString.Substring(12)
-                    + "] version is not the latest and needs to be updated,"
-                    + System.Environment.NewLine + "    Please run the DatabaseUpdated application."
-                    + System.Environment.NewLine + "    Falling back to the default database.";
-        MessageHelper.LogError(MessageHelper.LogLevel.Error, msg);
-        MessageHelper.Error("DatabaseError", msg);
         retval = false;
       }
       else
@@ -166,10 +158,7 @@ namespace PartsBin.Repository
         if (versionTable.Rows.Count > 0)
         {
           string ver = versionTable.Rows[0]["MajorVersion"].ToString() + "." + versionTable.Rows[0]["MinorVersion"].ToString();
-          if (dbversion == ver)
-          {
-            retval = true;
-          }
+          retval = dbversion == ver;
         }
         else
         {
@@ -179,6 +168,14 @@ namespace PartsBin.Repository
 
       if (!retval)
       {
+        // Substring(12) drops the 12-character "Data Source=" prefix so the message shows only the
+        // file path.
+        string msg = "The database [" + ConnectionString.Substring(12)
+                    + "] version is not the latest and needs to be updated,"
+                    + System.Environment.NewLine + "    Please run the DatabaseUpdated application."
+                    + System.Environment.NewLine + "    Falling back to the default database.";
+        MessageHelper.LogError(MessageHelper.LogLevel.Error, msg);
+        MessageHelper.Error("DatabaseError", msg);
         Config.Instance.settingProvider.SetValue("DatabaseLocation", "value", "");
         Config.Instance.configMgr.SaveConfigChanges();
       }
@@ -301,9 +298,7 @@ namespace PartsBin.Repository
       catch (Exception ex)
       {
         string msg = string.Empty;
-        // When table is null, this line throws inside the catch block and the original exception
-        // is lost.
-        var rows = table.GetErrors();
+        var rows = table?.GetErrors() ?? new DataRow[0];
         for (int i = 0; i < rows.Length; i++)
         {
           foreach (DataColumn column in table.Columns)
@@ -312,14 +307,14 @@ namespace PartsBin.Repository
           }
         }
 
-        MessageHelper.LogError(MessageHelper.LogLevel.Error, "table [" + table.TableName + "] sql [" + sql + "] msg [" + ex.Message + "] error:: " + msg);
+        MessageHelper.LogError(MessageHelper.LogLevel.Error, "table [" + table?.TableName + "] sql [" + sql + "] msg [" + ex.Message + "] error:: " + msg);
       }
       finally
       {
         // close the connection
         conn.Close();
 
-        _command.Dispose();
+        _command?.Dispose();
       }
       return retval;
     }
@@ -361,7 +356,7 @@ namespace PartsBin.Repository
         // if a row was inserted then get its key
         if (_command.CommandText.Contains("INSERT"))
         {
-          reader.Close();
+          reader?.Close();
           // last_insert_rowid is per connection, so it must run on this same open connection
           // before it is closed.
           sql = "SELECT last_insert_rowid()";
@@ -373,7 +368,7 @@ namespace PartsBin.Repository
       catch (Exception ex)
       {
         string msg = string.Empty;
-        var rows = table.GetErrors();
+        var rows = table?.GetErrors() ?? new DataRow[0];
         for (int i = 0; i < rows.Length; i++)
         {
           foreach (DataColumn column in table.Columns)
@@ -382,18 +377,18 @@ namespace PartsBin.Repository
           }
         }
 
-        MessageHelper.LogError(MessageHelper.LogLevel.Error, "table [" + table.TableName + "] sql [" + sql + "] msg [" + ex.Message + "] error:: " + msg);
+        MessageHelper.LogError(MessageHelper.LogLevel.Error, "table [" + table?.TableName + "] sql [" + sql + "] msg [" + ex.Message + "] error:: " + msg);
       }
       finally
       {
         // close the connection
-        if (!reader.IsClosed)
+        if (reader != null && !reader.IsClosed)
         {
           reader.Close();
         }
         conn.Close();
 
-        _command.Dispose();
+        _command?.Dispose();
       }
 
       return retval;
@@ -438,7 +433,7 @@ namespace PartsBin.Repository
       catch (Exception ex)
       {
         string msg = string.Empty;
-        var rows = table.GetErrors();
+        var rows = table?.GetErrors() ?? new DataRow[0];
         for (int i = 0; i < rows.Length; i++)
         {
           foreach (DataColumn column in table.Columns)
@@ -447,18 +442,18 @@ namespace PartsBin.Repository
           }
         }
 
-        MessageHelper.LogError(MessageHelper.LogLevel.Error, "table [" + table.TableName + "] sql [" + sql + "] msg [" + ex.Message + "] error:: " + msg);
+        MessageHelper.LogError(MessageHelper.LogLevel.Error, "table [" + table?.TableName + "] sql [" + sql + "] msg [" + ex.Message + "] error:: " + msg);
       }
       finally
       {
         // close the connection
-        if (!reader.IsClosed)
+        if (reader != null && !reader.IsClosed)
         {
           reader.Close();
         }
         conn.Close();
 
-        _command.Dispose();
+        _command?.Dispose();
       }
 
       return retval;
