@@ -139,7 +139,8 @@ namespace PartsBin.UserControls
 		{
 			FilterText = String.Empty;
 			// The view filter is cleared here as well as in PartFilterManager.
-			QueryDataView.RowFilter = null;
+			if (QueryDataView != null)
+				QueryDataView.RowFilter = null;
 			PartFilterManager.ResetFilter();
 		}
 	}

@@ -81,11 +81,13 @@ namespace PartsBin.Views
             }
         }
         /// <summary>
-        /// Double-click hands over SelectedAttachment as it stands and closes with DialogResult
-        /// true.
+        /// Double-click hands over SelectedAttachment and closes with DialogResult true; with
+        /// nothing selected (an empty area or the header) the dialog stays open.
         /// </summary>
         private void ExecuteAttachmentDoubleClickCommand(object param)
         {
+            if (SelectedAttachment == null)
+                return;
             ComponentManager.SelectedAttachment = SelectedAttachment;
             this.DialogResult = true;
             this.Close();

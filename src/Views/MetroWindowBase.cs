@@ -19,6 +19,7 @@ namespace PartsBin.Views
 
 		protected override void OnClosing(CancelEventArgs e)
 		{
+			base.OnClosing(e);
 			App.ClearViewPool();
 		}
 		/// <summary>
@@ -27,6 +28,7 @@ namespace PartsBin.Views
 		protected override void OnStateChanged(EventArgs e)
 		{
 			if (WindowState == WindowState.Maximized) WindowState = WindowState.Normal;
+			base.OnStateChanged(e);
 		}
 
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SQLite;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using PartsBin.Configuration;
@@ -152,7 +153,7 @@ namespace PartsBin.Tests
         public void Attachment_AddUpdateAndDelete()
         {
             string id = NewPart();
-            string fn = "PE_" + Guid.NewGuid().ToString("N") + ".txt";
+            string fn = Path.Combine(Path.GetTempPath(), "PE_" + Guid.NewGuid().ToString("N") + ".txt");
 
             // as AttachmentInputWindowViewModel saves a new attachment, then an edit
             long aid = MasterRepository._Attachment.Add(id, fn, "d", "FILE");
@@ -166,11 +167,22 @@ namespace PartsBin.Tests
             Assert.Equal("LINK", MasterRepository._Attachment.GetAttachmentByFilename(fn + "2")["AttachmentType"].ToString());
             Assert.Equal("d2", view.Cast<DataRowView>().Single()["Description"].ToString());
 
+            // the file may be linked to other parts and projects, so removing a link keeps it
+            File.WriteAllText(fn + "2", "");
             ComponentManager.SetComponent(id);
             var vm = new AttachmentTabControlViewModel();
             vm.SelectedAttachment = vm.AttachmentView[0];
             vm.AttachmentTabToolbarClickCommand.Execute("delete");
             Assert.Empty(MasterRepository._PartAttachmentView.GetAllAttachmentForPartById(id));
+            Assert.True(File.Exists(fn + "2"));
+
+            // open, and a double-click on an empty area, with nothing selected
+            TestDatabase.Messages.Clear();
+            vm.SelectedAttachment = null;
+            vm.AttachmentTabToolbarClickCommand.Execute("goto");
+            vm.AttachmentTabToolbarClickCommand.Execute(null);
+            Assert.Equal(new[] { "Nothing is selected. " }, TestDatabase.Messages);
+            File.Delete(fn + "2");
         }
 
         [Fact]

@@ -47,7 +47,8 @@ namespace PartsBin.UserControls.ViewModel
         #region attachment tab toolbar clicking
         void ExecuteAttachmentTabToolbarClickCommand(object param)
         {
-            switch (param.ToString())
+            // A double-click with nothing selected hands over null, which matches no case.
+            switch (param as string)
             {
                 case "new":
                     NewAttachment();
@@ -66,9 +67,10 @@ namespace PartsBin.UserControls.ViewModel
                     break;
 
                 case "goto":
-                    // A "goto" with no selected attachment throws here, because SelectedAttachment
-                    // is not checked.
-                    Helpers.ExternalTools.RunExternalApp(SelectedAttachment.Row["Filename"].ToString(), SelectedAttachment.Row["AttachmentType"].ToString());
+                    if (SelectedAttachment != null)
+                        Helpers.ExternalTools.RunExternalApp(SelectedAttachment.Row["Filename"].ToString(), SelectedAttachment.Row["AttachmentType"].ToString());
+                    else
+                        Helpers.MessageHelper.Information("NoSelectionErrorMsg");
                     break;
             }
 
@@ -137,12 +139,11 @@ namespace PartsBin.UserControls.ViewModel
                 if (!Helpers.MessageHelper.ValidateDelete("Attachment"))
                     return;
 
-                // The file is deleted before the link rows, so a failure in a later step leaves
-                // the file gone but the link still stored.
+                // Only the link to the part is removed; the attachment and its file stay, as other
+                // parts and projects may use them.
                 try
                 {
                     id = SelectedAttachment["PartAttachmentId"].ToString();
-                    Helpers.FileHelper.DeleteFile(SelectedAttachment["Filename"].ToString());
                     MasterRepository._PartAttachment.Delete(id);
                     // The link is removed from both the table and the cached view, so the list
                     // updates without a reload.

@@ -295,15 +295,14 @@ namespace PartsBin.UserControls.ViewModel
                 {
                     PartsBin.Views.FileRenameWindow wnd = new PartsBin.Views.FileRenameWindow(null);
                     bool? result = wnd.ShowDialog();
+                    // A cancelled rename leaves the part's picture as it was.
                     if (result == true)
                     {
                         string ext = Path.GetExtension(destPath);
-                        // A cancelled rename keeps destPath as the source path, and the file then
-                        // goes through ProcessImage to itself.
                         destPath = Path.Combine(partsDirectory, wnd.Filename) + ext;
-                    }
 
-                    ProcessImage(info.filename, destPath);
+                        ProcessImage(info.filename, destPath);
+                    }
                 }
             }
         }
