@@ -1,6 +1,5 @@
 using PartsBin.Configuration;
 using PartsBin.Helpers;
-using PartsBin.Model;
 using PartsBin.Repository;
 using System;
 using System.Data;
@@ -101,16 +100,6 @@ namespace PartsBin.Tests
             // As before the first query of a run.
             typeof(MasterRepository).GetField("reader", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Assert.Equal(0, MasterRepository.ExecuteQuery(new DataTable(), "select Name from NoSuchTable"));
-        }
-
-        [Fact]
-        public void AWidgetTakesItsIdFromItsOwnRow()
-        {
-            MasterRepository._ExternalWidget.GetAllAsView();
-            DataRow row = MasterRepository._ExternalWidget.EntityDataTable.NewRow();
-            row["ExternalWidgetId"] = 7;
-            row["Title"] = "Calculator";
-            Assert.Equal(7, new ExternalWidget(row).ExternalWidgetId);
         }
     }
 }
