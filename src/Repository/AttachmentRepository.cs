@@ -65,7 +65,7 @@ namespace PartsBin.Repository
             }
             catch(Exception e)
             {
-                MessageHelper.LogError(MessageHelper.LogLevel.Error, "Could not add Attachment: " + e.Message, MethodBase.GetCurrentMethod().Name, "K:\\Proje4cts-PartsBin\\PartsBin\\PartsBin\\Repository\\AttachmentRepository.cs", 92);
+                MessageHelper.LogError(MessageHelper.LogLevel.Error, "Could not add Attachment: " + e.Message);
                 MessageHelper.Error("AddFailed", "Attachment");
             }
             return newid;
@@ -90,7 +90,7 @@ namespace PartsBin.Repository
             }
             catch (Exception e)
             {
-                MessageHelper.LogError(MessageHelper.LogLevel.Error, "AttachmentRepository:Update - Could not Update Attachment - " + e.Message, MethodBase.GetCurrentMethod().Name, "K:\\Proje4cts-PartsBin\\PartsBin\\PartsBin\\Repository\\AttachmentRepository.cs", 119);
+                MessageHelper.LogError(MessageHelper.LogLevel.Error, "AttachmentRepository:Update - Could not Update Attachment - " + e.Message);
                 MessageHelper.Error("UpdateFailed", "Attachment");
             }
         }

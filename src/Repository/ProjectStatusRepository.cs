@@ -23,7 +23,7 @@ namespace PartsBin.Repository
             }
             catch(Exception e)
             {
-                MessageHelper.LogError(MessageHelper.LogLevel.Error, e.Message, MethodBase.GetCurrentMethod().Name, "K:\\Proje4cts-PartsBin\\PartsBin\\PartsBin\\Repository\\ProjectStatusRepository.cs", 27);
+                MessageHelper.LogError(MessageHelper.LogLevel.Error, e.Message);
                 MessageHelper.Error("ErrorMsg", e.Message);
             }
 

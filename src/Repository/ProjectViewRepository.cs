@@ -58,7 +58,7 @@ namespace PartsBin.Repository
                 MasterRepository.ExecuteQuery(EntityDataTable, qs);
             }
             catch (Exception e) {
-                MessageHelper.LogError(MessageHelper.LogLevel.Error, e.Message, MethodBase.GetCurrentMethod().Name, "K:\\Proje4cts-PartsBin\\PartsBin\\PartsBin\\Repository\\ProjectViewRepository.cs", 61);
+                MessageHelper.LogError(MessageHelper.LogLevel.Error, e.Message);
                 MessageHelper.Error("OperationFailed", e.Message);
             }
 
@@ -86,7 +86,7 @@ namespace PartsBin.Repository
             DataRow drDel = GetByProjectId(id);
             if(drDel == null)
             {
-                MessageHelper.LogError(MessageHelper.LogLevel.Error,  "Project not found, id = " + id, MethodBase.GetCurrentMethod().Name, "K:\\Proje4cts-PartsBin\\PartsBin\\PartsBin\\Repository\\ProjectViewRepository.cs", 93);
+                MessageHelper.LogError(MessageHelper.LogLevel.Error,  "Project not found, id = " + id);
             }
             else
             {
