@@ -960,7 +960,7 @@ namespace PartsBin.Model
         public long PartId { get; set; }
 
         [Indexed]
-        public long StorageLocationid { get; set; }
+        public long StorageLocationId { get; set; }
 
         [MaxLength(80)]
         public string Name { get; set; }
@@ -1027,9 +1027,6 @@ namespace PartsBin.Model
             }
 
             Int64.TryParse(drv["PartId"].ToString(), out newId);
-            // The column is read as "StorageLocationId" and stored in the property spelled
-            // StorageLocationid. Keep both spellings as they are, because the column name must
-            // match the table.
             Int64.TryParse(drv["StorageLocationId"].ToString(), out slId);
             DateTime.TryParse(drv["CreateDate"].ToString(), out created);
             DateTime.TryParse(drv["LastAccessed"].ToString(), out lastAccessed);
@@ -1041,7 +1038,7 @@ namespace PartsBin.Model
             bool.TryParse(drv["IsChecked"].ToString(), out isChecked);
 
             PartId = newId;
-            StorageLocationid = slId;
+            StorageLocationId = slId;
             CreateDate = created;
             LastAccessed = lastAccessed;
             CurrentStock = count;

@@ -399,9 +399,9 @@ namespace PartsBin.Properties {
             }
         }
         
-        internal static string SelectedItemxErrorMsg {
+        internal static string SelectedItemErrorMsg {
             get {
-                return ResourceManager.GetString("SelectedItemxErrorMsg", resourceCulture);
+                return ResourceManager.GetString("SelectedItemErrorMsg", resourceCulture);
             }
         }
         

@@ -54,9 +54,9 @@ LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         #region Command
 
         /// <summary>
-        /// Gets or sets select supply button click command.
+        /// Gets or sets select supplier button click command.
         /// </summary>
-        public RelayCommand SelectSupplyButtonClickCommand { get; set; }
+        public RelayCommand SelectSupplierButtonClickCommand { get; set; }
 
         public RelayCommand SupplierDoubleClickCommand { get; set; }
         #endregion
@@ -65,7 +65,7 @@ LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         {
             InitializeComponent();
 
-            this.SelectSupplyButtonClickCommand = new RelayCommand(param => this.Execute(param),
+            this.SelectSupplierButtonClickCommand = new RelayCommand(param => this.Execute(param),
                        param => true);
 
             this.SupplierDoubleClickCommand = new RelayCommand(param => this.ExecuteSupplierDoubleClickCommand(param), param => true);

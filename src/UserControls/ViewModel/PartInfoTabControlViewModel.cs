@@ -24,7 +24,7 @@ namespace PartsBin.UserControls.ViewModel
     public class PartInfoTabControlViewModel : ViewModelBase
     {
         #region Background Fields
-        protected System.Windows.Media.ImageSource _orginialImage;
+        protected System.Windows.Media.ImageSource _originalImage;
         #endregion
 
         #region properties

@@ -11,7 +11,7 @@ namespace PartsBin.UserControls.ViewModel
     /// </summary>
     public class ProjectPartHistoryTabControlViewModel
     {
-        private DataRowView daraRowView;
+        private DataRowView _selectedItem;
         private string id;
 
         public DataView ProjectOrderHistoryView { get; set; }
@@ -19,8 +19,8 @@ namespace PartsBin.UserControls.ViewModel
 
         public DataRowView SelectedItem
         {
-            get { return daraRowView; }
-            set { daraRowView = value; }
+            get { return _selectedItem; }
+            set { _selectedItem = value; }
         }
 
         public ProjectPartHistoryTabControlViewModel()

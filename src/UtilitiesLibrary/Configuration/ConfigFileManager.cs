@@ -44,7 +44,7 @@ namespace UtilitiesLibrary.Configuration
             return provider;
         }
 
-        private void OnValueChanged(OnvalueChangedEventArgs e)
+        private void OnValueChanged(OnValueChangedEventArgs e)
         {
             _providers.FindAll(p => p.Name == e.Package).ForEach(p => p.Dirty = true);
         }

@@ -1,17 +1,17 @@
 namespace UtilitiesLibrary.Configuration.CustomEventArgs
 {
-    public class OnvalueChangedEventArgs
+    public class OnValueChangedEventArgs
     {
         public string Package { get; set; }
 
         /// <summary>
         /// Leaves Package null; the other constructor sets it from id.
         /// </summary>
-        public OnvalueChangedEventArgs()
+        public OnValueChangedEventArgs()
         { 
         }
 
-        public OnvalueChangedEventArgs(string id)
+        public OnValueChangedEventArgs(string id)
         {
             Package = id;
         }

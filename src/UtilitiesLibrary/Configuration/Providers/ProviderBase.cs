@@ -10,7 +10,7 @@ namespace UtilitiesLibrary.Configuration.Providers
     /// </summary>
     public abstract class ProviderBase
     {
-        public event Action<OnvalueChangedEventArgs> ValueChanged;
+        public event Action<OnValueChangedEventArgs> ValueChanged;
 
         protected XmlElement Section { get; private set; }
 
@@ -28,7 +28,7 @@ namespace UtilitiesLibrary.Configuration.Providers
 
         protected void OnValueChanged()
         {
-            ValueChanged?.Invoke(new OnvalueChangedEventArgs(Name));
+            ValueChanged?.Invoke(new OnValueChangedEventArgs(Name));
         }
     }
 }
