@@ -46,7 +46,7 @@ namespace PartsBin.Views
         {
             InitializeComponent();
             this.SelectAlertButtonClickCommand = new RelayCommand(p => this.Execute(p), p => true);
-            this.AlertDoubleClickCommand = new RelayCommand(p => this.ExecuteAttachmentDoubleClickCommand(p), p => true);
+            this.AlertDoubleClickCommand = new RelayCommand(p => this.ExecuteAlertDoubleClickCommand(p), p => true);
             // The alert list is read once, when the window is built.
             _alertView = MasterRepository._Part.GetAlerts();
             this.DataContext = this;
@@ -87,7 +87,7 @@ namespace PartsBin.Views
         /// Double-click runs the same duplicate check as the button. With no selection it returns
         /// without a message.
         /// </summary>
-        private void ExecuteAttachmentDoubleClickCommand(object param)
+        private void ExecuteAlertDoubleClickCommand(object param)
         {
             if (_selectedAlert == null)
             {

@@ -14,14 +14,14 @@ namespace PartsBin.Views
         /// Public so code holding the window can reach its view model; the constructor replaces it
         /// with a new instance.
         /// </summary>
-        public PartsBin.ViewModel.PartPricingInputWindowViewModel vm { get; set; }
+        public PartPricingInputWindowViewModel VM { get; set; }
         
 
         public PartPricingInputWindow()
         {
             InitializeComponent();
-            vm = new PartPricingInputWindowViewModel(this);
-            this.DataContext = vm;
+            VM = new PartPricingInputWindowViewModel(this);
+            this.DataContext = VM;
         }
     }
 }

@@ -20,18 +20,18 @@ namespace PartsBin.Views
         /// <summary>
         /// MVVM
         /// </summary>
-        public ProcessOrderPartsWindowViewModel viewModel { get; set; }
+        public ProcessOrderPartsWindowViewModel ViewModel { get; set; }
 
         public ProcessOrderPartsWindow()
         {
             InitializeComponent();
-            viewModel = new ProcessOrderPartsWindowViewModel(this);
-            this.DataContext = viewModel;
+            ViewModel = new ProcessOrderPartsWindowViewModel(this);
+            this.DataContext = ViewModel;
         }
 
         protected override void OnClosing(CancelEventArgs e)
         {
-            viewModel.ClearChecks();
+            ViewModel.ClearChecks();
             base.OnClosing(e);
         }
     }

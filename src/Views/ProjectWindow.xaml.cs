@@ -13,10 +13,10 @@ namespace PartsBin.Views
         public ProjectWindow()
         {
             InitializeComponent();
-            ProjectWindowViewModel window = new ProjectWindowViewModel();
+            ProjectWindowViewModel vm = new ProjectWindowViewModel();
             // Bindings declared in the XAML resolve against this view model once it becomes the
             // DataContext.
-            this.DataContext = window;
+            this.DataContext = vm;
         }
     }
 }

@@ -21,8 +21,8 @@ namespace PartsBin.Views
         /// </summary>
         private void Location_Loaded(object sender, RoutedEventArgs e)
         {
-            FilenameTextbox.Focus();
-            FilenameTextbox.SelectAll();
+            LocationTextbox.Focus();
+            LocationTextbox.SelectAll();
         }
     }
 }

@@ -64,7 +64,7 @@ namespace PartsBin.UserControls.ViewModel
         private void EditPrice(DataRowView price)
         {
             PartPricingInputWindow wnd = new PartPricingInputWindow();
-            wnd.vm.Price = price;
+            wnd.VM.Price = price;
             if (wnd.ShowDialog() != true)
                 price.Row.RejectChanges();
         }
