@@ -91,7 +91,7 @@ namespace PartsBin.Model
 
             DataRow drv = null;
             long newId = 0, statusid = 0, suppId = 0;
-            decimal total = 0, partTotal = 0, s_h = 0, tax = 0;
+            decimal costTotal = 0, partTotal = 0, s_h = 0, orderTotal = 0;
             DateTime ordered = DateTime.Now, shipDate = DateTime.Now, completed = DateTime.Now;
             bool isProcessed = false, useTaxRate = false;
 
@@ -107,10 +107,10 @@ namespace PartsBin.Model
             Int64.TryParse(drv["OrderId"].ToString(), out newId);
             Int64.TryParse(drv["OrderStatusId"].ToString(), out statusid);
             Int64.TryParse(drv["SupplierId"].ToString(), out suppId);
-            decimal.TryParse(drv["CostTotal"].ToString(), out total);
+            decimal.TryParse(drv["CostTotal"].ToString(), out costTotal);
             decimal.TryParse(drv["PartTotal"].ToString(), out partTotal);
             decimal.TryParse(drv["ShippingAndHandling"].ToString(), out s_h);
-            decimal.TryParse(drv["OrderTotal"].ToString(), out tax);
+            decimal.TryParse(drv["OrderTotal"].ToString(), out orderTotal);
             DateTime.TryParse(drv["DateOrdered"].ToString(), out ordered);
             DateTime.TryParse(drv["ShipCompleted"].ToString(), out shipDate);
             DateTime.TryParse(drv["DateCompleted"].ToString(), out completed);
@@ -120,11 +120,11 @@ namespace PartsBin.Model
             OrderId = newId;
             OrderStatusId = statusid;
             SupplierId = suppId;
-            CostTotal = total;
+            CostTotal = costTotal;
             PartTotal = partTotal;
             ShippingAndHandling = s_h;
             Taxes = GlobalizationHelper.FloatTryParse(drv["Taxes"].ToString());
-            OrderTotal = tax;
+            OrderTotal = orderTotal;
             DateOrdered = ordered;
             ShipDate = shipDate;
             DateCompleted = completed;
@@ -165,7 +165,7 @@ namespace PartsBin.Model
         public OrderHistory(Object obj)
         {
             DataRow drv = null;
-            long newId = 0, lid = 0;
+            long newId = 0, orderId = 0;
             DateTime dt = DateTime.Now;
             string temp = string.Empty;
             ReasonCode reason = ReasonCode.Unknown;
@@ -182,13 +182,13 @@ namespace PartsBin.Model
 
             temp = NormalizeText.Normalize(drv["Comment"].ToString());
             Int64.TryParse(drv["OrderHistoryId"].ToString(), out newId);
-            Int64.TryParse(drv["OrderId"].ToString(), out lid);
+            Int64.TryParse(drv["OrderId"].ToString(), out orderId);
             DateTime.TryParse(drv["ActionDate"].ToString(), out dt);
             Enum.TryParse(drv["Reason"].ToString(), out reason);
             bool.TryParse(drv["IsSelected"].ToString(), out isSelected);
 
             OrderHistoryId = newId;
-            OrderId = lid;
+            OrderId = orderId;
             ActionDate = dt;
             Reason = reason;
             IsSelected = isSelected;
@@ -219,7 +219,7 @@ namespace PartsBin.Model
             DataRow drv = null;
             long newId = 0, oid = 0, pid = 0;
             int cnt = 0;
-            bool b = false;
+            bool isProcessed = false;
             decimal cost = 0, total = 0;
 
             if (obj is DataRow)
@@ -237,7 +237,7 @@ namespace PartsBin.Model
             decimal.TryParse(drv["Cost"].ToString(), out cost);
             decimal.TryParse(drv["Total"].ToString(), out total);
             int.TryParse(drv["Count"].ToString(), out cnt);
-            bool.TryParse(drv["IsProcessed"].ToString(), out b);
+            bool.TryParse(drv["IsProcessed"].ToString(), out isProcessed);
 
 
             this.OrderPartId = newId;
@@ -246,7 +246,7 @@ namespace PartsBin.Model
             this.Cost = cost;
             this.Count = cnt;
             this.Total = total;
-            this.IsProcessed = b;
+            this.IsProcessed = isProcessed;
             this.IsChecked = false;
         }
     }
@@ -408,7 +408,7 @@ namespace PartsBin.Model
         /// </summary>
         public PartOrderHistoryView(Object obj)
         {
-            long rid = 0, oid = 0, pld = 0;
+            long rid = 0, oid = 0, pid = 0;
             decimal cost = 0;
             int count = 0;
 
@@ -425,13 +425,13 @@ namespace PartsBin.Model
 
             Int64.TryParse(drv["OrderPartId"].ToString(), out rid);
             Int64.TryParse(drv["OrderId"].ToString(), out oid);
-            Int64.TryParse(drv["PartId"].ToString(), out pld);
+            Int64.TryParse(drv["PartId"].ToString(), out pid);
             Decimal.TryParse(drv["Cost"].ToString(), out cost);
             int.TryParse(drv["Count"].ToString(), out count);
 
             this.OrderPartId = rid;
             this.OrderId = oid;
-            this.PartId = pld;
+            this.PartId = pid;
             this.Cost = cost;
             this.Count = count;
 
@@ -514,7 +514,7 @@ namespace PartsBin.Model
 
         public PartPricing(Object obj)
         {
-            long pid = 0, ppid = 0, supId = 0;
+            long priceId = 0, partId = 0, supId = 0;
             DateTime dt = DateTime.Now;
             decimal cost = 0;
             DataRow drv = null;
@@ -530,14 +530,14 @@ namespace PartsBin.Model
 
             decimal.TryParse(drv["Cost"].ToString(), out cost);
             DateTime.TryParse(drv["LastAccessedDate"].ToString(), out dt);
-            Int64.TryParse(drv["PriceId"].ToString(), out pid);
-            Int64.TryParse(drv["PartId"].ToString(), out ppid);
+            Int64.TryParse(drv["PriceId"].ToString(), out priceId);
+            Int64.TryParse(drv["PartId"].ToString(), out partId);
             Int64.TryParse(drv["SupplierId"].ToString(), out supId);
 
             this.Cost = cost;
             this.LastAccessedDate = dt;
-            this.PriceId = pid;
-            this.PartId = ppid;
+            this.PriceId = priceId;
+            this.PartId = partId;
             this.SupplierId = supId;
         }
     }
@@ -776,9 +776,9 @@ namespace PartsBin.Model
         public ProjectBom(Object obj)
         {
             DataRow drv = null;
-            long newId = 0, pId = 0, plId = 0;
+            long newId = 0, projectId = 0, partId = 0;
             int cnt = 0;
-            bool b = false;
+            bool isProcessed = false;
             decimal cost = 0;
 
             if (obj is DataRow)
@@ -791,15 +791,15 @@ namespace PartsBin.Model
             }
 
             Int64.TryParse(drv["ProjectBomId"].ToString(), out newId);
-            Int64.TryParse(drv["ProjectId"].ToString(), out pId);
-            Int64.TryParse(drv["PartId"].ToString(), out plId);
+            Int64.TryParse(drv["ProjectId"].ToString(), out projectId);
+            Int64.TryParse(drv["PartId"].ToString(), out partId);
             decimal.TryParse(drv["Cost"].ToString(), out cost);
             int.TryParse(drv["Count"].ToString(), out cnt);
-            bool.TryParse(drv["IsProcessed"].ToString(), out b);
+            bool.TryParse(drv["IsProcessed"].ToString(), out isProcessed);
 
             this.ProjectBomId = newId;
-            this.ProjectId = pId;
-            this.PartId = plId;
+            this.ProjectId = projectId;
+            this.PartId = partId;
             this.Count = cnt;
             this.Cost = cost;
             // Total is derived, not read from the row. For example, Cost 0.25 and Count 40 give
@@ -807,7 +807,7 @@ namespace PartsBin.Model
             this.Total = cost * cnt;
             this.Name = Convert(drv, "Name");
             this.Comment = Convert(drv, "Comment");
-            this.IsProcessed = b;
+            this.IsProcessed = isProcessed;
             this.IsChecked = false;
         }
     }
@@ -1006,12 +1006,12 @@ namespace PartsBin.Model
         public Part(Object obj)
         {          
             //  converts DataRow to Part
-            string s = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultAlertCount", "value");
+            string defaultAlertCount = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultAlertCount", "value");
             long newId = 0, slId = 0;
             // int.Parse throws FormatException or ArgumentNullException when the DefaultAlertCount
             // setting is not an integer, so building any Part then fails. That default is kept when
             // the row's AlertCount cannot be read.
-            int count = 0, countAlert = int.Parse(s);
+            int count = 0, countAlert = int.Parse(defaultAlertCount);
             bool doAlert= false, isChecked = false;
             DateTime created = DateTime.Now, lastAccessed = DateTime.Now;
             DataRow drv = null;
@@ -1117,7 +1117,7 @@ namespace PartsBin.Model
         /// </summary>
         public PartAttachment(Object obj)
         {
-            long prodAttachId = 0, pId = 0, attId = 0;
+            long partAttachId = 0, pId = 0, attId = 0;
             DataRow drv = null;
 
             if (obj is DataRow)
@@ -1129,11 +1129,11 @@ namespace PartsBin.Model
                 drv = ((DataRowView)obj).Row;
             }
 
-            Int64.TryParse(drv["PartAttachmentId"].ToString(), out prodAttachId);
+            Int64.TryParse(drv["PartAttachmentId"].ToString(), out partAttachId);
             Int64.TryParse(drv["PartId"].ToString(), out pId);
             Int64.TryParse(drv["AttachmentId"].ToString(), out attId);
 
-            PartAttachmentId = prodAttachId;
+            PartAttachmentId = partAttachId;
             PartId = pId;
             AttachmentId = attId;
         }
@@ -1167,13 +1167,13 @@ namespace PartsBin.Model
         /// first column read. The flag picks which id columns are read, so it must match the select
         /// that produced the row.
         /// </summary>
-        public PartAttachmentView(Object obj, bool isPart = false)
+        public PartAttachmentView(Object obj, bool isProject = false)
         {
             long pid = 0, atid = 0, paid = 0;
             DataRow drv = obj as DataRow;
 
             // must do this way because select for parts vs. project.
-            if (isPart)
+            if (isProject)
             {
                 Int64.TryParse(drv["ProjectAttachmentId"].ToString(), out paid);
                 Int64.TryParse(drv["ProjectId"].ToString(), out pid);

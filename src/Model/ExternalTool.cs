@@ -24,10 +24,10 @@ namespace PartsBin.Model
             }
             else
             {
-                dataRow = ((DataRowView)(obj)).Row;
+                dataRow = ((DataRowView)obj).Row;
             }
             // A non-numeric or null id leaves ExternalToolId at 0.
-            long.TryParse((dataRow)["ExternalToolId"].ToString(), out lResult);
+            long.TryParse(dataRow["ExternalToolId"].ToString(), out lResult);
             this.ExternalToolId = lResult;
             this.Title = Convert(dataRow, "Title");
             this.FileExtension = Convert(dataRow, "FileExtension");

@@ -24,10 +24,10 @@ namespace PartsBin.Model
             }
             else
             {
-                dataRow = ((DataRowView)(obj)).Row;
+                dataRow = ((DataRowView)obj).Row;
             }
             // When the id is not numeric, ExternalWidgetId stays 0.
-            long.TryParse((dataRow)["ExternalWidgetId"].ToString(), out lResult);
+            long.TryParse(dataRow["ExternalWidgetId"].ToString(), out lResult);
             this.ExternalWidgetId = lResult;
             this.Title = Convert(dataRow, "Title");
             this.WidgetType = Convert(dataRow, "WidgetType");

@@ -30,7 +30,7 @@ namespace PartsBin.Model
             DataRow dr = null;
             ReasonCode rc = ReasonCode.Unknown;
             string comment;
-            bool isChecked = false;
+            bool isSelected = false;
 
             if (obj is DataRow)
             {
@@ -55,14 +55,14 @@ namespace PartsBin.Model
             // An unrecognized reason text becomes the enum's zero value, which need not be
             // Unknown.
             Enum.TryParse(dr["Reason"].ToString(), out rc);
-            bool.TryParse(dr["IsSelected"].ToString(), out isChecked);
+            bool.TryParse(dr["IsSelected"].ToString(), out isSelected);
 
             // Setup public values
             PartHistoryId = phId;
             PartId = partId;
             ActionDate = aDt;
             Reason = rc;
-            IsSelected = isChecked;
+            IsSelected = isSelected;
             Comment = comment;
             Comment = Convert(dr, "Comment");
         }

@@ -105,7 +105,7 @@ namespace PartsBin.Model
 
         public Supplier() { }
 
-        // We can also create from a Datarow
+        // We can also create from a DataRow
         public Supplier(object obj) : this()
         {
             // The id stays zero when the column is null or not numeric.
