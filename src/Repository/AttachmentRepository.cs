@@ -47,7 +47,7 @@ namespace PartsBin.Repository
                             " (Filename, Description, AttachmentType) " +
                         "VALUES " +
                         "('" + fn + "', '" + desc + "', '" + atype.ToUpper().Replace("'", "''") + "')";
-                    newid = (long)MasterRepository.ExecuteNonQuery(EntityDataTable, qs);
+                    newid = MasterRepository.ExecuteNonQuery(EntityDataTable, qs);
 
                     DataRow drAdd = CreateNewRow();
                     drAdd["AttachmentId"] = newid;

@@ -22,18 +22,18 @@ namespace PartsBin.Repository
             return v;
         }
 
-        public void Add(string pid, ReasonCode reason, string comment)
+        public void Add(string orderId, ReasonCode reason, string comment)
         {
             comment = (comment ?? string.Empty).Trim();
             string query = "INSERT INTO " + EntityDataTable.TableName + " (OrderId, Reason, Comment) VALUES (@OrderId, @Reason, @Comment)";
             long newid = MasterRepository.ExecuteNonQuery(EntityDataTable, query,
-                new SQLiteParameter("@OrderId", pid),
+                new SQLiteParameter("@OrderId", orderId),
                 new SQLiteParameter("@Reason", reason.ToString()),
                 new SQLiteParameter("@Comment", comment));
 
             DataRow row = this.EntityDataTable.NewRow();
             row["OrderHistoryId"] = newid;
-            row["OrderId"] = pid;
+            row["OrderId"] = orderId;
             row["ActionDate"] = DateTime.Now.ToString("yyyy-MM-dd");
             row["Reason"] = reason.ToString();
             row["Comment"] = comment;

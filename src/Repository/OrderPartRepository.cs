@@ -15,7 +15,7 @@ namespace PartsBin.Repository
 
         }
 
-        public DataRowView GetByOrderIdAndPartId(string pid, string oid)
+        public DataRowView GetByPartIdAndOrderId(string pid, string oid)
         {
             DataView v = GetView();
             string query = "select * from " + this.EntityDataTable.TableName + " where PartId = @PartId AND OrderId = @OrderId";

@@ -36,7 +36,7 @@ namespace PartsBin.Repository
 			DataView view = this.EntityDataTable.DefaultView;
 			try
 			{
-				view.RowFilter = ("Name = '" + name + "'");
+				view.RowFilter = "Name = '" + name + "'";
 			}
 			catch (Exception ex)
 			{

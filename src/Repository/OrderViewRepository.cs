@@ -47,15 +47,14 @@ namespace PartsBin.Repository
 
 		public DataRow GetByOrderId(string id)
 		{
-			DataRow[] row;
-			row = EntityDataTable.Select("OrderId = " + id);
-			if (row.Length == 0)
+			DataRow[] rows = EntityDataTable.Select("OrderId = " + id);
+			if (rows.Length == 0)
 			{
 				return null;
 			}
 			else
 			{
-				return row[0];
+				return rows[0];
 			}
 		}
 
@@ -78,12 +77,12 @@ namespace PartsBin.Repository
 		public void AddNew(string id, string nm, DataRowView drv)
 		{
 			DataRow dr = this.CreateNewRow();
-			string status = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultOrderStatus", "id");
+			string statusId = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultOrderStatus", "id");
 			string statusName = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultOrderStatus", "name");
 			dr["OrderId"] = id;
 			dr["SupplierId"] = drv["SupplierId"].ToString();
 			dr["SupplierName"] = drv["Name"];
-			dr["OrderStatusId"] = status;
+			dr["OrderStatusId"] = statusId;
 			dr["OrderStatusName"] = statusName;
 			dr["OrderName"] = nm;
 			dr["DateOrdered"] = DateTime.Now.ToString("yyyy-MM-dd");
@@ -105,32 +104,32 @@ namespace PartsBin.Repository
 		/// <param name="drv">The DRV.</param>
 		public void Update(DataRowView drv)
 		{
-			DataRow dr = MasterRepository._OrderStatusRepository.GetById(drv["OrderStatusId"].ToString());
-			DataRow ore = this.GetById(drv["OrderId"].ToString());
+			DataRow statusRow = MasterRepository._OrderStatusRepository.GetById(drv["OrderStatusId"].ToString());
+			DataRow orderRow = this.GetById(drv["OrderId"].ToString());
 
-			if (ore != null)
+			if (orderRow != null)
 			{
-				ore["OrderStatusName"] = dr["Name"];
-				ore["OrderStatusId"] = drv["OrderStatusId"];
-				ore["SupplierId"] = drv["SupplierId"];
-				ore["OrderName"] = drv["OrderName"];
-				ore["OrderNumber"] = drv["OrderNumber"];
-				ore["PurchaseOrder"] = drv["PurchaseOrder"];
+				orderRow["OrderStatusName"] = statusRow["Name"];
+				orderRow["OrderStatusId"] = drv["OrderStatusId"];
+				orderRow["SupplierId"] = drv["SupplierId"];
+				orderRow["OrderName"] = drv["OrderName"];
+				orderRow["OrderNumber"] = drv["OrderNumber"];
+				orderRow["PurchaseOrder"] = drv["PurchaseOrder"];
 
-				ore["InvoiceNumber"] = drv["InvoiceNumber"];
-				ore["Carrier"] = drv["Carrier"];
-				ore["TrackingNumber"] = drv["TrackingNumber"];
-				ore["PartTotal"] = drv["PartTotal"];
-				ore["ShippingAndHandling"] = drv["ShippingAndHandling"];
+				orderRow["InvoiceNumber"] = drv["InvoiceNumber"];
+				orderRow["Carrier"] = drv["Carrier"];
+				orderRow["TrackingNumber"] = drv["TrackingNumber"];
+				orderRow["PartTotal"] = drv["PartTotal"];
+				orderRow["ShippingAndHandling"] = drv["ShippingAndHandling"];
 
-				ore["Taxes"] = drv["Taxes"];
-				ore["OrderTotal"] = drv["OrderTotal"];
-				ore["Comment"] = drv["Comment"];
-				ore["DateOrdered"] = drv["DateOrdered"];
-				ore["DateShipped"] = drv["DateShipped"];
+				orderRow["Taxes"] = drv["Taxes"];
+				orderRow["OrderTotal"] = drv["OrderTotal"];
+				orderRow["Comment"] = drv["Comment"];
+				orderRow["DateOrdered"] = drv["DateOrdered"];
+				orderRow["DateShipped"] = drv["DateShipped"];
 
-				ore["DateCompleted"] = drv["DateCompleted"];
-				ore["IsProcessed"] = drv["IsProcessed"];
+				orderRow["DateCompleted"] = drv["DateCompleted"];
+				orderRow["IsProcessed"] = drv["IsProcessed"];
 
 				this.EntityDataTable.AcceptChanges();
 			}

@@ -42,7 +42,7 @@ namespace PartsBin.Repository
       }
     }
 
-    public DataRow GetByAttachmentById(string id)
+    public DataRow GetByAttachmentId(string id)
     {
       DataRow[] rows = EntityDataTable.Select("AttachmentId = " + id);
       if (rows.Length > 0)
@@ -55,7 +55,7 @@ namespace PartsBin.Repository
       }
     }
 
-    public DataRow GetByPartAttachmentById(string id)
+    public DataRow GetByPartAttachmentId(string id)
     {
       DataRow[] rows = EntityDataTable.Select("PartAttachmentId = " + id);
       if (rows.Length > 0)
@@ -100,7 +100,7 @@ namespace PartsBin.Repository
     {
       // Looks the row up by AttachmentId, while Delete uses PartAttachmentId; only the first
       // matching row is edited.
-      DataRow row = GetByAttachmentById(id);
+      DataRow row = GetByAttachmentId(id);
       if (row == null)
       {
         MessageHelper.LogError(MessageHelper.LogLevel.Error, "Attachment not found, id = " + id);
@@ -119,7 +119,7 @@ namespace PartsBin.Repository
 
     public void Delete(string id)
     {
-      DataRow row = GetByPartAttachmentById(id);
+      DataRow row = GetByPartAttachmentId(id);
       if (row == null)
       {
         MessageHelper.LogError(MessageHelper.LogLevel.Error, "Attachment not found, id = " + id);

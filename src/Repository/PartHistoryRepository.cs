@@ -58,8 +58,8 @@ namespace PartsBin.Repository
 
       if (row != null)
       {
-        string strSql1 = "DELETE FROM PartHistory WHERE PartHistoryId=@Id";
-        MasterRepository.ExecuteScalar(EntityDataTable, strSql1, new SQLiteParameter("@Id", id));
+        string strSql = "DELETE FROM PartHistory WHERE PartHistoryId=@Id";
+        MasterRepository.ExecuteScalar(EntityDataTable, strSql, new SQLiteParameter("@Id", id));
 
         EntityDataTable.Rows.Remove(row);
         EntityDataTable.AcceptChanges();

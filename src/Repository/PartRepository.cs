@@ -196,7 +196,7 @@ namespace PartsBin.Repository
         {
             if (row.RowState == DataRowState.Modified)
             {
-                string sId = row["Name"].ToString().Trim();
+                string sName = row["Name"].ToString().Trim();
                 string sPackage = row["Package"].ToString().Trim();
                 string sDesc = row["Description"].ToString().Trim();
                 string sComment = row["Comment"].ToString().Trim();
@@ -205,7 +205,7 @@ namespace PartsBin.Repository
                 string sManufacturerPartNumber = row["ManufacturerPartNumber"].ToString().Trim();
                 // Any value other than text "true", ignoring case, including DBNull, is saved as
                 // false.
-                bool sAlertWhenLow = (row["AlertWhenLow"].ToString().ToUpper() == "TRUE" ? true : false);
+                bool sAlertWhenLow = row["AlertWhenLow"].ToString().ToUpper() == "TRUE";
                 // Must run before AcceptChanges below, because it reads the Original version of
                 // CurrentStock.
                 PostToPartHistory(row);    //Handles new stock change
@@ -224,7 +224,7 @@ namespace PartsBin.Repository
                                     ", IsChecked=0" +
                                     " WHERE PartId=@Id";
                 MasterRepository.ExecuteNonQuery(EntityDataTable, strCmd,
-                                new SQLiteParameter("@Name", sId),
+                                new SQLiteParameter("@Name", sName),
                                 new SQLiteParameter("@Package", sPackage),
                                 new SQLiteParameter("@Description", sDesc),
                                 new SQLiteParameter("@CreateDate", DateTimeHelper.DateTimeFormat(row["CreateDate"].ToString())),
@@ -237,7 +237,7 @@ namespace PartsBin.Repository
                                 new SQLiteParameter("@AlertCount", row["AlertCount"]),
                                 new SQLiteParameter("@AlertWhenLow", sAlertWhenLow),
                                 new SQLiteParameter("@Id", row["PartId"]));
-                row["Name"] = sId;
+                row["Name"] = sName;
                 row["Package"] = sPackage;
                 row["Description"] = sDesc;
                 row["LastAccessed"] = DateTimeHelper.DateTimeFormat(DateTime.Now.ToString());
@@ -400,18 +400,18 @@ namespace PartsBin.Repository
         /// </summary>
         public void SetOrphanedPartsToDefault(String id)
         {
-            String extId = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "id");
+            String defaultId = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "id");
             //When a location record is deleted, set all part records with that id to 
             //the default id
             String cmd = "UPDATE " + EntityDataTable.TableName +
-                                " SET StorageLocationId=" + extId +
+                                " SET StorageLocationId=" + defaultId +
                                 " WHERE StorageLocationId=" + id;
             MasterRepository.ExecuteScalar(EntityDataTable, cmd);
-            String extName = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "name");
+            String defaultName = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultLocation", "name");
             foreach (DataRow r in EntityDataTable.Select("StorageLocationId=" + id))
             {
-                r["StorageLocationId"] = extId;
-                r["Location"] = extName;
+                r["StorageLocationId"] = defaultId;
+                r["Location"] = defaultName;
                 r.AcceptChanges();
             }
         }

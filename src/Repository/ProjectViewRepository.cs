@@ -22,13 +22,12 @@ namespace PartsBin.Repository
 
         public override string GetQueryString()
         {
-            string qs =
+            return
                 "SELECT " +
                     "[po].*, " +
                     "[ps].[Name] AS [ProjectStatusName] " +
                 "FROM [Project] AS [po] " +
                 "JOIN [ProjectStatus] AS [ps] ON [po].[ProjectStatusId] = [ps].[ProjectStatusId]";
-            return qs;
         }
 
         public DataRow GetByProjectId(string id)
@@ -41,7 +40,7 @@ namespace PartsBin.Repository
             return null;
         }
 
-        public DataView GetAllOrderPartHistoryForPartByPartId(string id)
+        public DataView GetAllByProjectId(string id)
         {
             DataView dv = GetView();
             try

@@ -54,7 +54,7 @@ namespace PartsBin.ViewModel
             // An edited attachment is read from the part's attachment list the tab shows.
             if (attId != null)
             {
-                DataRow row = MasterRepository._PartAttachmentView.GetByAttachmentById(attId);
+                DataRow row = MasterRepository._PartAttachmentView.GetByAttachmentId(attId);
                 if (row != null)
                 {
                     Filename = row["Filename"].ToString();

@@ -181,7 +181,7 @@ namespace PartsBin.Tests
 
                 string order = MasterRepository._OrderRepository.AddNew("DL_order", supplier).ToString();
                 string lineId = MasterRepository._OrderPartRepository.Add(order, part).ToString();
-                DataRow line = MasterRepository._OrderPartRepository.GetByOrderIdAndPartId(part, order).Row;
+                DataRow line = MasterRepository._OrderPartRepository.GetByPartIdAndOrderId(part, order).Row;
                 line["Cost"] = 1.25m;
                 line["Total"] = 1.25m;
                 line["IsChecked"] = true;
