@@ -16,13 +16,13 @@ namespace PartsBin.Helpers
         public static List<FilterSelectionOptions> GetFilterOptions()
         {
             FilterOptions.Clear();
-            BitmapImage img1 = new BitmapImage(new Uri("../../Resources/Images/media-goto-next.ico", UriKind.Relative));
-            BitmapImage img2 = new BitmapImage(new Uri("../../Resources/Images/media-goto-previous.ico", UriKind.Relative));
-            BitmapImage img3 = new BitmapImage(new Uri("../../Resources/Images/media-pause.ico", UriKind.Relative));
+            BitmapImage endsWithImage = new BitmapImage(new Uri("../../Resources/Images/media-goto-next.ico", UriKind.Relative));
+            BitmapImage startsWithImage = new BitmapImage(new Uri("../../Resources/Images/media-goto-previous.ico", UriKind.Relative));
+            BitmapImage containsImage = new BitmapImage(new Uri("../../Resources/Images/media-pause.ico", UriKind.Relative));
 
-            FilterOptions.Add(new FilterSelectionOptions(img3, "Contains"));
-            FilterOptions.Add(new FilterSelectionOptions(img2, "Starts With"));
-            FilterOptions.Add(new FilterSelectionOptions(img1, "Ends With"));
+            FilterOptions.Add(new FilterSelectionOptions(containsImage, "Contains"));
+            FilterOptions.Add(new FilterSelectionOptions(startsWithImage, "Starts With"));
+            FilterOptions.Add(new FilterSelectionOptions(endsWithImage, "Ends With"));
             return FilterOptions;
         }
     }

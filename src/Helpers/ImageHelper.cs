@@ -52,14 +52,14 @@ namespace PartsBin.Helpers
         /// </summary>
         /// <param name="srcBmp"></param>
         /// <param name="dst"></param>
-        /// <param name="w"></param>
+        /// <param name="newWidth"></param>
         /// <param name="newHeight"></param>
         /// <returns></returns>
         /// 
-        public static BitmapImage ResizeBitmapSource(BitmapSource srcBmp, string dst, int w, int newHeight)
+        public static BitmapImage ResizeBitmapSource(BitmapSource srcBmp, string dst, int newWidth, int newHeight)
         {
             float scale = 1.0f;
-            float smallest = Math.Min(w, newHeight);
+            float smallest = Math.Min(newWidth, newHeight);
             if (srcBmp.Width > srcBmp.Height)
             {
                 scale = smallest / (float)srcBmp.Width;

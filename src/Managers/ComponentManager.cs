@@ -13,9 +13,9 @@ namespace PartsBin.Managers
     public static class ComponentManager
     {
         /// <summary>
-        /// Set once the connection pool has been created, so the pool is not created again.
+        /// Set once the view pool has been created, so the pool is not created again.
         /// </summary>
-        private static bool IsLoaded;
+        private static bool IsViewPoolCreated;
 
         // We handle the collections
 
@@ -46,11 +46,11 @@ namespace PartsBin.Managers
                 try
                 {
                     // Pepare data
-                    if (!IsLoaded)
+                    if (!IsViewPoolCreated)
                     {
                         // Creates the pool once, before the first repository read.
                         App.CreateNewPool(); // does not have to be added every time
-                        IsLoaded = true;
+                        IsViewPoolCreated = true;
                     }
 
                     CurrentPart = MasterRepository._Part.GetByIdAsDataRowView(cid);
@@ -120,26 +120,26 @@ namespace PartsBin.Managers
         /// </summary>
         public static void BulkMoveParts(Dictionary<string, string> partList, DataRowView target)
         {
-            string _id = target["StorageLocationId"].ToString();
+            string _locationId = target["StorageLocationId"].ToString();
             string _loc = target["Location"].ToString();
             foreach (KeyValuePair<string, string> part in partList)
             {
                 // Each part is moved, then its history row is written; nothing undoes earlier
                 // moves if one fails.
-                MasterRepository._Part.Move(part.Key, _id, _loc);
+                MasterRepository._Part.Move(part.Key, _locationId, _loc);
                 string msg = "The component [" + part.Value + "] has moved inventory to new location [" + _loc + "] (Bulk Move)";
-                MasterRepository._PartHistory.Add(part.Key.ToString(), ReasonCode.Moved, msg);
+                MasterRepository._PartHistory.Add(part.Key, ReasonCode.Moved, msg);
             }
         }
 
         public static void MovePart(DataRow dr)
         {
-            StorageLocation s = new StorageLocation(dr);
-            MasterRepository._Part.Move(CurrentComponentId, s.StorageLocationId.ToString(), s.Location);
+            StorageLocation location = new StorageLocation(dr);
+            MasterRepository._Part.Move(CurrentComponentId, location.StorageLocationId.ToString(), location.Location);
 
             // Uses the name from CurrentPart, so CurrentComponentId and CurrentPart must refer to
             // the same part.
-            string msg = "The component [" + CurrentPart["Name"].ToString() + "] has moved inventory to new location [" + s.Location + "]";
+            string msg = "The component [" + CurrentPart["Name"].ToString() + "] has moved inventory to new location [" + location.Location + "]";
             MasterRepository._PartHistory.Add(CurrentComponentId, ReasonCode.Moved, msg);
             return;
         }
@@ -173,9 +173,9 @@ namespace PartsBin.Managers
                 if (tag.Trim() != string.Empty)
                 {
                     // Get the TagId
-                    DataRowView t = MasterRepository._Tag.GetTagByContent(tag.Trim());
+                    DataRowView existingTag = MasterRepository._Tag.GetTagByContent(tag.Trim());
 
-                    if (t == null)
+                    if (existingTag == null)
                     {
                         // Create a new Tag
                         tagId = MasterRepository._Tag.SaveTag(tag.Trim()).ToString();
@@ -183,7 +183,7 @@ namespace PartsBin.Managers
                     else
                     {
                         // Extract our tag
-                        tagId = t["TagId"].ToString();
+                        tagId = existingTag["TagId"].ToString();
                     }
                     // Save the tag id
                     MasterRepository._PartTag.SaveTag(tagId, CurrentComponentId, tag.Trim());

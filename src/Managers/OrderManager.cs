@@ -39,7 +39,7 @@ namespace PartsBin.Managers
                 try
                 {
                     // A non-numeric id throws here and goes to the error handler.
-                    CurrentOrderId = long.Parse(id.ToString());  // Keep this one for other dependencies
+                    CurrentOrderId = long.Parse(id);  // Keep this one for other dependencies
                     CurrentOrder = MasterRepository._OrderView.GetByIdAsDataRowView(id);
                     if (CurrentOrder != null)
                     {
@@ -57,7 +57,7 @@ namespace PartsBin.Managers
                 catch (Exception e)
                 {
                     MessageHelper.LogError(MessageHelper.LogLevel.Error, "Problem loading Order <id=" + id + ">  " + e.Message);
-                    MessageHelper.Error("LoadFailed", "Order", id.ToString());
+                    MessageHelper.Error("LoadFailed", "Order", id);
                 }
             }
         }
@@ -74,17 +74,17 @@ namespace PartsBin.Managers
         public static long CreateNewOrderPartView()
         {
             DataRow dr;
-            long pid = 0;
+            long orderPartId = 0;
             try
             {
                 if (CurrentOrder != null && CurrentPart != null)
                 {
                     // Take care of the database first
-                    pid = MasterRepository._OrderPartRepository.Add(CurrentOrder["OrderId"].ToString(), CurrentPart["PartId"].ToString());
+                    orderPartId = MasterRepository._OrderPartRepository.Add(CurrentOrder["OrderId"].ToString(), CurrentPart["PartId"].ToString());
 
                     // Setup a local order part view here
                     dr = MasterRepository._OrderPartView.CreateNewRow();
-                    dr["OrderPartId"] = pid;
+                    dr["OrderPartId"] = orderPartId;
                     dr["OrderId"] = CurrentOrder["OrderId"];
                     dr["PartId"] = CurrentPart["PartId"];
                     dr["Cost"] = 0;
@@ -111,7 +111,7 @@ namespace PartsBin.Managers
                 MessageHelper.LogError(MessageHelper.LogLevel.Error, "Error creating OrderPart " + e.Message);
                 MessageHelper.Error("AddFailed", "Order Part");
             }
-            return pid;
+            return orderPartId;
         }
 
         /// <summary>
@@ -235,13 +235,13 @@ namespace PartsBin.Managers
             {
                 try
                 {
-                    DataRowView d = MasterRepository._OrderPartView.GetByIdAsDataRowView(id);
+                    DataRowView orderPart = MasterRepository._OrderPartView.GetByIdAsDataRowView(id);
 
-                    // Only the history writes depend on d not being null.
-                    if (d != null)
+                    // Only the history writes depend on orderPart not being null.
+                    if (orderPart != null)
                     {
-                        MasterRepository._OrderHistory.Add(CurrentOrderId.ToString(), ReasonCode.Deleted, "Part < " + d["Name"].ToString() + " > has been Removed from Order < " + CurrentOrder["OrderName"].ToString() + " >");
-                        MasterRepository._PartHistory.Add(d["PartId"].ToString(), ReasonCode.OrderRemove, "Part <" + d["Name"].ToString() + "> has been removed from Order <" + CurrentOrder["OrderName"].ToString() + ">");
+                        MasterRepository._OrderHistory.Add(CurrentOrderId.ToString(), ReasonCode.Deleted, "Part < " + orderPart["Name"].ToString() + " > has been Removed from Order < " + CurrentOrder["OrderName"].ToString() + " >");
+                        MasterRepository._PartHistory.Add(orderPart["PartId"].ToString(), ReasonCode.OrderRemove, "Part <" + orderPart["Name"].ToString() + "> has been removed from Order <" + CurrentOrder["OrderName"].ToString() + ">");
                     }
 
                     // Down date repo
@@ -275,7 +275,7 @@ namespace PartsBin.Managers
             {
                 string _orderId = string.Empty;
                 decimal _total = 0;
-                decimal _tmpcost = 0;
+                decimal _lineTotal = 0;
                 decimal _orderTotal = 0;
                 decimal _orderShippingAndHandling = 0;
                 decimal _orderTaxes = 0;
@@ -298,9 +298,9 @@ namespace PartsBin.Managers
                     foreach (DataRowView dr in dv)
                     {
                         // Lines with a total that does not parse are left out of the sum.
-                        if (decimal.TryParse(dr["Total"].ToString(), out _tmpcost))
+                        if (decimal.TryParse(dr["Total"].ToString(), out _lineTotal))
                         {
-                            _total += _tmpcost;
+                            _total += _lineTotal;
                         }
                     }
                     decimal.TryParse(CurrentOrder["ShippingAndHandling"].ToString(), out _orderShippingAndHandling);

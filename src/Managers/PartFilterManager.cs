@@ -68,10 +68,10 @@ namespace PartsBin.Managers
             return PartView;
         }
 
-        public static DataView GetViewFromLocationName(string param)
+        public static DataView GetViewFromLocationName(string locationName)
         {
             NeedToReloadTable = true;
-            PartView = MasterRepository._Part.GetViewFromLocationName(param);
+            PartView = MasterRepository._Part.GetViewFromLocationName(locationName);
             return PartView;
         }
 

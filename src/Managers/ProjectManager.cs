@@ -31,7 +31,7 @@ namespace PartsBin.Managers
         /// Adds one BOM row to the database and mirrors it into the in-memory ProjectBomView,
         /// reusing the id the repository returns so both stay keyed alike. Returns true once saved.
         /// </summary>
-        public static bool SaveProjectBomItem( DataRowView part, DataRowView view)
+        public static bool SaveProjectBomItem( DataRowView part, DataRowView bom)
         {
             // With no project selected the call breaks into an attached debugger and otherwise
             // does nothing.
@@ -57,16 +57,16 @@ namespace PartsBin.Managers
                         long bomid = MasterRepository._ProjectBomRepository.Add(
                                                     CurrentProjectId,
                                                     part["PartId"].ToString(),
-                                                    int.Parse(view.Row["Count"].ToString()),
-                                                    decimal.Parse(view.Row["Cost"].ToString()),
-                                                    view.Row["Comment"].ToString());
+                                                    int.Parse(bom.Row["Count"].ToString()),
+                                                    decimal.Parse(bom.Row["Cost"].ToString()),
+                                                    bom.Row["Comment"].ToString());
 
                         MasterRepository._ProjectBomView.Add(bomid.ToString(), CurrentProjectId, part["PartId"].ToString(),
                             part["CurrentStock"].ToString(),
-                            int.Parse(view.Row["Count"].ToString()),
-                            decimal.Parse(view.Row["Cost"].ToString()), part["Name"].ToString(), 
+                            int.Parse(bom.Row["Count"].ToString()),
+                            decimal.Parse(bom.Row["Cost"].ToString()), part["Name"].ToString(), 
                             drstorage["Location"].ToString(), 
-                            view.Row["Comment"].ToString(),
+                            bom.Row["Comment"].ToString(),
                             drproject["Title"].ToString(),
                             drprojectstatus["Name"].ToString());
                         return true;
@@ -94,7 +94,7 @@ namespace PartsBin.Managers
         /// Needs both CurrentBomId and CurrentProjectId; the database row is updated first and then
         /// the view, so a failure between them leaves the two out of step. Returns true once saved.
         /// </summary>
-        public static bool UpdateProjectBomItem(DataRowView part, DataRowView view)
+        public static bool UpdateProjectBomItem(DataRowView part, DataRowView bom)
         {
             if (CurrentBomId == null || CurrentProjectId == null)
             {
@@ -115,9 +115,9 @@ namespace PartsBin.Managers
                                                         drbom["ProjectBomId"].ToString(),
                                                         CurrentProjectId,
                                                         part["PartId"].ToString(),
-                                                        int.Parse(view.Row["Count"].ToString()),
-                                                        decimal.Parse(view.Row["Cost"].ToString()),
-                                                        view.Row["Comment"].ToString());
+                                                        int.Parse(bom.Row["Count"].ToString()),
+                                                        decimal.Parse(bom.Row["Cost"].ToString()),
+                                                        bom.Row["Comment"].ToString());
 
                     var drprojectstorage = MasterRepository._StorageLocation.GetById(part["StorageLocationId"].ToString());
                     var drprojectstatus = MasterRepository._ProjectStatusRepository.GetById(drproject["ProjectStatusId"].ToString());
@@ -130,9 +130,9 @@ namespace PartsBin.Managers
                     MasterRepository._ProjectBomView.Update(
                         drbom["ProjectBomId"].ToString(), CurrentProjectId, part["PartId"].ToString(),
                          part["CurrentStock"].ToString(),
-                        int.Parse(view.Row["Count"].ToString()),
-                        decimal.Parse(view.Row["Cost"].ToString()), part["Name"].ToString(),                      
-                        view.Row["Comment"].ToString(),
+                        int.Parse(bom.Row["Count"].ToString()),
+                        decimal.Parse(bom.Row["Cost"].ToString()), part["Name"].ToString(),                      
+                        bom.Row["Comment"].ToString(),
                         drprojectstatus["Name"].ToString());
                     return true;
                 }
@@ -152,7 +152,7 @@ namespace PartsBin.Managers
         /// <summary>
         /// Deletes by the same id from the table and from the view, keeping both sets in step.
         /// </summary>
-        public static void DeleteBomProject( string id)
+        public static void DeleteProjectBomItem( string id)
         {
             MasterRepository._ProjectBomRepository.Delete(id);
             MasterRepository._ProjectBomView.Delete(id);
@@ -210,11 +210,11 @@ namespace PartsBin.Managers
                     MasterRepository._ProjectBomRepository.ResetIsCheckedStatus(CurrentProjectId);
 
                     //we need to updated the ProjectStatus in the Project table
-                    var v = MasterRepository._ProjectBomView.GetAllUnprocessedByProjectId(CurrentProjectId).Count;
+                    var unprocessedCount = MasterRepository._ProjectBomView.GetAllUnprocessedByProjectId(CurrentProjectId).Count;
                 
                     // Completed only when no unprocessed items remain after this run; any
                     // leftover, including ones that failed above, gives Pending.
-                    if (v == 0)
+                    if (unprocessedCount == 0)
                     {
                         drv_status = MasterRepository._ProjectStatusRepository.GetStatusByName("Completed");
                     }

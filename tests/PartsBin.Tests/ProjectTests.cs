@@ -127,7 +127,7 @@ namespace PartsBin.Tests
             AssertLineAgrees(bomId, partB, 4, 0.25m);
             Assert.Single(MasterRepository._ProjectBomView.GetAllByProjectId(ProjectManager.CurrentProjectId));
 
-            ProjectManager.DeleteBomProject(bomId);
+            ProjectManager.DeleteProjectBomItem(bomId);
             Assert.Null(MasterRepository._ProjectBomView.GetById(bomId));
             Assert.Equal("0", Scalar("select count(*) from ProjectBom where ProjectBomId=" + bomId));
             Assert.Empty(TestDatabase.Messages);

@@ -76,7 +76,7 @@ namespace PartsBin.UserControls.ViewModel
                 case "delete":
                     if (MessageHelper.ValidateDelete("Project Part"))
                     {
-                        ProjectManager.DeleteBomProject(SelectedBom["ProjectBomId"].ToString());
+                        ProjectManager.DeleteProjectBomItem(SelectedBom["ProjectBomId"].ToString());
                         // The delete finds the line through this same shared view, which clears
                         // its filter, so the project's filter is set again.
                         OnProjectUpdate(null);

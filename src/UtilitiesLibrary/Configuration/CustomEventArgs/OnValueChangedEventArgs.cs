@@ -5,15 +5,15 @@ namespace UtilitiesLibrary.Configuration.CustomEventArgs
         public string Package { get; set; }
 
         /// <summary>
-        /// Leaves Package null; the other constructor sets it from id.
+        /// Leaves Package null; the other constructor sets it from package.
         /// </summary>
         public OnValueChangedEventArgs()
         { 
         }
 
-        public OnValueChangedEventArgs(string id)
+        public OnValueChangedEventArgs(string package)
         {
-            Package = id;
+            Package = package;
         }
     }
 }
