@@ -31,15 +31,15 @@ namespace PartsBin.UserControls
 
 		virtual protected void OnEventIdChanged(DependencyPropertyChangedEventArgs e)
 		{
-			String PartId = e.NewValue as String;
+			String partId = e.NewValue as String;
 			// A null or empty id, which is the default, keeps the attachments of the previous part
 			// on show.
-			if (String.IsNullOrEmpty(PartId))
+			if (String.IsNullOrEmpty(partId))
 				return;
 
 			// VM must already exist here; the constructor creates it before any outside change to
 			// PartEventId can arrive.
-			VM.AttachmentView = MasterRepository._PartAttachmentView.GetAllAttachmentForPartById(PartId);
+			VM.AttachmentView = MasterRepository._PartAttachmentView.GetAllAttachmentForPartById(partId);
 		}
 		#endregion Properties
 

@@ -121,9 +121,9 @@ namespace PartsBin.UserControls
 			ExecuteSearchCommand(param);
 		}
 
-		public void ExecuteCommand(object sender)
+		public void ExecuteCommand(object param)
 		{
-			switch (sender as String)
+			switch (param as String)
 			{
 				case "build":
 					// Because of StaysOpen="False", the popup also closes on an outside click, and
@@ -238,10 +238,9 @@ namespace PartsBin.UserControls
 				resume = false;
 			}
 
-			int temp = 0;
 			// This runs even after an earlier check failed, so an empty value reports both "Value"
 			// and "Integer".
-			if (!Int32.TryParse(ValueTextBox.Text, out temp))
+			if (!Int32.TryParse(ValueTextBox.Text, out _))
 			{
 				MessageHelper.Error("AdditionalData", "Integer");
 				resume = false;

@@ -129,11 +129,11 @@ namespace PartsBin.UserControls
         {
             // Places the help dialog at the query type box's top-left plus 10,10, converted to
             // screen coordinates.
-            Window Window = new QueryHelpWindow(QueryTypeFull, QueryHelpText);
-            Point aPoint = this.tbQueryType.PointToScreen(new Point(10, 10));
-            Window.Left = aPoint.X;
-            Window.Top = aPoint.Y;
-            Window.ShowDialog();
+            Window helpWindow = new QueryHelpWindow(QueryTypeFull, QueryHelpText);
+            Point screenPoint = this.tbQueryType.PointToScreen(new Point(10, 10));
+            helpWindow.Left = screenPoint.X;
+            helpWindow.Top = screenPoint.Y;
+            helpWindow.ShowDialog();
         }
 
         /// <summary>
@@ -144,9 +144,7 @@ namespace PartsBin.UserControls
         /// </summary>
         private void ExecuteFilterComboSelectionChangedCommand(object param)
         {
-            int index = 0;
-            index = 0;
-            for (index = 0; index < this.QueryDataView.Table.Columns.Count; index++)
+            for (int index = 0; index < this.QueryDataView.Table.Columns.Count; index++)
             {
                 if (this.QueryDataView.Table.Columns[index].ColumnName == param.ToString())
                 {

@@ -56,8 +56,7 @@ namespace PartsBin.UserControls.ViewModel
             // Refresh events reload the stock after other views change the current part.
             App.g_eventAggregator.GetEvent<RefreshEvent>().Subscribe(MessageRecvd);
 
-            string exp = ComponentManager.CurrentStorageLocationId;
-            StorageLocation = MasterRepository._StorageLocation.GetById(exp);
+            StorageLocation = MasterRepository._StorageLocation.GetById(ComponentManager.CurrentStorageLocationId);
             // A part with no stored location leaves Location and Description null.
             if (StorageLocation!=null)
             {

@@ -48,14 +48,12 @@ namespace PartsBin.UserControls.ViewModel
         /// </summary>
         private void ExecuteManufacturerToolbarClickCommand(object param)
         {
-            ManufacturerInputWindow ManufacturerInputWindow = null;
-
             switch (param.ToString())
             {
                 case "new":
-                    ManufacturerInputWindow = new ManufacturerInputWindow();
-                    if (ManufacturerInputWindow.ShowDialog() == true)
-                        MasterRepository._Manufacturer.Add(ManufacturerInputWindow.ManufacturerName);
+                    ManufacturerInputWindow wnd = new ManufacturerInputWindow();
+                    if (wnd.ShowDialog() == true)
+                        MasterRepository._Manufacturer.Add(wnd.ManufacturerName);
                     break;
 
                 case "edit":
@@ -86,17 +84,16 @@ namespace PartsBin.UserControls.ViewModel
         /// </summary>
         private void Edit()
         {
-            ManufacturerInputWindow ManufacturerInputWindow = null;
             if (this.SelectedManufacturer == null)
             {
                 MessageHelper.Information("NoSelectionErrorMsg");
                 return;
             }
 
-            ManufacturerInputWindow = new ManufacturerInputWindow();
-            ManufacturerInputWindow.ManufacturerName = SelectedManufacturer.Row["Name"].ToString();
-            if (ManufacturerInputWindow.ShowDialog() == true)
-                MasterRepository._Manufacturer.Update(this.SelectedManufacturer["ManufacturerId"].ToString(), ManufacturerInputWindow.ManufacturerName);
+            ManufacturerInputWindow wnd = new ManufacturerInputWindow();
+            wnd.ManufacturerName = SelectedManufacturer.Row["Name"].ToString();
+            if (wnd.ShowDialog() == true)
+                MasterRepository._Manufacturer.Update(this.SelectedManufacturer["ManufacturerId"].ToString(), wnd.ManufacturerName);
         }
         #endregion Methods
 

@@ -129,10 +129,10 @@ namespace PartsBin.UserControls.ViewModel
             // Drops that are not files are still marked handled.
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                file = (string[])e.Data.GetData(DataFormats.FileDrop);
+                files = (string[])e.Data.GetData(DataFormats.FileDrop);
                 // Only the first dropped file is used, and the extension check is case-sensitive,
                 // so ".PNG" is ignored.
-                ext = Path.GetExtension(file[0]);
+                ext = Path.GetExtension(files[0]);
 
                 if (ext == ".png" || ext == ".jpg" || ext == ".bmp")
                 {
@@ -144,19 +144,19 @@ namespace PartsBin.UserControls.ViewModel
             e.Handled = true;
         }
 
-        private string[] file;
+        private string[] files;
         private string ext;
 
         private void ProcessDragDrop()
         {
-            PartsBin.Views.FileRenameWindow wnd = new PartsBin.Views.FileRenameWindow(file[0]);
+            PartsBin.Views.FileRenameWindow wnd = new PartsBin.Views.FileRenameWindow(files[0]);
 
-            string path = Path.GetDirectoryName(file[0]);
+            string path = Path.GetDirectoryName(files[0]);
             // A file already in the default image folder is stored by path without being renamed
             // or copied.
             if (ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultImagesLocation", "value") == path)
             {
-                MasterRepository._Part.UpdateImageFile(ComponentManager.CurrentComponentId, file[0]);
+                MasterRepository._Part.UpdateImageFile(ComponentManager.CurrentComponentId, files[0]);
                 return;
             }
 
@@ -164,7 +164,7 @@ namespace PartsBin.UserControls.ViewModel
             bool? result = wnd.ShowDialog();
             if (result == true)
             {
-                ProcessImage(file[0], wnd.Filename + ext);
+                ProcessImage(files[0], wnd.Filename + ext);
             }
         }
         #endregion
@@ -210,7 +210,6 @@ namespace PartsBin.UserControls.ViewModel
         #region clipboard command
         private void ImageFromClipboard()
         {
-            string imageWidth = "0";
             int maxImgWidth = 0, maxImgHeight = 0;
 
           
@@ -223,7 +222,7 @@ namespace PartsBin.UserControls.ViewModel
                 {
                     // Clipboard images are always saved as .bmp under the image folder.
                     string fullPath = FileHelper.ResolveImagePath(wnd.Filename + ".bmp");
-                    imageWidth = ConfigMgr.Instance.settingProvider.GetSingleValue("MaxImageWidth", "value");
+                    string imageWidth = ConfigMgr.Instance.settingProvider.GetSingleValue("MaxImageWidth", "value");
                     string imageHeight = ConfigMgr.Instance.settingProvider.GetSingleValue("MaxImageHeight", "value");
                     // An unparsable maximum leaves 0, so any non-empty image takes the resize
                     // path.
@@ -253,9 +252,9 @@ namespace PartsBin.UserControls.ViewModel
 
         private void ZoomImage()
         {
-            string imageFilename = ConfigMgr.Instance.appProvider.GetKeyValue("NoImageLocation");
+            string noImageFilename = ConfigMgr.Instance.appProvider.GetKeyValue("NoImageLocation");
             // The placeholder picture is never opened in the viewer.
-            if (RowView.Row["Filename"].ToString() != imageFilename)
+            if (RowView.Row["Filename"].ToString() != noImageFilename)
             {
                 Views.ImageViewWindow wnd = new Views.ImageViewWindow(RowView.Row["Filename"].ToString());
                 wnd.ShowDialog();
@@ -265,17 +264,17 @@ namespace PartsBin.UserControls.ViewModel
         private void AddImage()
         {
             // open file dialog 
-            string partsDirectory;
-            partsDirectory = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultImagesLocation", "value");
+            string imagesDirectory;
+            imagesDirectory = ConfigMgr.Instance.settingProvider.GetSingleValue("DefaultImagesLocation", "value");
 
             // An empty setting or the plain "images" value means the images folder beside the
             // executable.
-            if (partsDirectory == null || partsDirectory == string.Empty || partsDirectory == "images")
+            if (imagesDirectory == null || imagesDirectory == string.Empty || imagesDirectory == "images")
             {
-                partsDirectory = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "images");
+                imagesDirectory = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "images");
             }
 
-            OpenFileInfo info = FileHelper.OpenFileHelper("Attach Image", "Image Files (*.bmp;*.png;*.jpg)|*.bmp;*.png;*.jpg", partsDirectory);
+            OpenFileInfo info = FileHelper.OpenFileHelper("Attach Image", "Image Files (*.bmp;*.png;*.jpg)|*.bmp;*.png;*.jpg", imagesDirectory);
 
             // process image save into target
             if (info.filename != null && info.filename != string.Empty)
@@ -285,7 +284,7 @@ namespace PartsBin.UserControls.ViewModel
                 string destPath = info.filename;
                 // Directories are compared as strings, so a differing case or a trailing separator
                 // causes a copy.
-                if (path == partsDirectory)
+                if (path == imagesDirectory)
                 {
                     // path is default parts reposirtory, just copy the name
                     MasterRepository._Part.UpdateImageFile(ComponentManager.CurrentComponentId, destPath);
@@ -299,7 +298,7 @@ namespace PartsBin.UserControls.ViewModel
                     if (result == true)
                     {
                         string ext = Path.GetExtension(destPath);
-                        destPath = Path.Combine(partsDirectory, wnd.Filename) + ext;
+                        destPath = Path.Combine(imagesDirectory, wnd.Filename) + ext;
 
                         ProcessImage(info.filename, destPath);
                     }
@@ -315,7 +314,6 @@ namespace PartsBin.UserControls.ViewModel
         {
             using (FileStream reader = new FileStream(srcFullPath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                string imageWidth = "0";
                 int maxImgWidth = 0, maxImgHeight = 0;
 
                 // Only the pixel size is read here; the stream is disposed before the database
@@ -324,7 +322,7 @@ namespace PartsBin.UserControls.ViewModel
                 int width = decoder.PixelWidth;
                 int height = decoder.PixelHeight;
 
-                imageWidth = ConfigMgr.Instance.settingProvider.GetSingleValue("MaxImageWidth", "value");
+                string imageWidth = ConfigMgr.Instance.settingProvider.GetSingleValue("MaxImageWidth", "value");
                 string imageHeight = ConfigMgr.Instance.settingProvider.GetSingleValue("MaxImageHeight", "value");
                 int.TryParse(imageWidth, out maxImgWidth);
                 int.TryParse(imageHeight, out maxImgHeight);
@@ -349,10 +347,10 @@ namespace PartsBin.UserControls.ViewModel
 
         private void DeleteImage()
         {
-            string imageFilename = ConfigMgr.Instance.appProvider.GetKeyValue("NoImageLocation");
+            string noImageFilename = ConfigMgr.Instance.appProvider.GetKeyValue("NoImageLocation");
 
             // The placeholder is shared by every part, so it cannot be removed.
-            if (RowView.Row["Filename"].ToString() == imageFilename)
+            if (RowView.Row["Filename"].ToString() == noImageFilename)
             {
                 MessageHelper.Error("CannotDelete", "Default Image");
                 return;
@@ -362,7 +360,7 @@ namespace PartsBin.UserControls.ViewModel
             {
                 // Deleting a picture points the part back to the placeholder and leaves the image
                 // file on disk.
-                MasterRepository._Part.UpdateImageFile(ComponentManager.CurrentComponentId, imageFilename);
+                MasterRepository._Part.UpdateImageFile(ComponentManager.CurrentComponentId, noImageFilename);
             }
         }
 

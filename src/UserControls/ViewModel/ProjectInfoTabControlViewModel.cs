@@ -143,12 +143,11 @@ namespace PartsBin.UserControls.ViewModel
                 } else {
                     // Every status other than "Completed" is written straight away, with no
                     // confirmation and no way to undo from this view.
-                    DataRowView selectedItem = param as DataRowView;
                     // The combo row is mapped back to a status by its Name column, so status names
                     // must be unique for the right id to be stored.
-                    var newStatus = MasterRepository._ProjectStatusRepository.GetStatusByName(selectedItem["Name"].ToString());
+                    var newStatus = MasterRepository._ProjectStatusRepository.GetStatusByName(dr["Name"].ToString());
                     MasterRepository._ProjectRepository.UpdateStatus(this.CurrentProject.Row["ProjectId"].ToString(), newStatus.Row["ProjectStatusId"].ToString());
-                    this._originalStatus = selectedItem;
+                    this._originalStatus = dr;
                 }
             }
         }
@@ -178,9 +177,9 @@ namespace PartsBin.UserControls.ViewModel
 				var project = MasterRepository._ProjectRepository.GetById(ProjectManager.CurrentProjectId);
 				string projectId = project["ProjectId"].ToString();
 				string title = project["Title"].ToString();
-				string notes = project["Description"].ToString();
+				string description = project["Description"].ToString();
 
-				MasterRepository._ProjectRepository.Update(projectId, title, notes);
+				MasterRepository._ProjectRepository.Update(projectId, title, description);
 			} else {
                 // Error
                 MessageHelper.Error("ValueError", "20 characters or less");

@@ -14,7 +14,7 @@ namespace PartsBin.UserControls.ViewModel
         private DataRowView _selectedItem;
         private string id;
 
-        public DataView ProjectOrderHistoryView { get; set; }
+        public DataView PartProjectHistoryView { get; set; }
         public RelayCommand PartProjectHistoryTabToolbarClickCommand { get; set; }
 
         public DataRowView SelectedItem
@@ -31,7 +31,7 @@ namespace PartsBin.UserControls.ViewModel
             // With no current part the view stays null and the list shows nothing.
             if (id != null)
             {
-                ProjectOrderHistoryView = MasterRepository._ProjectBomView.GetAllByPartId(id);
+                PartProjectHistoryView = MasterRepository._ProjectBomView.GetAllByPartId(id);
             }
 
             PartProjectHistoryTabToolbarClickCommand = new RelayCommand(p => this.ExecutePartProjectHistoryTabToolbarClickCommand(p), p => true);
