@@ -107,12 +107,12 @@ namespace PartsBin.ViewModel
             try
             {
                 OrderManager.SetOrder(id);
-                List<string> lines = new List<string>();
+                List<string> lineIds = new List<string>();
                 foreach (DataRowView line in MasterRepository._OrderPartView.GetAllByOrderId(id))
                 {
-                    lines.Add(line["OrderPartId"].ToString());
+                    lineIds.Add(line["OrderPartId"].ToString());
                 }
-                foreach (string lineId in lines)
+                foreach (string lineId in lineIds)
                 {
                     OrderManager.DeleteOrderPart(lineId);
                 }

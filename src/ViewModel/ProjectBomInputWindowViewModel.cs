@@ -40,18 +40,18 @@ namespace PartsBin.ViewModel
         {
             ParentWindow = win;
 
-            DataTable line = MasterRepository._ProjectBomView.EntityDataTable.Clone();
+            DataTable lineTable = MasterRepository._ProjectBomView.EntityDataTable.Clone();
             if (ProjectManager.CurrentBomId != null)
             {
                 DataRow bom = MasterRepository._ProjectBomView.GetById(ProjectManager.CurrentBomId);
-                line.ImportRow(bom);
-                CurrentBom = line.DefaultView[0];
+                lineTable.ImportRow(bom);
+                CurrentBom = lineTable.DefaultView[0];
                 CurrentPart = MasterRepository._Part.GetByIdAsDataRowView(bom["PartId"].ToString());
             }
             else
             {
                 // Left as a new, unadded row, so the columns the view requires may stay empty.
-                CurrentBom = line.DefaultView.AddNew();
+                CurrentBom = lineTable.DefaultView.AddNew();
                 CurrentBom["Count"] = 1;
                 CurrentBom["Cost"] = 0;
             }

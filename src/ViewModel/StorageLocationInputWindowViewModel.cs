@@ -42,11 +42,11 @@ namespace PartsBin.ViewModel
             // In add mode nothing is loaded, so Location and Description start as null.
             if (id != null)
             {
-                var collection = MasterRepository._StorageLocation.GetById(StorageId);
-                if (collection != null)
+                var row = MasterRepository._StorageLocation.GetById(StorageId);
+                if (row != null)
                 {
-                    Location = collection["Location"].ToString();
-                    Description = collection["Description"].ToString();
+                    Location = row["Location"].ToString();
+                    Description = row["Description"].ToString();
                 }
             }
 

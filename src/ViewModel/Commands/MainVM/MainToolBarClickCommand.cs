@@ -54,30 +54,30 @@ namespace PartsBin.ViewModel.Commands.MainVM
             MetroWindow child = null;
             // Defaults to true so the window cases that don't set it still reach the ShowDialog
             // call below. Cases that act in place set it to false.
-            bool modeless = true;
+            bool showChild = true;
             try
             {
                 switch (parameter)
                 {
                     case "trim":
                         TrimLogFiles();
-                        modeless = false;
+                        showChild = false;
                         break;
                     case "view":
                         child = new LogViewWindow();
-                        modeless = true;
+                        showChild = true;
                         break;
                     case "add":
                         AddPart();
-                        modeless = false;
+                        showChild = false;
                         break;
                     case "edit":
                         EditPart();
-                        modeless = false;
+                        showChild = false;
                         break;
                     case "delete":
                         DeletePart();
-                        modeless = false;
+                        showChild = false;
                         break;
                     case "toggle":
                         // Hiding the flyout resets the filter, so the grid never stays filtered by
@@ -87,7 +87,7 @@ namespace PartsBin.ViewModel.Commands.MainVM
                         {
                             PartFilterManager.ResetFilter();
                         }
-                        modeless = false;
+                        showChild = false;
                         break;
                     case "alert":
                         // The first press shows only alerted parts; the second press restores the
@@ -101,7 +101,7 @@ namespace PartsBin.ViewModel.Commands.MainVM
                         {
                             PartFilterManager.ResetFilter();
                         }
-                        modeless = false;
+                        showChild = false;
                         break;
                     case "about":
                         child = new AboutWindow();
@@ -126,23 +126,23 @@ namespace PartsBin.ViewModel.Commands.MainVM
                         break;
                     case "filter":
                         // Closing the filter panel drops its filter, as the flyout toggle does.
-                        VM.FilterVisible = VM.FilterVisible ? false : true;
+                        VM.FilterVisible = !VM.FilterVisible;
                         if (!VM.FilterVisible)
                         {
                             PartFilterManager.ResetFilter();
                         }
-                        modeless = false;
+                        showChild = false;
                         break;
                     case "help":
                         ExternalTools.RunExternalApp("https://help.example/Help/HelpIndex", "LINK");
-                        modeless = false;
+                        showChild = false;
                         break;
                     default:
                         break;
                 }
 
                 // ShowDialog blocks until the child window closes.
-                if (modeless == true)
+                if (showChild == true)
                     child.ShowDialog();
             }
             catch (Exception ex)
@@ -161,8 +161,8 @@ namespace PartsBin.ViewModel.Commands.MainVM
         /// </summary>
         private void TrimLogFiles()
         {
-            var loggers = log4net.LogManager.GetCurrentLoggers()[0].Logger;
-            var repository = loggers.Repository;
+            var logger = log4net.LogManager.GetCurrentLoggers()[0].Logger;
+            var repository = logger.Repository;
             var appenders = repository.GetAppenders();
             var fileAppender = appenders[0] as log4net.Appender.FileAppender;
             string file = fileAppender.File;
