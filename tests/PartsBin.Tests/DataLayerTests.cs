@@ -125,8 +125,8 @@ namespace PartsBin.Tests
             MasterRepository._ProjectHistoryRepository.Delete(history.Cast<DataRowView>().Last()["ProjectHistoryId"].ToString());
             Assert.Equal(new[] { "Added" }, Reasons(MasterRepository._ProjectHistoryRepository.GetAllProjectHistoryForProjectById(id)));
 
-            long attachment = MasterRepository._Attachment.Add("0", "DL_" + Guid.NewGuid().ToString("N") + ".pdf", "sheet", "FILE");
-            MasterRepository._ProjectAttachmentRepository.Add(id, attachment);
+            long attachmentId = MasterRepository._Attachment.Add("0", "DL_" + Guid.NewGuid().ToString("N") + ".pdf", "sheet", "FILE");
+            MasterRepository._ProjectAttachmentRepository.Add(id, attachmentId);
             DataRowView linked = MasterRepository._ProjectAttachmentView.GetAllAttachmentForProjectById(id).Cast<DataRowView>().Single();
             Assert.Equal("sheet|FILE", linked["Description"] + "|" + linked["AttachmentType"]);
             MasterRepository._ProjectAttachmentRepository.Delete(linked["ProjectAttachmentId"].ToString());
@@ -155,9 +155,9 @@ namespace PartsBin.Tests
             Assert.Equal(name, Stored("select * from Part where PartId = @Id", id)["Name"]);
 
             MasterRepository.LoadTable(MasterRepository._OrderHistory);
-            string order = MasterRepository._OrderRepository.AddNew("O'Brien's order", NewSupplier()).ToString();
+            string orderId = MasterRepository._OrderRepository.AddNew("O'Brien's order", NewSupplier()).ToString();
             Assert.Equal("The Order [O'Brien's order] has been created",
-                MasterRepository._OrderHistory.GetAllOrderHistoryForOrderById(order).Cast<DataRowView>().Single()["Comment"]);
+                MasterRepository._OrderHistory.GetAllOrderHistoryForOrderById(orderId).Cast<DataRowView>().Single()["Comment"]);
         }
 
         [Fact]
@@ -169,32 +169,32 @@ namespace PartsBin.Tests
                 // decimal comma; its short dates still read back in the tables' locale
                 CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
                 DataRowView supplier = NewSupplier();
-                string part = NewPart(1);
+                string partId = NewPart(1);
                 DataRowView price = MasterRepository._PartPricing.Create();
                 price["SupplierId"] = supplier["SupplierId"];
                 price["Cost"] = 1.25m;
-                string priceId = MasterRepository._PartPricing.Add(part, price).ToString();
+                string priceId = MasterRepository._PartPricing.Add(partId, price).ToString();
                 Assert.Equal(1.25m, Stored("select * from PartPricing where PriceId = @Id", priceId)["Cost"]);
                 price["Cost"] = 2.5m;
                 MasterRepository._PartPricing.Update(price);
                 Assert.Equal(2.5m, Stored("select * from PartPricing where PriceId = @Id", priceId)["Cost"]);
 
-                string order = MasterRepository._OrderRepository.AddNew("DL_order", supplier).ToString();
-                string lineId = MasterRepository._OrderPartRepository.Add(order, part).ToString();
-                DataRow line = MasterRepository._OrderPartRepository.GetByPartIdAndOrderId(part, order).Row;
+                string orderId = MasterRepository._OrderRepository.AddNew("DL_order", supplier).ToString();
+                string lineId = MasterRepository._OrderPartRepository.Add(orderId, partId).ToString();
+                DataRow line = MasterRepository._OrderPartRepository.GetByPartIdAndOrderId(partId, orderId).Row;
                 line["Cost"] = 1.25m;
                 line["Total"] = 1.25m;
                 line["IsChecked"] = true;
                 MasterRepository._OrderPartRepository.Update(line);
                 DataRow stored = Stored("select * from OrderPart where OrderPartId = @Id", lineId);
                 Assert.Equal(new object[] { 1.25m, 1.25m, true }, new[] { stored["Cost"], stored["Total"], stored["IsChecked"] });
-                Assert.Equal(1.25m, MasterRepository._PartOrderHistoryView.GetAllOrderPartHistoryForPartByPartId(part)[0]["Cost"]);
+                Assert.Equal(1.25m, MasterRepository._PartOrderHistoryView.GetAllOrderPartHistoryForPartByPartId(partId)[0]["Cost"]);
 
-                DataRowView drv = MasterRepository._OrderRepository.GetByIdAsDataRowView(order);
-                MasterRepository._OrderRepository.UpdateTotal(order, 1.25m, 2.5m);
+                DataRowView drv = MasterRepository._OrderRepository.GetByIdAsDataRowView(orderId);
+                MasterRepository._OrderRepository.UpdateTotal(orderId, 1.25m, 2.5m);
                 drv["ShippingAndHandling"] = 1.25m;
                 MasterRepository._OrderRepository.Update(drv);
-                stored = Stored("select * from PartOrder where OrderId = @Id", order);
+                stored = Stored("select * from PartOrder where OrderId = @Id", orderId);
                 Assert.Equal(new object[] { 1.25m, 1.25m, 2.5m }, new[] { stored["PartTotal"], stored["ShippingAndHandling"], stored["OrderTotal"] });
             }
             finally

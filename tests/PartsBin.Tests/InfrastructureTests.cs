@@ -13,7 +13,7 @@ using Xunit;
 namespace PartsBin.Tests
 {
     /// <summary>
-    /// The messages and settings every job goes through.
+    /// The messages and settings that the whole program goes through.
     /// </summary>
     public class InfrastructureTests
     {

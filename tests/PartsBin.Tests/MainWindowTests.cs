@@ -15,7 +15,7 @@ using Xunit;
 namespace PartsBin.Tests
 {
     /// <summary>
-    /// The main window's jobs beneath the window: the part list's filters and the toolbar's delete.
+    /// What the main window does beneath the window: the part list's filters and the toolbar's delete.
     /// </summary>
     public class MainWindowTests
     {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using PartsBin.Configuration;
 using PartsBin.Repository;
 using PartsBin.ViewModel;
@@ -17,7 +16,6 @@ namespace PartsBin.Tests
         public OptionsTests()
         {
             TestDatabase.Open();
-            TestDatabase.Answer = DialogResult.Yes;
         }
 
         private static string Scalar(string sql)
